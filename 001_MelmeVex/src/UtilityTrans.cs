@@ -1,0 +1,14 @@
+using Library;
+using LibSizer;
+using DataNetModule;
+using MelmeVex;
+
+namespace MelmeVex
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class UtilityTrans
+	{
+	}
+}

@@ -1,0 +1,867 @@
+using System.IO;
+using System.Text;
+using System.Drawing;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+using LibFileHead;
+
+namespace Library
+{
+    public partial class Canvas
+    {
+        public void FileOut(string fname)
+        {
+            int i, len;
+            UTF8Encoding encode = new UTF8Encoding();
+
+            FileStream fs = new FileStream(fname, FileMode.Create, FileAccess.Write);
+
+            CanvasHead head = new CanvasHead();
+            head.Write(fs);
+
+            ByteStream.PutByte(fs, 0xFF);
+            ByteStream.PutInt32(fs, this.state.page.psize.Width);
+            ByteStream.PutInt32(fs, this.state.page.psize.Height);
+
+            //###231###Only Save ViewSizeArray
+            //###129###ViewSizeArray
+
+            ByteStream.PutByte(fs, 0xFE);
+            ByteStream.PutInt16(fs, (short)this.state.page.total);
+            len = this.state.page.total;
+            for(i = 0; i < len; i ++) 
+            {
+                Size ss = (Size)this.state.page.GetSize(i + 1);
+                ByteStream.PutInt32(fs, ss.Width);
+                ByteStream.PutInt32(fs, ss.Height);
+            }
+
+            //###186###PageRender
+
+            ByteStream.PutByte(fs, 0xFD);
+            ByteStream.PutInt16(fs, (short)this.state.page.total);
+            len = this.state.page.total;
+            for(i = 0; i < len; i ++) 
+            {
+                byte render = (byte)(int)(this.state.page.GetRender(i + 1));
+                ByteStream.PutByte(fs, render);
+            }
+
+            len = this.fonts.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MyFont f = (MyFont)this.fonts[i];
+
+                ByteStream.PutByte(fs, 0x01);
+
+                byte[] tmp = encode.GetBytes(f.name);                
+                int flen = tmp.Length;
+
+                ByteStream.PutInt16(fs, (short )flen);
+                fs.Write(tmp, 0, flen);
+
+                ByteStream.PutByte(fs, (byte)f.size);
+
+                byte opt = 0x00;
+                if(f.bold == true) opt |= 1; //2^0
+                if(f.under == true) opt |= 2; //2^1
+                if(f.italic == true) opt |= 4; //2^2
+                if(f.super == true) opt |= 16; //2^4
+                if(f.sub == true) opt |= 32; //2^5
+
+                ByteStream.PutByte(fs, opt);
+            }
+
+            len = this.contents.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MyContent o = (MyContent)this.contents[i];
+
+                if(o is MyWord) 
+                {
+                    MyWord w = (MyWord)o;
+
+                    ByteStream.PutByte(fs, 0x02);
+
+                    ByteStream.PutInt16(fs, (short)w.page);
+                    ByteStream.PutInt16(fs, (short)w.pdraw.X);
+                    ByteStream.PutInt16(fs, (short)w.pdraw.Y);
+
+                    ByteStream.PutByte(fs, (byte)w.fnum);
+                    ByteStream.PutInt32(fs, w.c_text.ToArgb());
+
+                    byte[] tmp = encode.GetBytes(w.text);                
+                    int flen = tmp.Length;
+
+                    ByteStream.PutInt16(fs, (short )flen);
+                    fs.Write(tmp, 0, flen);
+                }
+
+                if(o is MyLine) 
+                {
+                    MyLine l = (MyLine)o;
+
+                    ByteStream.PutByte(fs, 0x03);
+
+                    ByteStream.PutInt16(fs, (short)l.page);
+
+                    ByteStream.PutInt16(fs, (short)l.a.X);
+                    ByteStream.PutInt16(fs, (short)l.a.Y);
+
+                    ByteStream.PutInt16(fs, (short)l.b.X);
+                    ByteStream.PutInt16(fs, (short)l.b.Y);
+
+                    ByteStream.PutInt16(fs, (short)l.wide);
+                    ByteStream.PutInt32(fs, l.c_line.ToArgb());
+                }
+
+                if(o is MyPoly) 
+                {
+                    MyPoly l = (MyPoly)o;
+
+                    ByteStream.PutByte(fs, 0x04);
+
+                    ByteStream.PutInt16(fs, (short)l.page);
+
+                    int npt = l.points.Length;
+
+                    ByteStream.PutInt16(fs, (short)npt);
+                    for(int j = 0; j < npt; j ++) 
+                    {
+                        ByteStream.PutInt16(fs, (short)l.points[j].X);
+                        ByteStream.PutInt16(fs, (short)l.points[j].Y);
+                    }
+
+                    ByteStream.PutInt16(fs, (short)l.wide);
+
+                    byte opt = 0x00;
+                    if(l.d_line == true) opt |= 1; //2^0
+                    if(l.d_fill == true) opt |= 2; //2^1
+
+                    ByteStream.PutByte(fs, opt);
+
+                    ByteStream.PutInt32(fs, l.c_line.ToArgb());
+                    ByteStream.PutInt32(fs, l.c_fill.ToArgb());
+                }
+
+                if(o is MyImage) 
+                {
+                    MyImage w = (MyImage)o;
+
+                    ByteStream.PutByte(fs, 0x05);
+
+                    ByteStream.PutInt16(fs, (short)w.page);
+                    ByteStream.PutInt16(fs, (short)w.pdraw.X);
+                    ByteStream.PutInt16(fs, (short)w.pdraw.Y);
+
+                    ByteStream.PutInt16(fs, (short)w.sdraw.Width);
+                    ByteStream.PutInt16(fs, (short)w.sdraw.Height);
+
+                    int n = w.refer;
+                    if(n != -1) 
+                    {
+                        ByteStream.PutByte(fs, 0x00);
+                        ByteStream.PutInt16(fs, (short )n);
+                    }
+                    else 
+                    {
+                        ByteStream.PutByte(fs, 0x01);
+
+                        byte[] data = null;
+                        if(w.CacheValid == true) 
+                        {
+                            data = this.CacheIn(w.CacheFile(this.i_type));
+                        }
+
+                        if(data == null) 
+                        {
+                            string tmp = Path.GetTempFileName();
+                            Canvas.ImageSave(w.bshow, tmp);
+
+                            FileStream fs4 = new FileStream(tmp, FileMode.Open, FileAccess.Read);
+                                int clen = (int)fs4.Length;
+                                    data = new byte[clen];
+
+                                    fs4.Read(data, 0, clen);
+                                fs4.Close();
+
+                            File.Delete(tmp);
+
+                            if(w.CacheValid == true) 
+                            {
+                                this.CacheOut(w.CacheFile(this.i_type), data);
+                            }
+                        }
+
+                        ByteStream.PutInt32(fs, data.Length);
+                        fs.Write(data, 0, data.Length);
+                    }
+                }
+            }
+
+            len = this.sigcaps.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MySigCap t = (MySigCap)this.sigcaps[i];
+
+                ByteStream.PutByte(fs, 0x06);
+
+                ByteStream.PutInt16(fs, (short)t.page);
+                ByteStream.PutInt16(fs, (short)t.pdraw.X);
+                ByteStream.PutInt16(fs, (short)t.pdraw.Y);
+
+                ByteStream.PutInt16(fs, (short)t.sdraw.Width);
+                ByteStream.PutInt16(fs, (short)t.sdraw.Height);
+
+                byte[] tmp = encode.GetBytes(t.name);                
+                int flen = tmp.Length;
+
+                ByteStream.PutInt16(fs, (short )flen);
+                fs.Write(tmp, 0, flen);
+
+                ByteStream.PutBoolean(fs, t.system);
+                ByteStream.PutBoolean(fs, t.certify);
+
+                ByteStream.PutInt32(fs, t.c_ink.ToArgb());
+                ByteStream.PutBoolean(fs, t.signed);
+
+                tmp = new byte[0];
+
+                if(t.bshow != null) 
+                {
+                    string file3 = Path.GetTempFileName();
+                    Canvas.ImageSave(t.bshow, file3);
+
+                    FileStream fs3 = new FileStream(file3, FileMode.Open, FileAccess.Read);
+                    flen = (int)fs3.Length;
+
+                    tmp = new byte[flen];
+                    fs3.Read(tmp, 0, flen);
+                    fs3.Close();
+
+                    File.Delete(file3);
+                }
+
+                ByteStream.PutInt32(fs, tmp.Length);
+
+                if(tmp.Length > 0) 
+                {
+                    fs.Write(tmp, 0, tmp.Length);
+                }
+            }
+
+            len = this.sigdates.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MySigDate t = (MySigDate)this.sigdates[i];
+
+                ByteStream.PutByte(fs, 0x07);
+
+                ByteStream.PutInt16(fs, (short)t.page);
+                ByteStream.PutInt16(fs, (short)t.pdraw.X);
+                ByteStream.PutInt16(fs, (short)t.pdraw.Y);
+
+                byte[] tmp = encode.GetBytes(t.link);                
+                int flen = tmp.Length;
+
+                ByteStream.PutInt16(fs, (short )flen);
+                fs.Write(tmp, 0, flen);
+
+                tmp = encode.GetBytes(t.name);                
+                flen = tmp.Length;
+
+                ByteStream.PutInt16(fs, (short )flen);
+                fs.Write(tmp, 0, flen);
+
+                tmp = encode.GetBytes(t.format);                
+                flen = tmp.Length;
+
+                ByteStream.PutInt16(fs, (short)flen);
+                fs.Write(tmp, 0, flen);
+
+                ByteStream.PutDateTime(fs, t.dshow);
+                ByteStream.PutByte(fs, (byte)t.fnum);
+                ByteStream.PutInt32(fs, t.c_text.ToArgb());
+            }
+
+            //下面的 Byte=0x00 有争议
+            ByteStream.PutByte(fs, 0x00);
+            fs.Close();
+        }
+
+        //======================================================================
+
+        public void TextIn(string text)
+        {
+            TextIn(text, false);
+        }
+
+        public void TextIn(string text, bool append)
+        {
+            byte[] data = System.Convert.FromBase64String(text);
+            DataIn(data, append);
+        }
+
+        //======================================================================
+
+        public void DataIn(byte[] data)
+        {
+            DataIn(data, false);
+        }
+
+        public void DataIn(byte[] data, bool append)
+        {
+            string tmp = Path.GetTempFileName();
+            RawFile.Write(tmp, data);
+
+            FileIn(tmp, append);
+            File.Delete(tmp);
+        }
+
+        //======================================================================
+
+        public void FileIn(string fname)
+        {
+            FileIn(fname, false);
+        }
+
+        public void FileIn(string fname, bool append)
+        {
+            if(append == false) 
+            {
+                this.Reset(this.device.name);
+            }
+
+            if(File.Exists(fname) == true) 
+            {
+                Bitmap bmp = new Bitmap(1, 1);
+                Graphics g = Graphics.FromImage(bmp);
+                UTF8Encoding encode = new UTF8Encoding();
+
+                FileStream fs = new FileStream(fname, FileMode.Open, FileAccess.Read);
+
+                CanvasHead head = new CanvasHead();
+                FileHead temp = new FileHead(head);
+
+                temp.Read(fs);
+                head.Test(temp);
+
+                int pre = this.state.page.total;
+                ArrayList afonts = new ArrayList(); //临时
+
+                ArrayList mylist0 = new ArrayList();
+                int pl0 = this.contents.Count;
+
+                bool ends = true;
+                while(true) 
+                {
+                    byte mark = ByteStream.GetByte(fs);
+
+                    switch(mark) 
+                    {
+                        case 0x00:
+                            ends = false;
+                        break;
+
+                        //=============================================
+
+                        case 0xFF:
+                            int xx = ByteStream.GetInt32(fs);
+                            int yy = ByteStream.GetInt32(fs);
+
+                            if(append == false) 
+                            {
+                                this.Reset(this.device.name, xx, yy);
+                            }
+                        break;
+
+                        case 0xFE:
+                            int pp = ByteStream.GetInt16(fs);
+
+                            for(int i = 0; i < pp; i ++) 
+                            {
+                                int w = ByteStream.GetInt32(fs);
+                                int h = ByteStream.GetInt32(fs);
+
+                                this.state.page.SetSize(pre + i + 1, new Size(w, h));
+                            }
+
+                            //Version < Canvas 1.1 
+                            if((temp.VerMajor == 0x01) && (temp.VerMinor == 0x00)) 
+                            {
+                                for(int i = 0; i < pp; i ++) 
+                                    this.state.page.SetRender(pre + i + 1, (CanvasRenderMode)(int)CanvasRenderMode.RenderByGroup);
+                            }
+                        break;
+
+                        case 0xFD:
+                            // Version 1.1
+                            int pager = ByteStream.GetInt16(fs);
+
+                            for(int i = 0; i < pager; i ++) 
+                            {
+                                byte render = ByteStream.GetByte(fs);
+                                this.state.page.SetRender(pre + i + 1, (CanvasRenderMode)render);
+                            }
+                        break;
+
+                        //=============================================
+
+                        case 0x01:
+                            int flen = ByteStream.GetInt16(fs);
+
+                            byte[] barr = new byte[flen];
+                            fs.Read(barr, 0, flen);
+
+                            string name = encode.GetString(barr, 0, flen);
+                            int size = (int)ByteStream.GetByte(fs);
+
+                            byte opt = ByteStream.GetByte(fs);
+                            bool bold = ((opt & 1) == 1) ? true : false;
+                            bool under = ((opt & 2) == 2) ? true : false;
+                            bool italic = ((opt & 4) == 4) ? true : false;
+                            bool super = ((opt & 16) == 16) ? true : false;
+                            bool sub = ((opt & 32) == 32) ? true : false;
+
+                            int f = this.LoadFont(name, size, bold, under, italic, super, sub);
+                            afonts.Add(f);
+
+                        break;
+
+                        //=============================================
+
+                        case 0x02:
+                            MyWord o1 = new MyWord();
+
+                            o1.page = pre + ByteStream.GetInt16(fs);
+
+                            o1.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            o1.pdraw.Y = (int)ByteStream.GetInt16(fs);
+
+                            o1.fnum = (int)afonts[ByteStream.GetByte(fs)];
+                            o1.c_text = Color.FromArgb(ByteStream.GetInt32(fs));
+
+                            int wlen = ByteStream.GetInt16(fs);
+
+                            byte[] larr = new byte[wlen];
+                            fs.Read(larr, 0, wlen);
+
+                            o1.text = encode.GetString(larr, 0, wlen);
+                            o1.sdraw = this.TextSize(o1.text, (MyFont)this.fonts[o1.fnum], this.device.paper.ppi.Height, g);
+
+                            this.Dirty(o1.page, this.ColorTest(o1.c_text));
+                            this.contents.Add(o1);
+                        break;
+
+                        case 0x03:
+                            MyLine o3 = new MyLine();
+
+                            o3.page = pre + ByteStream.GetInt16(fs);
+
+                            o3.a.X = (int)ByteStream.GetInt16(fs);
+                            o3.a.Y = (int)ByteStream.GetInt16(fs);
+
+                            o3.b.X = (int)ByteStream.GetInt16(fs);
+                            o3.b.Y = (int)ByteStream.GetInt16(fs);
+
+                            o3.wide = ByteStream.GetInt16(fs);
+                            o3.c_line = Color.FromArgb(ByteStream.GetInt32(fs));
+
+                            this.Dirty(o3.page, this.ColorTest(o3.c_line));
+                            this.contents.Add(o3);
+                        break;
+
+                        case 0x04:
+                            MyPoly o7 = new MyPoly();
+
+                            o7.page = pre + ByteStream.GetInt16(fs);
+
+                            int npt = ByteStream.GetInt16(fs);
+                            o7.points = new Point[npt];
+
+                            for(int i = 0; i < npt; i ++) 
+                            {
+                                o7.points[i].X = (int)ByteStream.GetInt16(fs );
+                                o7.points[i].Y = (int)ByteStream.GetInt16(fs );
+                            }
+
+                            o7.wide = ByteStream.GetInt16(fs);
+
+                            byte op2 = ByteStream.GetByte(fs);
+                            if((op2 & 1) == 1) o7.d_line = true;
+                            if((op2 & 2) == 2) o7.d_fill = true;
+
+                            o7.c_line = Color.FromArgb(ByteStream.GetInt32(fs));
+                            o7.c_fill = Color.FromArgb(ByteStream.GetInt32(fs));
+
+                            if(o7.d_line == true) 
+                            {
+                                this.Dirty(o7.page, this.ColorTest(o7.c_line));
+                            }
+
+                            if(o7.d_fill == true) 
+                            {
+                                this.Dirty(o7.page, this.ColorTest(o7.c_fill));
+                            }
+
+                            this.contents.Add(o7);
+                        break;
+
+                        case 0x05:
+                            MyImage o6 = new MyImage();
+
+                            o6.page = pre + ByteStream.GetInt16(fs);
+
+                            o6.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            o6.pdraw.Y = (int)ByteStream.GetInt16(fs);
+
+                            o6.sdraw.Width = (int)ByteStream.GetInt16(fs);
+                            o6.sdraw.Height = (int)ByteStream.GetInt16(fs);
+
+                            byte mode = ByteStream.GetByte(fs);
+                            switch(mode) 
+                            {
+                                case 0x00:
+                                    int refer = ByteStream.GetInt16(fs);
+
+                                    //Version < Canvas 1.1
+                                    if((temp.VerMajor == 0x01) && (temp.VerMinor == 0x00)) 
+                                    {
+                                        o6.refer = (int)mylist0[refer];
+                                    }
+                                    else 
+                                    {
+                                        o6.refer = pl0 + refer;
+                                    }
+                                break;
+
+                                case 0x01:
+                                    int size2 = ByteStream.GetInt32(fs);
+                                    CheckRecordLength(fs, size2, fname);
+
+                                    byte[] data = new byte[size2];
+                                    fs.Read(data, 0, size2);
+
+                                    string file3 = Path.GetTempFileName();
+
+                                    FileStream fs3 = new FileStream(file3, FileMode.Create, FileAccess.Write);
+                                    fs3.Write(data, 0, size2);
+                                    fs3.Close();
+
+                                    o6.bshow = Picture.SafeLoad(file3);
+                                    File.Delete(file3);
+                                break;
+                            }
+
+                            this.Dirty(o6.page, 2);
+
+                            //Version < Canvas 1.1
+                            //为了支持旧的文件格式
+                            mylist0.Add(this.contents.Count);
+                            this.contents.Add(o6);
+                        break;
+
+                        // Version 1.22 - 2008-05-12
+
+                        case 0x06:
+                            MySigCap o8 = new MySigCap();
+
+                            o8.page = pre + ByteStream.GetInt16(fs);
+
+                            o8.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            o8.pdraw.Y = (int)ByteStream.GetInt16(fs);
+
+                            o8.sdraw.Width = (int)ByteStream.GetInt16(fs);
+                            o8.sdraw.Height = (int)ByteStream.GetInt16(fs);
+
+                            int nlen = ByteStream.GetInt16(fs);
+
+                            byte[] narr = new byte[nlen];
+                            fs.Read(narr, 0,  nlen);
+
+                            o8.name = encode.GetString(narr, 0,  nlen);
+
+                            o8.system = ByteStream.GetBoolean(fs);
+                            o8.certify = ByteStream.GetBoolean(fs);
+
+                            o8.c_ink = Color.FromArgb(ByteStream.GetInt32(fs));
+                            o8.signed = ByteStream.GetBoolean(fs);
+
+                            int size3 = ByteStream.GetInt32(fs);
+                            CheckRecordLength(fs, size3, fname);
+
+                            if(size3 > 0) 
+                            {
+                                byte[] bb = new byte[size3];
+                                fs.Read(bb, 0, size3);
+
+                                string file3 = Path.GetTempFileName();
+
+                                FileStream fs3 = new FileStream(file3, FileMode.Create, FileAccess.Write);
+                                fs3.Write(bb, 0, size3);
+                                fs3.Close();
+
+                                o8.bshow = Picture.SafeLoad(file3);
+                                File.Delete(file3);
+                            }
+
+                            while(this.FindSigCap(o8.name) != null) 
+                            {
+                                o8.name += "_";
+                            }
+
+                            this.Dirty(o8.page, this.ColorTest(o8.c_ink));
+                            this.sigcaps.Add(o8);
+                        break;
+
+                        case 0x07:
+                            MySigDate o9 = new MySigDate();
+
+                            o9.page = pre + ByteStream.GetInt16(fs);
+
+                            o9.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            o9.pdraw.Y = (int)ByteStream.GetInt16(fs);
+
+                            int klen = ByteStream.GetInt16(fs);
+
+                            byte[] karr = new byte[klen];
+                            fs.Read(karr, 0, klen);
+
+                            o9.link = encode.GetString(karr, 0, klen);
+
+                            int nlen2 = ByteStream.GetInt16(fs);
+
+                            byte[] narr2 = new byte[nlen2];
+                            fs.Read(narr2, 0, nlen2);
+
+                            o9.name = encode.GetString(narr2, 0, nlen2);
+
+                            int flen2 = ByteStream.GetInt16(fs);
+
+                            byte[] farr2 = new byte[flen2];
+                            fs.Read(farr2, 0, flen2);
+
+                            o9.format = encode.GetString(farr2, 0, flen2);
+
+                            o9.dshow = ByteStream.GetDateTime(fs);
+
+                            o9.fnum = (int)afonts[ByteStream.GetByte(fs)];
+                            o9.c_text = Color.FromArgb(ByteStream.GetInt32(fs));
+
+                            o9.sdraw = this.TextSize(o9.text, (MyFont)this.fonts[o9.fnum], this.device.paper.ppi.Height, g);
+
+                            while(this.FindSigDate(o9.name) != null) 
+                            {
+                                o9.name += "_";
+                            }
+
+                            this.Dirty(o9.page, this.ColorTest(o9.c_text));
+                            this.sigdates.Add(o9);
+                        break;
+
+                        default:
+                        throw new System.Exception("Library.Canvas - Unknown record type in file \"" + fname + "\"");
+                    }
+
+                    if(ends == false) break;
+                }
+
+                fs.Close();
+
+                g.Dispose();
+                bmp.Dispose();
+
+                return;
+            }
+
+            throw new System.Exception("Library.Canvas - File \"" + fname + "\" not found");
+        }
+
+        private static void CheckRecordLength(FileStream fs, int size, string fname)
+        {
+            if(size < 0 || size > fs.Length - fs.Position) 
+            {
+                throw new System.Exception("Library.Canvas - Invalid record length in file \"" + fname + "\"");
+            }
+        }
+
+        //======================================================================
+
+        public void Import(Canvas canvas)
+        {
+            Import(canvas, false);
+        }
+
+        public void Import(Canvas canvas, bool append)
+        {
+            if(append == false) 
+            {
+                this.Reset(this.device.name, canvas.PageSizeWidth, canvas.PageSizeHeight);
+            }
+
+            int i, len;
+
+            int pre = this.state.page.total;
+            ArrayList fonts2 = new ArrayList(); //临时
+
+            int pl0 = this.contents.Count;
+
+            len = canvas.state.page.total;
+            for(i = 0; i < len; i ++) 
+            {
+                this.state.page.SetSize(pre + i + 1, canvas.state.page.GetSize(i + 1));
+                this.state.page.SetRender(pre + i + 1, canvas.state.page.GetRender(i + 1));
+            }
+
+            len = canvas.fonts.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MyFont f = (MyFont)canvas.fonts[i];
+                fonts2.Add(this.LoadFont(f.name, f.size, f.bold, f.under, f.italic, f.super, f.sub));
+            }
+
+            len = canvas.contents.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MyContent o = (MyContent)canvas.contents[i];
+
+                if(o is MyWord) 
+                {
+                    MyWord w = (MyWord)o;
+
+                    MyWord w2 = w.Clone();
+                    w2.page += pre;
+                    w2.fnum = (int)fonts2[w2.fnum];
+
+                    this.Dirty(w2.page, this.ColorTest(w2.c_text));
+                    this.contents.Add(w2);
+                }
+
+                if(o is MyLine) 
+                {
+                    MyLine w = (MyLine)o;
+
+                    MyLine w2 = w.Clone();
+                    w2.page += pre;
+
+                    this.Dirty(w2.page, this.ColorTest(w2.c_line));
+                    this.contents.Add(w2);
+                }
+
+                if(o is MyPoly) 
+                {
+                    MyPoly w = (MyPoly)o;
+
+                    MyPoly w2 = w.Clone();
+                    w2.page += pre;
+
+                    if(w2.d_line == true) 
+                    {
+                        this.Dirty(w2.page, this.ColorTest(w2.c_line));
+                    }
+
+                    if(w2.d_fill == true) 
+                    {
+                        this.Dirty(w2.page, this.ColorTest(w2.c_fill));
+                    }
+
+                    this.contents.Add(w2);
+                }
+
+                if(o is MyImage) 
+                {
+                    MyImage w = (MyImage)o;
+                    MyImage w2 = w.Clone();
+
+                    w2.page += pre;
+
+                    //没有整体显示的图片
+                    //不会被索引对象
+                    //当本图为引用时
+
+                    if(w2.refer != -1) 
+                    {
+                        int n = w2.refer + pl0;
+                        MyImage w3 = (MyImage)this.contents[n];
+
+                        if(w3.refer != -1) 
+                        {
+                            n = w3.refer;
+                        }
+
+                        w2.refer = n;
+                    }
+                    else if(w2.crc != 0L) 
+                    {
+                        for(int j = 0; j < pl0; j ++) 
+                        {
+                            MyContent p = (MyContent)this.contents[j];
+                            if(p is MyImage) 
+                            {
+                                MyImage w3 = (MyImage)p;
+
+                                if(w3.crc == w2.crc) 
+                                {
+                                    w2.refer = j;
+                                    w2.crc = 0L;
+                                    w2.cache = false;
+                                    w2.bshow = null;
+
+                                    break;
+                                }
+                            }
+                        }
+                    }
+
+                    this.Dirty(w2.page, 2);
+                    this.contents.Add(w2);
+                }
+            }
+
+            len = canvas.sigcaps.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MySigCap w = (MySigCap)canvas.sigcaps[i];
+                MySigCap w2 = w.Clone();
+
+                w2.page += pre;
+
+                if(this.FindSigCap(w2.name) != null) 
+                {
+                    throw new System.Exception("Library.Canvas.Import [SigCap] - Duplicate name \"" + w2.name + "\"");
+                }
+
+                this.Dirty(w2.page, this.ColorTest(w2.c_ink));
+                this.sigcaps.Add(w2);
+            }
+
+            len = canvas.sigdates.Count;
+            for(i = 0; i < len; i ++) 
+            {
+                MySigDate w = (MySigDate)canvas.sigdates[i];
+                MySigDate w2 = w.Clone();
+
+                w2.page += pre;
+                w2.fnum = (int)fonts2[w2.fnum];
+
+                if(this.FindSigDate(w2.name) != null) 
+                {
+                    throw new System.Exception("Library.Canvas.Import [SigDate] - Duplicate name \"" + w2.name + "\"");
+                }
+
+                this.Dirty(w2.page, this.ColorTest(w2.c_text));
+                this.sigdates.Add(w2);
+            }
+        }
+
+        //======================================================================
+
+        public void ExportToPDF(string fname)
+        {
+            ExportToPDF(fname, false);
+        }
+
+        //======================================================================
+    }
+}
