@@ -499,7 +499,7 @@ namespace NETUpdate
                 string[] dirs = Directory.GetDirectories(fpath, "*.*");
                 foreach (string dir in dirs)
                 {
-                    result += ReadFolder(rpath, dir + "\\", do_status);
+                    result += ReadFolder(rpath, dir + Path.DirectorySeparatorChar, do_status);
                 }
             }
             return result;
@@ -841,7 +841,7 @@ namespace NETUpdate
                     string filename = BuildPath + the_file;
                     try
                     {
-                        System.IO.Directory.CreateDirectory(filename.Substring(0, filename.LastIndexOf("\\")));
+                        System.IO.Directory.CreateDirectory(filename.Substring(0, filename.LastIndexOfAny(new[] { '\\', '/' })));
                         if (File.Exists(filename))
                         {
                             if ((File.GetAttributes(filename) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
