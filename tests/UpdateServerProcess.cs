@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 
 namespace Tests
 {
@@ -36,9 +37,14 @@ namespace Tests
 		/// </summary>
 		public void Put(string package, string name, string text)
 		{
+			Put(package, name, Encoding.UTF8.GetBytes(text));
+		}
+
+		public void Put(string package, string name, byte[] bytes)
+		{
 			string file = Path.Combine(Root, package.Replace('\\', '/'), name);
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			File.WriteAllText(file, text);
+			File.WriteAllBytes(file, bytes);
 		}
 
 		public void Dispose()
@@ -50,7 +56,7 @@ namespace Tests
 
 	public static class Temp
 	{
-		public static string Bin = AppDomain.CurrentDomain.BaseDirectory;
+		public static string Bin = Path.GetDirectoryName(typeof(Temp).Assembly.Location);
 
 		public static string Folder()
 		{

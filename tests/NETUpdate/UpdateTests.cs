@@ -1,12 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml;
 using Library;
 using NETUpdate;
 using Xunit;
@@ -15,7 +13,7 @@ namespace Tests.NETUpdate
 {
 	public class UpdateTests
 	{
-		private const string AppScript = "#!/bin/sh\necho $0 > \"$(dirname \"$0\")/ran.txt\"\n";
+		public const string AppScript = "#!/bin/sh\necho $0 > \"$(dirname \"$0\")/ran.txt\"\n";
 
 		[Theory]
 		[InlineData(new string[0], "This program must be invoked\r\nfrom another program.")]
@@ -31,35 +29,27 @@ namespace Tests.NETUpdate
 		[Fact]
 		public void UpdateRunFetchesChangedFilesAndStartsTheApp()
 		{
-			using (UpdateServerProcess server = new UpdateServerProcess("G=secret"))
+			using (UpdateRun run = new UpdateRun())
 			{
-				string app = Temp.Folder();
-				foreach (string f in Directory.GetFiles(Temp.Bin))
-				{
-					string name = Path.GetFileName(f);
-					if (name.StartsWith("NETUpdate.exe") || name == "Library.dll" || name.StartsWith("System.")) File.Copy(f, app + name);
-				}
-				File.WriteAllText(app + "App", "#!/bin/sh\necho old\n");
-				Process.Start("chmod", "+x " + app + "App").WaitForExit();
-				File.WriteAllText(app + "Other", AppScript);
-				Process.Start("chmod", "+x " + app + "Other").WaitForExit();
-				server.Put("1.1\\App", "App", AppScript);
+				string app = run.App;
+				Executable(app + "App", "#!/bin/sh\necho old\n");
+				Executable(app + "Other", AppScript);
+				run.Server.Put("1.1\\App", "App", AppScript);
 				string text = new StringBuilder().Insert(0, "a line of text that repeats\r\n", 200).ToString();
-				server.Put("1.1\\App", "sub/new.txt", text);
-				server.Put("1.1", "App.script", "Result \"App\"\r\n");
+				run.Server.Put("1.1\\App", "sub/new.txt", text);
 
-				RunNETUpdate(app, "30", server.Url, "G", "secret", "1.1\\App");
+				run.Start("Result \"App\"\r\n");
 				Assert.Equal(AppScript, File.ReadAllText(app + "App"));
 				Assert.Equal(text, File.ReadAllText(app + "sub/new.txt"));
 				Assert.Equal(app + "App", WaitRead(app + "ran.txt"));
-				Assert.Contains("Update file \"sub\\new.txt\"", LogPart(app, "Activity"));
-				Assert.Equal(String.Empty, LogPart(app, "ErrorLog"));
+				Assert.Contains("Update file \"sub\\new.txt\"", run.LogPart("Activity"));
+				Assert.Equal(String.Empty, run.LogPart("ErrorLog"));
 
 				// A sixth argument names the app to start instead of the script's result.
 				File.Delete(app + "ran.txt");
-				RunNETUpdate(app, "30", server.Url, "G", "secret", "1.1\\App", app + "Other");
+				run.Start("Result \"App\"\r\n", app + "Other");
 				Assert.Equal(app + "Other", WaitRead(app + "ran.txt"));
-				Assert.Equal(String.Empty, LogPart(app, "Activity"));
+				Assert.Equal(String.Empty, run.LogPart("Activity"));
 			}
 		}
 
@@ -68,14 +58,13 @@ namespace Tests.NETUpdate
 		[InlineData("secret", "Gone", "MessageBoxForm: This software has been retired.\r\n\r\nPlease uninstall it, then contact\r\nyour provider for a new version.", "Package \"1.1\\Gone\" not found")]
 		public void ServerErrorAsksToRetryThenEnds(string key, string package, string end, string fatal)
 		{
-			using (UpdateServerProcess server = new UpdateServerProcess("G=secret"))
+			using (UpdateRun run = new UpdateRun())
 			{
-				server.Put("1.1\\App", "App", AppScript);
-				string app = Temp.Folder();
+				run.Server.Put("1.1\\App", "App", AppScript);
 				Ui ui = new Ui(f => f is FormRetryFail ? DialogResult.Abort : DialogResult.OK);
-				ui.Run(() => Application.Run(NewForm(app, server.Url, key, package)));
+				ui.Run(() => Application.Run(run.Form(key, package)));
 				Assert.Equal(new[] { "FormRetryFail: ", end }, ui.Seen.ConvertAll(s => s.StartsWith("FormRetryFail") ? "FormRetryFail: " : s));
-				Assert.Equal(fatal, LogPart(app, "ErrorFatal"));
+				Assert.Equal(fatal, run.LogPart("ErrorFatal"));
 			}
 		}
 
@@ -84,9 +73,8 @@ namespace Tests.NETUpdate
 		{
 			string app = Temp.Folder();
 			File.WriteAllText(app + "App", "x");
-			FormMain form = NewForm(app, "http://127.0.0.1:1/", "K", "App");
 			ScriptEngine engine = (ScriptEngine)typeof(FormMain).GetMethod("GetEngine", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(form, new object[] { "G", "K", "1.1", "App", app, "", null, null, null, null });
+				.Invoke(new FormMain(), new object[] { "G", "K", "1.1", "App", app, "", null, null, null, null });
 			Packet bank = new Packet();
 			object result = engine.Process(
 				"FileExist \"App\" have\r\n" +
@@ -104,44 +92,17 @@ namespace Tests.NETUpdate
 			Assert.Equal("Line 6 Bogus {Unknown command}\r\nLine 8 FileExist {Wrong number of parameters}\r\n", bank.GetString("ErrorLog"));
 		}
 
-		private static FormMain NewForm(string app, string url, string key, string package)
+		internal static void Executable(string file, string text)
 		{
-			FormMain form = new FormMain();
-			form.Timeout = 30;
-			form.URL = url;
-			form.TheGate = "G";
-			form.TheKey = key;
-			form.GroupName = "1.1";
-			form.BuildName = package;
-			form.RPath = app;
-			form.BuildPath = app;
-			return form;
+			File.WriteAllText(file, text);
+			Process.Start("chmod", "+x \"" + file + "\"").WaitForExit();
 		}
 
-		private static void RunNETUpdate(string app, params string[] args)
-		{
-			ProcessStartInfo psi = new ProcessStartInfo("mono", app + "NETUpdate.exe " + String.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")));
-			psi.UseShellExecute = false;
-			Process p = Process.Start(psi);
-			Assert.True(p.WaitForExit(60000), "NETUpdate did not end");
-		}
-
-		private static string WaitRead(string file)
+		internal static string WaitRead(string file)
 		{
 			for (int i = 0; i < 100 && !File.Exists(file); i++) Thread.Sleep(100);
 			Thread.Sleep(100);
 			return File.ReadAllText(file).Trim();
-		}
-
-		/// <summary>
-		/// A part of the log NETUpdate.XML, decoded.
-		/// </summary>
-		private static string LogPart(string app, string part)
-		{
-			XmlDocument doc = new XmlDocument();
-			doc.Load(app + "NETUpdate.XML");
-			XmlElement e = doc.DocumentElement[part];
-			return e == null ? String.Empty : Encoding.UTF8.GetString(Convert.FromBase64String(e.InnerText.Trim()));
 		}
 	}
 }

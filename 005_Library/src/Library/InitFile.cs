@@ -38,7 +38,7 @@ namespace Library
 			{
 				sb.Append(de.Key + "=" + de.Value + "\r\n");
 			}
-			File.WriteAllText(file, sb.ToString(), Encoding.UTF8);
+			File.WriteAllText(file, sb.ToString());
 		}
 
 		public bool Exists(string token)

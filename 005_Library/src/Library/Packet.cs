@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Text;
 using System.Xml;
 
@@ -33,6 +34,40 @@ namespace Library
 		public string GetString(string key)
 		{
 			return MyConvert.ToString(items[key]);
+		}
+
+		public bool GetBoolean(string key)
+		{
+			return Convert.ToBoolean(Value(key), CultureInfo.InvariantCulture);
+		}
+
+		public DateTime GetDateTime(string key)
+		{
+			return Convert.ToDateTime(Value(key), CultureInfo.InvariantCulture);
+		}
+
+		public decimal GetDecimal(string key)
+		{
+			return Convert.ToDecimal(Value(key), CultureInfo.InvariantCulture);
+		}
+
+		public int GetInt32(string key)
+		{
+			return Convert.ToInt32(Value(key), CultureInfo.InvariantCulture);
+		}
+
+		public long GetInt64(string key)
+		{
+			return Convert.ToInt64(Value(key), CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// The value of a key, or null where it is missing or empty text.
+		/// </summary>
+		private object Value(string key)
+		{
+			object o = items[key];
+			return o is string && ((string)o).Trim().Length == 0 ? null : o;
 		}
 
 		/// <summary>

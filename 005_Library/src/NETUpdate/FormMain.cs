@@ -677,7 +677,7 @@ namespace NETUpdate
                 if (words.Count == 1)
                 {
                     string temp = BuildPath + GetString((TextParseWord)words[0], bank);
-                    int slash = temp.LastIndexOf('\\');
+                    int slash = temp.LastIndexOfAny(new[] { '\\', '/' });
                     string folder = temp.Substring(0, slash + 1);
                     string filter = temp.Substring(slash + 1);
                     string[] filenames = Directory.GetFiles(folder, filter);
@@ -937,6 +937,7 @@ namespace NETUpdate
             private void CopyFolder(Packet bank, string path_from, string path_to)
             {
                 bank["Activity"] = bank.GetString("Activity") + "Copy folder \"" + path_from + "\" to \"" + path_to + "\" \r\n";
+                Directory.CreateDirectory(path_to);
                 string[] files = Directory.GetFiles(path_from, "*.*");
                 foreach (string file in files)
                 {
@@ -1027,7 +1028,7 @@ namespace NETUpdate
                 {
                     string path = WorkPath.FolderBuild(WorkPathType.Local, TheGate, BuildName);
                     string temp = path + GetString((TextParseWord)words[0], bank);
-                    int slash = temp.LastIndexOf('\\');
+                    int slash = temp.LastIndexOfAny(new[] { '\\', '/' });
                     string folder = temp.Substring(0, slash + 1);
                     string filter = temp.Substring(slash + 1);
                     string[] filenames = Directory.GetFiles(folder, filter);
@@ -1225,6 +1226,7 @@ namespace NETUpdate
                             {
                                 File.SetAttributes(t_file, File.GetAttributes(t_file) & ~FileAttributes.ReadOnly);
                             }
+                            File.Delete(t_file);
                             File.Move(f_file, t_file);
                         }
                         else
