@@ -605,9 +605,9 @@ namespace Library
             {
                 //Create the data for all columns to this one
                 InfoColumn addcol = state.DefInfoColumn(this.PageNumber);
-                // Every padded entry is the same addcol object.
+                // Every padded entry is a copy of addcol.
                 while (cnum > state.column.list.Count)
-                    state.column.list.Add(addcol);
+                    state.column.list.Add(new InfoColumn(addcol));
             }
             InfoColumn data = (InfoColumn)state.column.list[cnum - 1];
             data.width = width;
@@ -644,7 +644,7 @@ namespace Library
                 //Create the data for all columns to this one
                 InfoColumn addcol = state.DefInfoColumn(this.PageNumber);
                 while (cnum > state.column.list.Count)
-                    state.column.list.Add(addcol);
+                    state.column.list.Add(new InfoColumn(addcol));
             }
             InfoColumn data = (InfoColumn)state.column.list[cnum - 1];
             data.space = space;

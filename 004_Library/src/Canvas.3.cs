@@ -7,16 +7,6 @@ using System.Collections;
 using System.Globalization;
 using System.Windows.Forms;
 
-using LibPrinter;
-using LibTextForm;
-using LibUIThunk;
-using LibAssembly;
-using LibPopup;
-using LibLanguage;
-using LibMyConvert;
-using LibResource;
-using LibImaging;
-
 namespace Library
 {
 	public partial class Canvas
@@ -32,8 +22,8 @@ namespace Library
 			// FileMode.Create replaces any existing file of the same name.
 			FileStream fs = new FileStream(fname, FileMode.Create, FileAccess.Write);
 			DateTime today = DateTime.Now;
-			// The title is the part after the last backslash; a name without one is used whole.
-			string atitle = fname.Substring(fname.LastIndexOf('\\')+1);
+			// The title is the part after the last backslash or slash; a name without one is used whole.
+			string atitle = fname.Substring(fname.LastIndexOfAny(new char[] {'\\', '/'})+1);
 
 			int i,j,k,m,n;
 
@@ -541,7 +531,7 @@ namespace Library
 				int transparent_black = 0;
 				// With this render mode, content is drawn in passes k = 1..4, one content type per
 				// pass; otherwise a single pass k = 0 draws everything in list order.
-				if ( pp.render == MyRender.Transparent_Black )
+				if ( pp.render == CanvasRenderMode.RenderByPage )
 					transparent_black = 4;
 
 				// 每一種東西
@@ -722,9 +712,9 @@ namespace Library
 										int mycode = ch;
 										// The bullet character is written as code 0x95.
 										if ( mycode==0x2022 ) ch = 0x95;
-										// Codes below 0x200 become a three-digit octal escape, so
+										// Codes below 0x100 become a three-digit octal escape, so
 										// 0x95 gives \225; higher codes are dropped from the text.
-										if ( ch<0x200 ) codeok = "\\"+ToOctal(ch).PadLeft(3, '0');
+										if ( ch<0x100 ) codeok = "\\"+ToOctal(ch).PadLeft(3, '0');
 										text = text.Substring(0, m-1) + codeok + text.Substring(m);
 									}
 								}

@@ -6,17 +6,6 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Text;
 
-using LibFileHead;
-using LibCRC16;
-using LibCRC32;
-using LibPrinter;
-using LibPicture;
-using LibPopup;
-using LibAssembly;
-using LibByteStream;
-using LibUtilSwap;
-using LibCanvasTemp;
-
 namespace Library
 {
 	public partial class Canvas
@@ -898,8 +887,8 @@ namespace Library
 						MyImage image=(MyImage)mc;
 						int keeper=-1;
 						// Later images may share this image's data through refer. The first of
-						// them takes over crc, cache and bshow, and the other sharers are pointed
-						// at it. The data is freed only when no other image shares it.
+						// them takes over crc, cache and a copy of bshow (the deleted image disposes
+						// its own when collected), and the other sharers are pointed at it.
 						for(int index3=index1;index3<index2;index3++)
 						{
 							MyContent mc2=(MyContent)contents[index3];
@@ -913,8 +902,8 @@ namespace Library
 									{
 										image2.crc=image.crc;
 										image2.cache=image.cache;
-										image2.bshow=image.bshow;
-										keeper=index3;
+										image2.bshow=new Bitmap(image.bshow);
+										keeper=index3-1;
 									}
 								}
 								else if(image2.refer>index)

@@ -16,7 +16,8 @@ public enum CanvasRenderMode
 public enum CanvasPrintPos
 {
 	UpperLeft,
-	LowerLeft
+	LowerLeft,
+	UpperCenter, UpperRight, CenterLeft, CenterCenter, CenterRight, LowerCenter, LowerRight
 }
 
 namespace Library
@@ -768,11 +769,8 @@ namespace Library
 					// to keep precision, so 850 becomes 12240.
 					device.paper.size.Width  = ps.DefaultPageSettings.PaperSize.Width  * 1440 / 100;
 					device.paper.size.Height = ps.DefaultPageSettings.PaperSize.Height * 1440 / 100;
-					Graphics g = ps.CreateMeasurementGraphics();
-					g.PageUnit = GraphicsUnit.Pixel;
-					device.paper.ppi.Width  = (int)(g.DpiX);
-					device.paper.ppi.Height = (int)(g.DpiY);
-					g.Dispose();
+					device.paper.ppi.Width  = ps.DefaultPageSettings.PrinterResolution.X;
+					device.paper.ppi.Height = ps.DefaultPageSettings.PrinterResolution.Y;
 				}
 				else
 				{

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Collections;
 using System.Runtime.InteropServices;
 
-using LibFileHead;
-
 namespace Library
 {
     public partial class Canvas
@@ -177,7 +175,7 @@ namespace Library
                         if(data == null) 
                         {
                             string tmp = Path.GetTempFileName();
-                            Canvas.ImageSave(w.bshow, tmp);
+                            this.ImageSave(w.bshow, tmp);
 
                             FileStream fs4 = new FileStream(tmp, FileMode.Open, FileAccess.Read);
                                 int clen = (int)fs4.Length;
@@ -231,7 +229,7 @@ namespace Library
                 if(t.bshow != null) 
                 {
                     string file3 = Path.GetTempFileName();
-                    Canvas.ImageSave(t.bshow, file3);
+                    this.ImageSave(t.bshow, file3);
 
                     FileStream fs3 = new FileStream(file3, FileMode.Open, FileAccess.Read);
                     flen = (int)fs3.Length;

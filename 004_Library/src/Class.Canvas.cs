@@ -174,15 +174,16 @@ namespace Library
 #if ! __MonoCS__
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
-            g.PageUnit = GraphicsUnit.Pixel;
+            g.PageUnit = GraphicsUnit.Point;
 #endif
             int cliph_page_width = page.size.Width * page_hppi / 1440;
             int cliph_page_height = page.size.Height * page_vppi / 1440;
             int paper_hppi = device.paper.size.Width * device.paper.ppi.Width / 1440;
             int paper_vppi = device.paper.size.Height * device.paper.ppi.Height / 1440;
             if (landscape) UtilSwap.Swap(ref paper_hppi, ref paper_vppi);
-            int w = (int)g.VisibleClipBounds.Width;
-            int h = (int)g.VisibleClipBounds.Height;
+            // The printable area: the paper less its hard margins (Mono gives no VisibleClipBounds).
+            int w = paper_hppi - (int)(2 * s.HardMarginX * device.paper.ppi.Width / 100);
+            int h = paper_vppi - (int)(2 * s.HardMarginY * device.paper.ppi.Height / 100);
             int x = 0, y = 0;
             switch (this.print_pos)
             {
@@ -224,6 +225,8 @@ namespace Library
                     break;
             }
             g.ResetTransform();
+            // Pixels of the paper's resolution drawn as points: Mono draws text in points whatever the page unit.
+            g.ScaleTransform(72f / device.paper.ppi.Width, 72f / device.paper.ppi.Height);
             g.TranslateTransform((float)x, (float)y);
             if (PagePre != null) PagePre(pnum, g, page_hppi, page_vppi, this);
             int rende = 0;

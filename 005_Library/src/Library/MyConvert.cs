@@ -25,10 +25,28 @@ namespace Library
 			return DateTime.Parse(text, CultureInfo.InvariantCulture);
 		}
 
+		public static int ToInt32(string text)
+		{
+			if (text.Trim().Length == 0) return 0;
+			return Int32.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
+		}
+
 		public static long ToInt64(string text)
 		{
 			if (text.Trim().Length == 0) return 0;
 			return Int64.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
+		}
+
+		public static decimal ToDecimal(string text)
+		{
+			if (text.Trim().Length == 0) return 0;
+			return Decimal.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
+		}
+
+		public static float ToSingle(string text)
+		{
+			if (text.Trim().Length == 0) return 0;
+			return Single.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
 		}
 
 		public static bool ToBoolean(string text)

@@ -71,6 +71,20 @@ namespace Library
 		}
 
 		/// <summary>
+		/// Adds the entries of text written one "Name=Value" a line; blank lines are passed over,
+		/// and any other line without "=" is an error.
+		/// </summary>
+		public void TextIn(string text)
+		{
+			foreach (string line in text.Replace("\r\n", "\n").Split('\n'))
+			{
+				int p = line.IndexOf('=');
+				if (p > 0) items[line.Substring(0, p).Trim()] = line.Substring(p + 1).Trim();
+				else if (line.Trim().Length > 0) throw new Exception("Packet text line without \"Name=\": " + line);
+			}
+		}
+
+		/// <summary>
 		/// The entries as XML, without the root element: the caller wraps them in its own root.
 		/// </summary>
 		public string MarkupOut(bool indent)
