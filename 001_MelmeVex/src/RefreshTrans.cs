@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using System.Reflection;
 using Library;
-using LibSizer;
 using DataNetCommon;
 using DataNetModule;
 
@@ -131,14 +130,14 @@ namespace MelmeVex
 						DateTime dc = (DateTime)dt_trans.GetField("DateCreated");
 						long cleared_state = (long)dt_trans.GetField("ClearedState");
 						bool b = false;
-						// Only Ignore and Cleared payments reduce the balance, so Pending and
-						// Rejected payments never pay a charge. A Cleared payment uses its
+						// Only Ignore and Approved payments reduce the balance, so Pending and
+						// Declined payments never pay a charge. An Approved payment uses its
 						// clearing date as the paid date.
 						if (cleared_state == (long)ClearedState.Ignore)
 						{
 							b = true;
 						}
-						if (cleared_state == (long)ClearedState.Cleared)
+						if (cleared_state == (long)ClearedState.Approved)
 						{
 							b = true;
 							dc = (DateTime)dt_trans.GetField("DateCleared");

@@ -331,7 +331,7 @@ namespace MelmeVex
 			return r;
 		}
 		/// <summary>
-		/// Override keeps the last match's value. Any other mode sums them, for example 3 and 4
+		/// Last keeps the last match's value. Any other mode sums them, for example 3 and 4
 		/// give 7. The sum is not checked for overflow.
 		/// </summary>
 		public int GetInt32(AccountType type, int i, string n, ListAggregate mode)
@@ -342,7 +342,7 @@ namespace MelmeVex
 				if (type == item.type || type == AccountType.All)
 				{
 					int newinteger = item.data.GetPacket("Day", i).GetInt32(n);
-					if (mode == ListAggregate.Override)
+					if (mode == ListAggregate.Last)
 					{
 						r = newinteger;
 					}
@@ -362,7 +362,7 @@ namespace MelmeVex
 				if (String.Compare(item.name, name, true) == 0)
 				{
 					int newinteger = item.data.GetPacket("Day", i).GetInt32(n);
-					if (mode == ListAggregate.Override)
+					if (mode == ListAggregate.Last)
 					{
 						r = newinteger;
 					}
@@ -375,7 +375,7 @@ namespace MelmeVex
 			return r;
 		}
 		/// <summary>
-		/// Same rule as GetInt32: Override takes the last match, other modes add. For example 10.50
+		/// Same rule as GetInt32: Last takes the last match, other modes add. For example 10.50
 		/// and 2.25 give 12.75.
 		/// </summary>
 		public decimal GetDecimal(AccountType type, int i, string n, ListAggregate mode)
@@ -386,7 +386,7 @@ namespace MelmeVex
 				if (type == item.type || type == AccountType.All)
 				{
 					decimal newdecimal = item.data.GetPacket("Day", i).GetDecimal(n);
-					if (mode == ListAggregate.Override)
+					if (mode == ListAggregate.Last)
 					{
 						r = newdecimal;
 					}
@@ -406,7 +406,7 @@ namespace MelmeVex
 				if (String.Compare(item.name, name, true) == 0)
 				{
 					decimal newdecimal = item.data.GetPacket("Day", i).GetDecimal(n);
-					if (mode == ListAggregate.Override)
+					if (mode == ListAggregate.Last)
 					{
 						r = newdecimal;
 					}

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Text;
 using LibConvert = System.Convert;
 using LibPacket = Library.Packet;
-using LibDatabaseBasic = Library.DatabaseBasic;
-using LibDatabase = Library.Database;
 using LibTableBasic = Library.TableBasic;
 using LibBasicNodeData = Library.BasicNodeData;
 using LibTemplate = Library.Template;

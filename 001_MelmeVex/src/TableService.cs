@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using LibSystem = System;
 using LibPacket = Library.Packet;
-using LibDatabaseBasic = Library.DatabaseBasic;
-using LibDatabase = Library.Database;
 using LibTableBasic = Library.TableBasic;
 using ModuleData = DataNetModule.ModuleData;
 

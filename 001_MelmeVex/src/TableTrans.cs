@@ -4,7 +4,6 @@ using System.Data;
 using System.Globalization;
 using System.Text;
 using Library;
-using LibSizer;
 using DataNetModule;
 using DataNetCommon;
 
@@ -194,7 +193,7 @@ namespace MelmeVex
 					long cleared_state = (long)d.GetField("ClearedState");
 					// Ignore leaves ClearedState out of the packet entirely. Pending stores only
 					// the state. Any settled state also brings the clearing date, user, number and
-					// capture, and only Rejected adds a reason.
+					// capture, and only Declined adds a reason.
 					if (cleared_state != (long)ClearedState.Ignore)
 					{
 						p["ClearedState"] = cleared_state;
@@ -203,7 +202,7 @@ namespace MelmeVex
 							p["DateCleared"] = (DateTime)d.GetField("DateCleared");
 							p["ClearedBy"] = (string)d.GetField("ClearedBy");
 							p["ClearedNumber"] = (string)d.GetField("ClearedNumber");
-							if (cleared_state == (long)ClearedState.Rejected)
+							if (cleared_state == (long)ClearedState.Declined)
 							{
 								p["ClearedReason"] = (string)d.GetField("ClearedReason");
 							}
@@ -439,10 +438,10 @@ namespace MelmeVex
 					layout.SubToken("$CashierBranch",p.GetString("ReceivedAt"));
 					layout.SubToken("$CashierName",p.GetString("CashierName"));
 					long cleared_state = p.GetInt64("ClearedState");
-					// Clearing tokens are filled only for Cleared or Rejected. For a Cleared
+					// Clearing tokens are filled only for Approved or Declined. For an Approved
 					// payment, ClearedReason is absent from the packet.
-					if (cleared_state == (long)ClearedState.Cleared
-						|| cleared_state == (long)ClearedState.Rejected)
+					if (cleared_state == (long)ClearedState.Approved
+						|| cleared_state == (long)ClearedState.Declined)
 					{
 						layout.SubToken("$DateCleared",
 							((DateTime)p.GetDateTime("DateCleared")).ToString("d"));
@@ -629,8 +628,8 @@ namespace MelmeVex
 					h["$CashierBranch"] = p.GetString("ReceivedAt");
 					h["$CashierName"] = p.GetString("CashierName");
 					long cleared_state = p.GetInt64("ClearedState");
-					if (cleared_state == (long)ClearedState.Cleared
-						|| cleared_state == (long)ClearedState.Rejected)
+					if (cleared_state == (long)ClearedState.Approved
+						|| cleared_state == (long)ClearedState.Declined)
 					{
 						h["$DateCleared"] = ((DateTime)p.GetDateTime("DateCleared")).ToString("d");
 						h["$ClearedNumber"] = p.GetString("ClearedNumber");

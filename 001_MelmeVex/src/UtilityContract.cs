@@ -247,7 +247,7 @@ namespace MelmeVex
 			}
 			else
 			{
-				ProjectEvent pe = my_list.GetProject();
+				CloseEvent pe = my_list.GetProject();
 				if (pe != null)
 				{
 					if (pe.mode == CloseMode.Lapse)

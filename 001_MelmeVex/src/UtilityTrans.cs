@@ -1,5 +1,4 @@
 using Library;
-using LibSizer;
 using DataNetModule;
 using MelmeVex;
 

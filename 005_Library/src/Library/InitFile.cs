@@ -51,9 +51,19 @@ namespace Library
 			return tokens.Contains(token) ? (string)tokens[token] : String.Empty;
 		}
 
+		public int GetInt32(string token)
+		{
+			return MyConvert.ToInt32(GetString(token));
+		}
+
 		public void TokenSet(string token, string value)
 		{
 			tokens[token] = value;
+		}
+
+		public void TokenSet(string token, int value)
+		{
+			TokenSet(token, MyConvert.ToString(value));
 		}
 	}
 }

@@ -4,8 +4,8 @@ using System.Globalization;
 namespace Library
 {
 	/// <summary>
-	/// Text to value and back in one culture-free form, for markup and files. Empty text reads
-	/// as the type's empty value.
+	/// Values to text and back in one culture-free form, for markup, files and stored fields.
+	/// Nothing, or empty text, reads as the type's empty value (DateTime(0) for a date).
 	/// </summary>
 	public class MyConvert
 	{
@@ -14,45 +14,49 @@ namespace Library
 		public static string ToString(object value)
 		{
 			if (value == null) return String.Empty;
+			if (value is byte[]) return Convert.ToBase64String((byte[])value);
 			if (value is DateTime) return ((DateTime)value).ToString(DateFormat, CultureInfo.InvariantCulture);
 			if (value is IFormattable) return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
 			return value.ToString();
 		}
 
-		public static DateTime ToDateTime(string text)
+		public static DateTime ToDateTime(object value)
 		{
-			if (text.Trim().Length == 0) return new DateTime(0);
-			return DateTime.Parse(text, CultureInfo.InvariantCulture);
+			return Convert.ToDateTime(Value(value), CultureInfo.InvariantCulture);
 		}
 
-		public static int ToInt32(string text)
+		public static int ToInt32(object value)
 		{
-			if (text.Trim().Length == 0) return 0;
-			return Int32.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
+			return Convert.ToInt32(Value(value), CultureInfo.InvariantCulture);
 		}
 
-		public static long ToInt64(string text)
+		public static long ToInt64(object value)
 		{
-			if (text.Trim().Length == 0) return 0;
-			return Int64.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
+			return Convert.ToInt64(Value(value), CultureInfo.InvariantCulture);
 		}
 
-		public static decimal ToDecimal(string text)
+		public static decimal ToDecimal(object value)
 		{
-			if (text.Trim().Length == 0) return 0;
-			return Decimal.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
+			return Convert.ToDecimal(Value(value), CultureInfo.InvariantCulture);
 		}
 
-		public static float ToSingle(string text)
+		public static float ToSingle(object value)
 		{
-			if (text.Trim().Length == 0) return 0;
-			return Single.Parse(text, NumberStyles.Any, CultureInfo.InvariantCulture);
+			return Convert.ToSingle(Value(value), CultureInfo.InvariantCulture);
 		}
 
-		public static bool ToBoolean(string text)
+		public static bool ToBoolean(object value)
 		{
-			if (text.Trim().Length == 0) return false;
-			return Boolean.Parse(text.Trim());
+			return Convert.ToBoolean(Value(value), CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// The value, or null where it is empty text.
+		/// </summary>
+		private static object Value(object value)
+		{
+			string s = value as string;
+			return s != null && s.Trim().Length == 0 ? null : value;
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Specialized;
-using System.Globalization;
 using System.Text;
 using System.Xml;
 
@@ -21,9 +20,93 @@ namespace Library
 			set { items[key] = value; }
 		}
 
+		/// <summary>
+		/// An item of the array key; setting one past the end adds it.
+		/// </summary>
+		public object this[string key, int index]
+		{
+			get { return TestArray(key) && index < SizeArray(key) ? ((ArrayList)items[key])[index] : null; }
+			set
+			{
+				if (!TestArray(key)) items[key] = new ArrayList();
+				ArrayList list = (ArrayList)items[key];
+				while (list.Count <= index) list.Add(null);
+				list[index] = value;
+			}
+		}
+
 		public void Reset()
 		{
 			items.Clear();
+		}
+
+		public bool IsEmpty
+		{
+			get { return items.Count == 0; }
+		}
+
+		public void DropValue(string key)
+		{
+			items.Remove(key);
+		}
+
+		public void DropArray(string key)
+		{
+			items.Remove(key);
+		}
+
+		public bool TestArray(string key)
+		{
+			return items[key] is ArrayList;
+		}
+
+		public int SizeArray(string key)
+		{
+			return TestArray(key) ? ((ArrayList)items[key]).Count : 0;
+		}
+
+		/// <summary>
+		/// The items of the array key, or an empty list.
+		/// </summary>
+		public ArrayList PullArrayList(string key)
+		{
+			return TestArray(key) ? (ArrayList)items[key] : new ArrayList();
+		}
+
+		/// <summary>
+		/// The packet under key, or an empty one.
+		/// </summary>
+		public Packet GetPacket(string key)
+		{
+			return items[key] as Packet ?? new Packet();
+		}
+
+		/// <summary>
+		/// The packet at an index of the array key, or an empty one.
+		/// </summary>
+		public Packet GetPacket(string key, int index)
+		{
+			return this[key, index] as Packet ?? new Packet();
+		}
+
+		/// <summary>
+		/// The bytes under key (held as bytes, or as Base64 text once read from markup).
+		/// </summary>
+		public byte[] GetFile(string key)
+		{
+			object o = items[key];
+			return o is byte[] ? (byte[])o : Convert.FromBase64String(MyConvert.ToString(o));
+		}
+
+		/// <summary>
+		/// Copies the entries of another packet; with over, they replace entries of the same key.
+		/// </summary>
+		public void Import(Packet that, bool over)
+		{
+			foreach (DictionaryEntry de in that.items)
+			{
+				if (over || !items.Contains(de.Key)) items[de.Key] = de.Value;
+			}
 		}
 
 		public bool TestValue(string key)
@@ -38,36 +121,27 @@ namespace Library
 
 		public bool GetBoolean(string key)
 		{
-			return Convert.ToBoolean(Value(key), CultureInfo.InvariantCulture);
+			return MyConvert.ToBoolean(items[key]);
 		}
 
 		public DateTime GetDateTime(string key)
 		{
-			return Convert.ToDateTime(Value(key), CultureInfo.InvariantCulture);
+			return MyConvert.ToDateTime(items[key]);
 		}
 
 		public decimal GetDecimal(string key)
 		{
-			return Convert.ToDecimal(Value(key), CultureInfo.InvariantCulture);
+			return MyConvert.ToDecimal(items[key]);
 		}
 
 		public int GetInt32(string key)
 		{
-			return Convert.ToInt32(Value(key), CultureInfo.InvariantCulture);
+			return MyConvert.ToInt32(items[key]);
 		}
 
 		public long GetInt64(string key)
 		{
-			return Convert.ToInt64(Value(key), CultureInfo.InvariantCulture);
-		}
-
-		/// <summary>
-		/// The value of a key, or null where it is missing or empty text.
-		/// </summary>
-		private object Value(string key)
-		{
-			object o = items[key];
-			return o is string && ((string)o).Trim().Length == 0 ? null : o;
+			return MyConvert.ToInt64(items[key]);
 		}
 
 		/// <summary>
@@ -96,31 +170,37 @@ namespace Library
 
 		private void MarkupOut(StringBuilder sb, string tab)
 		{
-			string nl = tab == null ? String.Empty : "\r\n";
 			foreach (DictionaryEntry de in items)
 			{
-				string name = " Name=\"" + MyXMLEscape.Out((string)de.Key) + "\"";
-				if (de.Value is Packet)
+				MarkupOut(sb, " Name=\"" + MyXMLEscape.Out((string)de.Key) + "\"", de.Value, tab);
+			}
+		}
+
+		/// <summary>
+		/// One value as an element: Packet, Array (of such elements) or Value (its text).
+		/// </summary>
+		private static void MarkupOut(StringBuilder sb, string name, object value, string tab)
+		{
+			string nl = tab == null ? String.Empty : "\r\n";
+			string inner = tab == null ? null : tab + "\t";
+			if (value is Packet)
+			{
+				sb.Append(tab + "<Packet" + name + ">" + nl);
+				((Packet)value).MarkupOut(sb, inner);
+				sb.Append(tab + "</Packet>" + nl);
+			}
+			else if (value is ArrayList)
+			{
+				sb.Append(tab + "<Array" + name + ">" + nl);
+				foreach (object o in (ArrayList)value)
 				{
-					sb.Append(tab + "<Packet" + name + ">" + nl);
-					((Packet)de.Value).MarkupOut(sb, tab == null ? null : tab + "\t");
-					sb.Append(tab + "</Packet>" + nl);
+					MarkupOut(sb, String.Empty, o, inner);
 				}
-				else if (de.Value is ArrayList)
-				{
-					sb.Append(tab + "<Array" + name + ">" + nl);
-					foreach (Packet p in (ArrayList)de.Value)
-					{
-						sb.Append(tab + "<Packet>" + nl);
-						p.MarkupOut(sb, tab == null ? null : tab + "\t\t");
-						sb.Append(tab + "</Packet>" + nl);
-					}
-					sb.Append(tab + "</Array>" + nl);
-				}
-				else
-				{
-					sb.Append(tab + "<Value" + name + ">" + MyXMLEscape.Out(MyConvert.ToString(de.Value)) + "</Value>" + nl);
-				}
+				sb.Append(tab + "</Array>" + nl);
+			}
+			else
+			{
+				sb.Append(tab + "<Value" + name + ">" + MyXMLEscape.Out(MyConvert.ToString(value)) + "</Value>" + nl);
 			}
 		}
 
@@ -142,33 +222,30 @@ namespace Library
 		{
 			foreach (XmlNode n in e.ChildNodes)
 			{
-				XmlElement c = n as XmlElement;
-				if (c == null) continue;
-				string key = c.GetAttribute("Name");
-				switch (c.Name)
+				if (n is XmlElement)
 				{
-					case "Value":
-						items[key] = c.InnerText;
-						break;
-					case "Packet":
-						Packet p = new Packet();
-						p.MarkupIn(c);
-						items[key] = p;
-						break;
-					case "Array":
-						ArrayList list = new ArrayList();
-						foreach (XmlNode m in c.ChildNodes)
-						{
-							if (m is XmlElement)
-							{
-								Packet q = new Packet();
-								q.MarkupIn((XmlElement)m);
-								list.Add(q);
-							}
-						}
-						items[key] = list;
-						break;
+					items[((XmlElement)n).GetAttribute("Name")] = ValueIn((XmlElement)n);
 				}
+			}
+		}
+
+		private static object ValueIn(XmlElement e)
+		{
+			switch (e.Name)
+			{
+				case "Packet":
+					Packet p = new Packet();
+					p.MarkupIn(e);
+					return p;
+				case "Array":
+					ArrayList list = new ArrayList();
+					foreach (XmlNode n in e.ChildNodes)
+					{
+						if (n is XmlElement) list.Add(ValueIn((XmlElement)n));
+					}
+					return list;
+				default:
+					return e.InnerText;
 			}
 		}
 	}

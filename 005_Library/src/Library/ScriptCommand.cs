@@ -28,20 +28,17 @@ namespace Library
 
 		protected DateTime GetDateTime(TextParseWord word, Packet bank)
 		{
-			object o = GetObject(word, bank);
-			return o is DateTime ? (DateTime)o : MyConvert.ToDateTime(MyConvert.ToString(o));
+			return MyConvert.ToDateTime(GetObject(word, bank));
 		}
 
 		protected long GetInt64(TextParseWord word, Packet bank)
 		{
-			object o = GetObject(word, bank);
-			return o is long ? (long)o : MyConvert.ToInt64(MyConvert.ToString(o));
+			return MyConvert.ToInt64(GetObject(word, bank));
 		}
 
 		protected bool GetBoolean(TextParseWord word, Packet bank)
 		{
-			object o = GetObject(word, bank);
-			return o is bool ? (bool)o : MyConvert.ToBoolean(MyConvert.ToString(o));
+			return MyConvert.ToBoolean(GetObject(word, bank));
 		}
 
 		protected void SetVariable(TextParseWord word, Packet bank, object value)
