@@ -49,8 +49,8 @@ namespace MelmeVex
 		// ---------------------------------------------------------------------
 		public void MarkupOut(XmlElement e_item)
 		{
-			e_item.SetAttribute("Code",MyXMLEscape.Out(Code));
-			e_item.SetAttribute("Name",MyXMLEscape.Out(Name));
+			e_item.SetAttribute("Code",Code);
+			e_item.SetAttribute("Name",Name);
 			e_item.SetAttribute("IsReseller",MyConvert.ToString(IsReseller));
 			// Only positive rates are written, as attributes named by year, e.g. a 5% rate in year
 			// 3 becomes _3="5". Zero or negative years are dropped and read back as 0.

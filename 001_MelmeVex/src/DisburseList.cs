@@ -46,8 +46,8 @@ namespace MelmeVex
 		// ---------------------------------------------------------------------
 		public void MarkupOut(XmlElement e_item)
 		{
-			e_item.SetAttribute("Code",MyXMLEscape.Out(Code));
-			e_item.SetAttribute("Name",MyXMLEscape.Out(Name));
+			e_item.SetAttribute("Code",Code);
+			e_item.SetAttribute("Name",Name);
 			e_item.SetAttribute("IsReseller",MyConvert.ToString(IsReseller));
             // Rate is always written, even when 0, unlike the per-year commission rates.
             e_item.SetAttribute("Rate",MyConvert.ToString(Rate));

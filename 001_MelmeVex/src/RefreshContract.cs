@@ -159,7 +159,7 @@ namespace MelmeVex
 							u = true;
 						}
 					}
-					DateTime old_datepaid = (DateTime) d_contract.GetField("DatePaidTo");
+					DateTime old_datepaid = (DateTime) d_contract.GetFieldAs("DatePaidTo",typeof(DateTime));
 					DateTime old_datebill = (DateTime) d_contract.GetField("DateBillTo");
 					DateTime new_datepaid = stat_packet.GetDateTime("DatePaidTo");
 					DateTime new_datebill = stat_packet.GetDateTime("DateBillTo");

@@ -116,7 +116,7 @@ namespace MelmeVex
 			
 			// DATETIMES
 			p["DateBillTo"]    = (DateTime)d.GetField("DateBillTo");
-			p["DatePaidTo"]    = (DateTime)d.GetField("DatePaidTo");
+			p["DatePaidTo"]    = (DateTime)d.GetFieldAs("DatePaidTo",typeof(DateTime));
 			p["DateRebate"]    = (DateTime)d.GetField("DateRebate");
 			
 			p ["Total"]        = (decimal)d.GetField("Total");
