@@ -5,7 +5,7 @@ using System.Reflection;
 namespace Library
 {
 	/// <summary>
-	/// Runs a plug-in: the assembly name.DLL in the folder rpath, whose public class name has
+	/// Runs a plug-in: the assembly name.DLL (in any case) in the folder rpath, whose public class name has
 	/// the method "public static void Invoke(Packet data, string action, CallbackExternalAction
 	/// callback)". The plug-in reads and writes the packet it is handed.
 	/// </summary>
@@ -14,6 +14,10 @@ namespace Library
 		public static void Invoke(string rpath, string name, Packet data, string action, CallbackExternalAction callback)
 		{
 			string file = Path.Combine(rpath, name + ".DLL");
+			foreach (string f in Directory.GetFiles(rpath))
+			{
+				if (String.Compare(Path.GetFileName(f), name + ".DLL", true) == 0) file = f;
+			}
 			if (!File.Exists(file))
 			{
 				throw new Exception("Plug-in \"" + file + "\" not found");

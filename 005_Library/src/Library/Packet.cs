@@ -114,9 +114,13 @@ namespace Library
 			return items.Contains(key);
 		}
 
+		/// <summary>
+		/// The value under key as text; a nested packet as its markup, &lt;Packet&gt; root and all.
+		/// </summary>
 		public string GetString(string key)
 		{
-			return MyConvert.ToString(items[key]);
+			Packet p = items[key] as Packet;
+			return p != null ? "<Packet>" + p.MarkupOut(false) + "</Packet>" : MyConvert.ToString(items[key]);
 		}
 
 		public bool GetBoolean(string key)
