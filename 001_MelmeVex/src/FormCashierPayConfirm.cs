@@ -2,25 +2,11 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using System.Data;
-using System.Data.SQLite;
 using System.Globalization;
 using System.Xml;
-using WinPaths;
-using LibCtrlLedger;
-using LibCtrlStringTable;
-using LibDrawEngine;
-using LibInit;
-using LibLanguage;
-using LibMyConvert;
-using LibMyMessage;
-using LibSizer;
-using LibState;
-using LibStringTable;
-using LibTextForm;
-using DataCommon;
-using DataModule;
-using PersonList;
-using ProductList;
+using Library;
+using DataNetCommon;
+using DataNetModule;
 namespace MelmeVex {
   /// <summary>
   /// Yes/No dialog listing each payment with its account type, name, open date and amount, then the
@@ -49,15 +35,15 @@ namespace MelmeVex {
     this.PanelPush.SuspendLayout ();
     this.SuspendLayout ();
     this.GridList.Anchor = (System.Windows.Forms.AnchorStyles) ((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right));
-    this.GridList.AutoSelect = LibCtrlLedger.LedgerAutoSelect.None;
+    this.GridList.AutoSelect = Library.LedgerAutoSelect.None;
     this.GridList.CanScrollH = true;
     this.GridList.CanScrollV = true;
-    this.GridList.CellAlignX = LibCtrlLedger.LedgerAlignX.Left;
-    this.GridList.CellAlignY = LibCtrlLedger.LedgerAlignY.Center;
+    this.GridList.CellAlignX = Library.LedgerAlignX.Left;
+    this.GridList.CellAlignY = Library.LedgerAlignY.Center;
     this.GridList.Effects = false;
     this.GridList.Font = new System.Drawing.Font ("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
     this.GridList.FootnoteSize = 0;
-    this.GridList.GridLines = LibCtrlLedger.LedgerGridLines.None;
+    this.GridList.GridLines = Library.LedgerGridLines.None;
     this.GridList.HeadingSize = 0;
     this.GridList.HotTracking = false;
     this.GridList.Location = new System.Drawing.Point (4, 4);
@@ -73,7 +59,7 @@ namespace MelmeVex {
     this.TableMess.Location = new System.Drawing.Point (4, 164);
     this.TableMess.Name = "TableMess";
     this.TableMess.Size = new System.Drawing.Size (52, 16);
-    this.TableMess.Table = new LibStringTable.StringTable (resources.GetString ("TableMess.Table"));
+    this.TableMess.Table = new Library.StringTable (resources.GetString ("TableMess.Table"));
     this.TableMess.TabIndex = 3;
     this.TableMess.TabStop = false;
     this.TableMess.Visible = false;

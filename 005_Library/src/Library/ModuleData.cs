@@ -21,6 +21,20 @@ namespace DataNetModule
 			return new ModuleData(t);
 		}
 
+		/// <summary>
+		/// Gives a new row's own columns, the ones every row has, their empty values.
+		/// </summary>
+		public static void NewInternals(TableBasic t)
+		{
+			t.MyGuid = String.Empty;
+			t.ParentTable = String.Empty;
+			t.ParentGuid = String.Empty;
+			t["IsDeleted"].MyData = false;
+			t["Extension"].MyData = String.Empty;
+			t["Node"].MyData = String.Empty;
+			t["LogBook"].MyData = String.Empty;
+		}
+
 		public string ID
 		{
 			get { return row.MyGuid; }
