@@ -44,6 +44,8 @@ namespace Tests
 
 		private void Answer()
 		{
+			// A dialog shown again after it closed is answered again.
+			known.RemoveWhere(f => !f.Visible);
 			foreach (Form f in new List<Form>(EachForm()))
 			{
 				if (!f.Modal || !f.Visible || known.Contains(f)) continue;

@@ -25,7 +25,7 @@ namespace Library
 		/// </summary>
 		public object this[string key, int index]
 		{
-			get { return TestArray(key) && index < SizeArray(key) ? ((ArrayList)items[key])[index] : null; }
+			get { return TestArray(key) && index >= 0 && index < SizeArray(key) ? ((ArrayList)items[key])[index] : null; }
 			set
 			{
 				if (!TestArray(key)) items[key] = new ArrayList();

@@ -1,0 +1,55 @@
+using System;
+using System.Windows.Forms;
+using MelmeVex;
+using Xunit;
+
+namespace Tests.MelmeVex
+{
+	/// <summary>
+	/// The notification channel: the dialog opens on the channel the host gives and returns the one
+	/// chosen. Run in a folder of its own, where the dialog keeps its place.
+	/// </summary>
+	public class DialogNotifyTests : IDisposable
+	{
+		private string folder = Environment.CurrentDirectory;
+
+		public DialogNotifyTests()
+		{
+			Environment.CurrentDirectory = Temp.Folder();
+		}
+
+		public void Dispose()
+		{
+			Environment.CurrentDirectory = folder;
+		}
+
+		/// <summary>
+		/// Opens the dialog on a channel, notes which radio is checked, checks another and presses
+		/// OK; gives the checked radio's name and the channel returned.
+		/// </summary>
+		private static string Choose(string given, string radio)
+		{
+			FormNotifyType dialog = new FormNotifyType(1f);
+			dialog.TheType = given;
+			string open = null;
+			new Ui(f =>
+			{
+				foreach (string name in new string[] { "RadioNotifyLetter", "RadioNotifyPhone", "RadioNotifyEMail" })
+				{
+					if (((RadioButton)f.Controls.Find(name, true)[0]).Checked) open = name;
+				}
+				((RadioButton)f.Controls.Find(radio, true)[0]).PerformClick();
+				return DialogResult.OK;
+			}).Run(() => Assert.Equal(DialogResult.OK, dialog.ShowDialog()));
+			return open + " " + dialog.TheType;
+		}
+
+		[Fact]
+		public void ReturnsTheChosenChannelOpeningOnTheGivenOneElseEMail()
+		{
+			Assert.Equal("RadioNotifyPhone Letter", Choose(" phone ", "RadioNotifyLetter"));
+			Assert.Equal("RadioNotifyEMail Phone", Choose("", "RadioNotifyPhone"));
+			Assert.Equal("RadioNotifyLetter EMail", Choose("LETTER", "RadioNotifyEMail"));
+		}
+	}
+}
