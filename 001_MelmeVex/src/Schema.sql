@@ -204,7 +204,9 @@ CREATE TABLE IF NOT EXISTS Identification (
     Extension    TEXT    NOT NULL DEFAULT '',
     Node         TEXT    NOT NULL DEFAULT '',
     LogBook      TEXT    NOT NULL DEFAULT '',
-    Type                 TEXT     NOT NULL DEFAULT ''
+    Type                 TEXT     NOT NULL DEFAULT '',
+    Number               TEXT     NOT NULL DEFAULT '',
+    IsPrimary            INTEGER  NOT NULL DEFAULT 0  -- bool
 );
 CREATE INDEX IF NOT EXISTS ix_Identification_Parent ON Identification (ParentGuid, IsDeleted);
 

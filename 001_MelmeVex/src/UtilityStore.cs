@@ -38,7 +38,28 @@ namespace MelmeVex
 		/// <summary>
 		/// An empty row of the named table.
 		/// </summary>
+		public TableBasic this[string name]
+		{
+			get { return GetTable(name); }
+		}
+
+		/// <summary>
+		/// An empty row of the named table.
+		/// </summary>
 		public TableBasic GetTable(string name)
+		{
+			Table t = Prototype(name);
+			if (t == null)
+			{
+				throw new Exception("Table \"" + name + "\" not found");
+			}
+			return t.Clone(false);
+		}
+
+		/// <summary>
+		/// The named table with its columns as the database has them, or null.
+		/// </summary>
+		private Table Prototype(string name)
 		{
 			Table t = (Table)tables[name];
 			if (t == null)
@@ -48,14 +69,11 @@ namespace MelmeVex
 				{
 					while (r.Read()) columns.Add(r.GetString(1));
 				}
-				if (columns.Count == 0)
-				{
-					throw new Exception("Table \"" + name + "\" not found");
-				}
+				if (columns.Count == 0) return null;
 				t = new Table(name, (string[])columns.ToArray(typeof(string)));
 				tables[name] = t;
 			}
-			return t.Clone(false);
+			return t;
 		}
 
 		/// <summary>
@@ -95,32 +113,38 @@ namespace MelmeVex
 		/// </summary>
 		public void Read(TableBasic t)
 		{
+			if (!Find(t))
+			{
+				throw new Exception("Row \"" + t.MyGuid + "\" not found in table \"" + t.MyName + "\"");
+			}
+		}
+
+		private bool Find(TableBasic t)
+		{
 			SqliteCommand c = Command("SELECT * FROM " + t.MyName + " WHERE MyGuid = @key");
 			c.Parameters.AddWithValue("@key", t.MyGuid);
 			using (SqliteDataReader r = c.ExecuteReader())
 			{
-				if (!r.Read())
-				{
-					throw new Exception("Row \"" + t.MyGuid + "\" not found in table \"" + t.MyName + "\"");
-				}
+				if (!r.Read()) return false;
 				for (int i = 0; i < r.FieldCount; i++)
 				{
 					t[r.GetName(i)].Load(r.GetValue(i));
 				}
+				return true;
 			}
 		}
 
-		public void Insert(TableBasic t, string signature, string description, ArrayList limits)
+		public void Insert(TableBasic t, string signature, string description, ArrayList limits = null)
 		{
 			Change(t, "Create", signature, description, limits);
 		}
 
-		public void Write(TableBasic t, string signature, string description, ArrayList limits)
+		public void Write(TableBasic t, string signature, string description, ArrayList limits = null)
 		{
 			Change(t, "Update", signature, description, limits);
 		}
 
-		public void Delete(TableBasic t, string signature, string description, ArrayList limits)
+		public void Delete(TableBasic t, string signature, string description, ArrayList limits = null)
 		{
 			t["IsDeleted"].MyData = true;
 			Change(t, "Delete", signature, description, limits);
@@ -129,9 +153,89 @@ namespace MelmeVex
 		/// <summary>
 		/// Writes the changed fields of a row, without a LogBook entry.
 		/// </summary>
-		public void Update(TableBasic t, ArrayList limits)
+		public void Update(TableBasic t, ArrayList limits = null)
 		{
 			Change(t, null, null, null, limits);
+		}
+
+		/// <summary>
+		/// The rows below the row rootGuid that the schema names: each node of the schema gives
+		/// the rows of its table that hang from the row above and meet its condition, in its
+		/// order, each with the rows of the node's children below it.
+		/// </summary>
+		public BasicTreeData Tree(BasicTreeSchema schema, string rootGuid)
+		{
+			BasicTreeData tree = new BasicTreeData();
+			tree.my_child = Tree(schema.my_child, rootGuid);
+			return tree;
+		}
+
+		private ArrayList Tree(ArrayList schema, string parentGuid)
+		{
+			ArrayList nodes = new ArrayList();
+			foreach (BasicNodeSchema s in schema)
+			{
+				string where = "ParentGuid = '" + parentGuid.Replace("'", "''") + "'";
+				if (s.Where.Length > 0) where += " AND (" + s.Where + ")";
+				ArrayList items = new ArrayList();
+				items.Add(new QueryItem(s.Table, where, s.Order));
+				foreach (TableBasic row in Query(items))
+				{
+					BasicNodeData node = new BasicNodeData(row);
+					node.my_child = Tree(s.my_child, row.MyGuid);
+					nodes.Add(node);
+				}
+			}
+			return nodes;
+		}
+
+		/// <summary>
+		/// The rows of the queries that hang, through their parents, from the row root_guid.
+		/// Each row found gets as its Tag the list of the rows above it, nearest first, up to the
+		/// one that hangs from the root.
+		/// </summary>
+		public void RootQuery(BasicRootQuery query)
+		{
+			query.result = new ArrayList();
+			foreach (TableBasic row in Query(query.q_list))
+			{
+				ArrayList chain = new ArrayList();
+				TableBasic t = row;
+				while (t != null && String.Compare(t.ParentGuid, query.root_guid, true) != 0)
+				{
+					t = Parent(t);
+					if (t != null) chain.Add(t);
+				}
+				if (t != null)
+				{
+					row.Tag = chain;
+					query.result.Add(row);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The row a row hangs from, or null where the store holds none.
+		/// </summary>
+		private TableBasic Parent(TableBasic t)
+		{
+			if (String.IsNullOrEmpty(t.ParentTable) || Prototype(t.ParentTable) == null) return null;
+			TableBasic parent = GetTable(t.ParentTable);
+			parent.MyGuid = t.ParentGuid;
+			return Find(parent) ? parent : null;
+		}
+
+		/// <summary>
+		/// The number of rows that each count finds, added up.
+		/// </summary>
+		public int Count(ArrayList items)
+		{
+			int count = 0;
+			foreach (CountItem c in items)
+			{
+				count += Convert.ToInt32(Command("SELECT COUNT(" + c.Column + ") FROM " + c.Table + " WHERE " + Jet(c.Where)).ExecuteScalar());
+			}
+			return count;
 		}
 
 		/// <summary>

@@ -5,13 +5,21 @@ using System.Reflection;
 namespace Library
 {
 	/// <summary>
-	/// Runs a plug-in: the assembly name.DLL (in any case) in the folder rpath, whose public class name has
-	/// the method "public static void Invoke(Packet data, string action, CallbackExternalAction
-	/// callback)". The plug-in reads and writes the packet it is handed.
+	/// Runs a plug-in: the assembly name.DLL (in any case) in the folder rpath, whose public class
+	/// name has a method "public static void Invoke(..)": for the module's plug-ins "(Packet data,
+	/// string action, CallbackExternalAction callback)"; they read and write the packet handed.
 	/// </summary>
 	public class ExternalLoad
 	{
 		public static void Invoke(string rpath, string name, Packet data, string action, CallbackExternalAction callback)
+		{
+			Invoke(rpath, name, new Type[] { typeof(Packet), typeof(string), typeof(CallbackExternalAction) }, new object[] { data, action, callback });
+		}
+
+		/// <summary>
+		/// Runs the plug-in's public static Invoke that takes arguments of the given types.
+		/// </summary>
+		public static void Invoke(string rpath, string name, Type[] types, object[] args)
 		{
 			string file = Path.Combine(rpath, name + ".DLL");
 			foreach (string f in Directory.GetFiles(rpath))
@@ -24,12 +32,12 @@ namespace Library
 			}
 			foreach (Type t in Assembly.LoadFrom(file).GetExportedTypes())
 			{
-				if (String.Compare(t.Name, name, true) == 0)
+				MethodInfo m = t.GetMethod("Invoke", BindingFlags.Public | BindingFlags.Static, null, types, null);
+				if (String.Compare(t.Name, name, true) == 0 && m != null)
 				{
-					MethodInfo m = t.GetMethod("Invoke", new Type[] { typeof(Packet), typeof(string), typeof(CallbackExternalAction) });
 					try
 					{
-						m.Invoke(null, new object[] { data, action, callback });
+						m.Invoke(null, args);
 					}
 					catch (TargetInvocationException err)
 					{
@@ -38,7 +46,7 @@ namespace Library
 					return;
 				}
 			}
-			throw new Exception("Plug-in \"" + name + "\" has no class \"" + name + "\"");
+			throw new Exception("Plug-in \"" + name + "\" has no class \"" + name + "\" with its Invoke");
 		}
 
 		/// <summary>
