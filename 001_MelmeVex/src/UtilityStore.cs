@@ -84,25 +84,39 @@ namespace MelmeVex
 			ArrayList rows = new ArrayList();
 			foreach (QueryItem q in items)
 			{
-				ArrayList columns = new ArrayList();
-				foreach (string c in q.Table.Columns)
+				rows.AddRange(Select(q, null));
+			}
+			return rows;
+		}
+
+		/// <summary>
+		/// The rows of one query; with a parent key, only those that hang from that row.
+		/// </summary>
+		private ArrayList Select(QueryItem q, string parent)
+		{
+			ArrayList columns = new ArrayList();
+			foreach (string c in q.Table.Columns)
+			{
+				if (Array.IndexOf(q.LeaveOut, c) == -1) columns.Add(c);
+			}
+			string where = Jet(q.Where);
+			if (parent != null) where = "ParentGuid = @parent" + (where.Length > 0 ? " AND (" + where + ")" : "");
+			string sql = "SELECT " + String.Join(", ", (string[])columns.ToArray(typeof(string))) + " FROM " + q.Table.MyName;
+			if (where.Length > 0) sql += " WHERE " + where;
+			if (q.Order.Length > 0) sql += " ORDER BY " + q.Order;
+			SqliteCommand command = Command(sql);
+			command.Parameters.AddWithValue("@parent", parent);
+			ArrayList rows = new ArrayList();
+			using (SqliteDataReader r = command.ExecuteReader())
+			{
+				while (r.Read())
 				{
-					if (Array.IndexOf(q.LeaveOut, c) == -1) columns.Add(c);
-				}
-				string sql = "SELECT " + String.Join(", ", (string[])columns.ToArray(typeof(string))) + " FROM " + q.Table.MyName;
-				if (q.Where.Length > 0) sql += " WHERE " + Jet(q.Where);
-				if (q.Order.Length > 0) sql += " ORDER BY " + q.Order;
-				using (SqliteDataReader r = Command(sql).ExecuteReader())
-				{
-					while (r.Read())
+					TableBasic row = q.Table.Clone(false);
+					for (int i = 0; i < r.FieldCount; i++)
 					{
-						TableBasic row = q.Table.Clone(false);
-						for (int i = 0; i < r.FieldCount; i++)
-						{
-							row[r.GetName(i)].Load(r.GetValue(i));
-						}
-						rows.Add(row);
+						row[r.GetName(i)].Load(r.GetValue(i));
 					}
+					rows.Add(row);
 				}
 			}
 			return rows;
@@ -175,11 +189,7 @@ namespace MelmeVex
 			ArrayList nodes = new ArrayList();
 			foreach (BasicNodeSchema s in schema)
 			{
-				string where = "ParentGuid = '" + parentGuid.Replace("'", "''") + "'";
-				if (s.Where.Length > 0) where += " AND (" + s.Where + ")";
-				ArrayList items = new ArrayList();
-				items.Add(new QueryItem(s.Table, where, s.Order));
-				foreach (TableBasic row in Query(items))
+				foreach (TableBasic row in Select(new QueryItem(s.Table, s.Where, s.Order), parentGuid))
 				{
 					BasicNodeData node = new BasicNodeData(row);
 					node.my_child = Tree(s.my_child, row.MyGuid);

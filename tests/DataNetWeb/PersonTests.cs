@@ -19,16 +19,6 @@ namespace Tests.DataNetWeb
 		private static readonly DateTime Dob = new DateTime(1980, 5, 6);
 
 		/// <summary>
-		/// The live rows of a table below a row.
-		/// </summary>
-		private static ArrayList Rows(WebStore store, string table, string parent_guid)
-		{
-			ArrayList q = new ArrayList();
-			q.Add(new QueryItem(store.GetTable(table), "IsDeleted = 0 AND ParentGuid = '" + parent_guid + "'", "rowid"));
-			return store.Query(q);
-		}
-
-		/// <summary>
 		/// A client of the agent as a caller hands it in.
 		/// </summary>
 		private static Packet Client(TableBasic agent, string first, string middle, string last)
@@ -108,13 +98,13 @@ namespace Tests.DataNetWeb
 
 			TableBasic person = new WebPerson().AutoStoreResolve("Tester", client, data_in, store);
 			GuidPerson guid = (GuidPerson)person.Tag;
-			TableBasic home = (TableBasic)Assert.Single(Rows(store, "Household", agent.MyGuid));
+			TableBasic home = (TableBasic)Assert.Single(Stores.Rows(store, "Household", agent.MyGuid, "rowid"));
 			Assert.Equal(guid.id_household, home.MyGuid);
 			Assert.Equal("Smith, John and Jane", home["Node"].GetString());
-			Assert.Equal(2, Rows(store, "Person", home.MyGuid).Count);
-			Assert.Single(Rows(store, "Address", home.MyGuid));
-			Assert.Equal("5550102030", ((TableBasic)Assert.Single(Rows(store, "Phone", person.MyGuid)))["MyNumberNormal"].GetString());
-			Assert.Single(Rows(store, "EMail", person.MyGuid));
+			Assert.Equal(2, Stores.Rows(store, "Person", home.MyGuid, "rowid").Count);
+			Assert.Single(Stores.Rows(store, "Address", home.MyGuid, "rowid"));
+			Assert.Equal("5550102030", ((TableBasic)Assert.Single(Stores.Rows(store, "Phone", person.MyGuid, "rowid")))["MyNumberNormal"].GetString());
+			Assert.Single(Stores.Rows(store, "EMail", person.MyGuid, "rowid"));
 			TableBasic profile = store.GetTable("UserProfile");
 			profile.MyGuid = agent.MyGuid;
 			store.Read(profile);
@@ -127,11 +117,11 @@ namespace Tests.DataNetWeb
 			client["ClientPhone"] = "555.010.2030";
 			TableBasic again = new WebPerson().AutoStoreResolve("Tester", client, data_in, store);
 			Assert.Equal(person.MyGuid, again.MyGuid);
-			Assert.Single(Rows(store, "Household", agent.MyGuid));
+			Assert.Single(Stores.Rows(store, "Household", agent.MyGuid, "rowid"));
 			Assert.Equal("Quincy", again["NameMiddle"].GetString());
-			Assert.Equal("555.010.2030", ((TableBasic)Assert.Single(Rows(store, "Phone", person.MyGuid)))["MyNumber"].GetString());
-			Assert.Single(Rows(store, "Address", home.MyGuid));
-			Assert.Single(Rows(store, "EMail", person.MyGuid));
+			Assert.Equal("555.010.2030", ((TableBasic)Assert.Single(Stores.Rows(store, "Phone", person.MyGuid, "rowid")))["MyNumber"].GetString());
+			Assert.Single(Stores.Rows(store, "Address", home.MyGuid, "rowid"));
+			Assert.Single(Stores.Rows(store, "EMail", person.MyGuid, "rowid"));
 		}
 
 		[Fact]
@@ -148,7 +138,7 @@ namespace Tests.DataNetWeb
 			other_dob["ClientDOB"] = Dob.AddDays(1);
 			Assert.NotEqual(john, web.AutoStoreResolve("Tester", other_dob, none, store).MyGuid);
 			Assert.NotEqual(john, web.AutoStoreResolve("Tester", Client(agent, "Mary", "", "Smith"), none, store).MyGuid);
-			Assert.Equal(3, Rows(store, "Household", agent.MyGuid).Count);
+			Assert.Equal(3, Stores.Rows(store, "Household", agent.MyGuid, "rowid").Count);
 
 			Packet by_age = Client(agent, "Bob", "", "Jones");
 			by_age.DropValue("ClientDOB");
@@ -192,8 +182,8 @@ namespace Tests.DataNetWeb
 			Packet again = web.ClientRead(client.GetString("IDHousehold"), client.GetString("IDPerson"), store);
 			Assert.Equal("Chicago", again["ClientCity"]);
 			Assert.False(again.TestValue("ClientPhone") || again.TestValue("IDPhone") || again.TestValue("ClientEMail") || again.TestValue("IDEMail"));
-			Assert.Empty(Rows(store, "Phone", client.GetString("IDPerson")));
-			Assert.Single(Rows(store, "Household", agent.MyGuid));
+			Assert.Empty(Stores.Rows(store, "Phone", client.GetString("IDPerson"), "rowid"));
+			Assert.Single(Stores.Rows(store, "Household", agent.MyGuid, "rowid"));
 		}
 
 		[Fact]

@@ -63,10 +63,8 @@ namespace Tests.MelmeVex
 		/// </summary>
 		private static string Rows(UtilityStore store, TableBasic account)
 		{
-			ArrayList q = new ArrayList();
-			q.Add(new QueryItem(store.GetTable("RateEntry"), "IsDeleted = 0 AND ParentGuid = '" + account.MyGuid + "'", "TheDate"));
 			string s = String.Empty;
-			foreach (TableBasic t in store.Query(q))
+			foreach (TableBasic t in Stores.Rows(store, "RateEntry", account.MyGuid, "TheDate"))
 			{
 				RateEntry r = new RateEntry(t);
 				s += (r.date - DateTime.Today).Days + ":" + MyConvert.ToString(r.GetRate(-1, "A")) + "/" + MyConvert.ToString(r.GetRate(-1, "B")) + " ";

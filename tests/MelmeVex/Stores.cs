@@ -37,21 +37,37 @@ namespace Tests.MelmeVex
 
 		/// <summary>
 		/// A row with the live rows of the given tables below it, and theirs, in the order they
-		/// were added.
+		/// were added, read as the store reads a tree.
 		/// </summary>
 		public static BasicNodeData Node(UtilityStore store, TableBasic row, params string[] tables)
 		{
-			BasicNodeData node = new BasicNodeData(row);
+			BasicTreeSchema schema = new BasicTreeSchema();
 			foreach (string table in tables)
 			{
-				ArrayList q = new ArrayList();
-				q.Add(new QueryItem(store.GetTable(table), "IsDeleted = 0 AND ParentGuid = '" + row.MyGuid + "'", "rowid"));
-				foreach (TableBasic child in store.Query(q))
-				{
-					node.my_child.Add(Node(store, child, tables));
-				}
+				schema.my_child.Add(new BasicNodeSchema(store.GetTable(table), "IsDeleted = 0", "rowid"));
 			}
+			foreach (BasicNodeSchema s in schema.my_child)
+			{
+				s.my_child = schema.my_child;
+			}
+			BasicNodeData node = new BasicNodeData(row);
+			node.my_child = store.Tree(schema, row.MyGuid).my_child;
 			return node;
+		}
+
+		/// <summary>
+		/// The live rows of a table below the row parent, in an order.
+		/// </summary>
+		public static ArrayList Rows(UtilityStore store, string table, string parent, string order)
+		{
+			BasicTreeSchema schema = new BasicTreeSchema();
+			schema.my_child.Add(new BasicNodeSchema(store.GetTable(table), "IsDeleted = 0", order));
+			ArrayList rows = new ArrayList();
+			foreach (BasicNodeData n in store.Tree(schema, parent).my_child)
+			{
+				rows.Add(n.my_table);
+			}
+			return rows;
 		}
 	}
 }
