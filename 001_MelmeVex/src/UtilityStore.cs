@@ -312,8 +312,10 @@ namespace MelmeVex
 					}
 				}
 				tr.Commit();
+				foreach (string n in names) t[n].Changed = false;
 			}
-			Read(t);
+			// A new row is read back for the values the store gave the columns not set.
+			if (action == "Create") Read(t);
 		}
 
 		private SqliteCommand Command(string sql)
