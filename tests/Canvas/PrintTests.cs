@@ -65,5 +65,13 @@ namespace Tests.Canvas
 			Assert.Equal(new[] { "Alpha", "Beta" }, jobs[0]);
 			Assert.Equal(new[] { "Beta" }, jobs[1]);
 		}
+
+		[Fact]
+		public void StatusIsTrueForAReadyPrinterAndFalseForAnUnknownOne()
+		{
+			Canvas c = new Canvas();
+			Assert.True(c.Status("PDF"));
+			Assert.False(c.Status("NoSuchPrinter"));
+		}
 	}
 }
