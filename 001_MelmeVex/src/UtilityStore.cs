@@ -112,10 +112,7 @@ namespace MelmeVex
 				while (r.Read())
 				{
 					TableBasic row = q.Table.Clone(false);
-					for (int i = 0; i < r.FieldCount; i++)
-					{
-						row[r.GetName(i)].Load(r.GetValue(i));
-					}
+					Fill(row, r);
 					rows.Add(row);
 				}
 			}
@@ -140,11 +137,19 @@ namespace MelmeVex
 			using (SqliteDataReader r = c.ExecuteReader())
 			{
 				if (!r.Read()) return false;
-				for (int i = 0; i < r.FieldCount; i++)
-				{
-					t[r.GetName(i)].Load(r.GetValue(i));
-				}
+				Fill(t, r);
 				return true;
+			}
+		}
+
+		/// <summary>
+		/// Puts the values of the reader's row into the row's fields.
+		/// </summary>
+		private static void Fill(TableBasic t, SqliteDataReader r)
+		{
+			for (int i = 0; i < r.FieldCount; i++)
+			{
+				t[r.GetName(i)].Load(r.GetValue(i));
 			}
 		}
 

@@ -10,17 +10,19 @@ namespace DataNetWeb
 	/// </summary>
 	public class WebStore : UtilityStore
 	{
-		public WebStore() : base(Setting("Database"), Setting("Signature"))
+		public WebStore() : this(Settings())
 		{
 		}
 
-		private static string Setting(string token)
+		private WebStore(InitFile init) : base(Path.Combine(new AssemblyInfo().RPath, init.GetString("Database")), init.GetString("Signature"))
 		{
-			string path = new AssemblyInfo().RPath;
+		}
+
+		private static InitFile Settings()
+		{
 			InitFile init = new InitFile();
-			init.FileLoad(Path.Combine(path, "WebStore.Init"));
-			string value = init.GetString(token);
-			return token == "Database" ? Path.Combine(path, value) : value;
+			init.FileLoad(Path.Combine(new AssemblyInfo().RPath, "WebStore.Init"));
+			return init;
 		}
 	}
 }

@@ -113,9 +113,8 @@ namespace UpdateServer
 				{
 					continue;
 				}
-				string date = File.GetLastWriteTime(path).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-				long size = new FileInfo(path).Length;
-				script.Append("FileUpdate " + Quote(name) + " " + Quote(name) + " " + Quote(date) + " " + size + " " + crc + "\r\n");
+				string date = MyConvert.ToString(File.GetLastWriteTime(path));
+				script.Append("FileUpdate " + Quote(name) + " " + Quote(name) + " " + Quote(date) + " " + bytes.Length + " " + crc + "\r\n");
 			}
 			string scriptFile = package + ".script";
 			if (File.Exists(scriptFile))

@@ -12,7 +12,6 @@ namespace Library
 	{
 		private WorkRegType type;
 		private WorkRegMode mode;
-		private WorkRegState state = WorkRegState.Close;
 		private Stack parents = new Stack();
 		private string path;
 		public RegistryKey Key;
@@ -43,7 +42,6 @@ namespace Library
 			Key = Open(Root, path);
 			if (Key == null) return false;
 			this.path = path;
-			state = WorkRegState.OpenToPath;
 			return true;
 		}
 
@@ -53,7 +51,6 @@ namespace Library
 			if (k == null) return false;
 			parents.Push(Key);
 			Key = k;
-			state = WorkRegState.Open;
 			return true;
 		}
 
@@ -71,7 +68,6 @@ namespace Library
 			Key.Close();
 			Key = (RegistryKey)parents.Pop();
 			if (delete) Key.DeleteSubKeyTree(name, false);
-			if (parents.Count == 0) state = WorkRegState.OpenToPath;
 		}
 
 		public void Close()
@@ -84,11 +80,10 @@ namespace Library
 		/// </summary>
 		public void Close(bool delete)
 		{
-			if (state == WorkRegState.Close) return;
+			if (Key == null) return;
 			while (parents.Count > 0) StepOut();
 			Key.Close();
 			Key = null;
-			state = WorkRegState.Close;
 			if (delete) Root.DeleteSubKeyTree(path, false);
 		}
 	}
