@@ -4,6 +4,7 @@ using System;
 using System.Xml;
 using Library;
 using DataNetCommon;
+using MelmeVex;
 
 public class ContractPlan
 {
@@ -77,25 +78,14 @@ public class ContractPlan
 
 	/// <summary>
 	/// The agents' commission in percent for the contract's policy year (counted from its issue,
-	/// else its opening): the sum over the CommissionList of each item's rate for that year, read
-	/// as the attribute _year, else RateYear1 (year 1) or RateRenew (later years).
+	/// else its opening): the CommissionList's total for that year.
 	/// </summary>
 	private static decimal AgentRate(Packet data)
 	{
 		DateTime start = data.GetBoolean("IsIssued") ? data.GetDateTime("DateIssued") : data.GetDateTime("DateOpened");
-		int year = PersonAge.CalcAgeLast(start) + 1;
-		decimal rate = 0;
-		if (data.GetString("CommissionList").Length > 0)
-		{
-			XmlDocument list = new XmlDocument();
-			list.LoadXml(data.GetString("CommissionList"));
-			foreach (XmlElement item in list.DocumentElement.GetElementsByTagName("CommissionItem"))
-			{
-				string n = item.HasAttribute("_" + year) ? "_" + year : year == 1 ? "RateYear1" : "RateRenew";
-				rate += MyConvert.ToDecimal(item.GetAttribute(n));
-			}
-		}
-		return rate;
+		CommList list = new CommList();
+		list.MarkupIn(data.GetString("CommissionList"));
+		return list.Total[PersonAge.CalcAgeLast(start)];
 	}
 
 	/// <summary>
@@ -120,30 +110,33 @@ public class ContractPlan
 		{
 			Packet account = data.GetPacket("DataAccount", i);
 			long type = account.GetInt64("Type");
-			XmlElement rates = (XmlElement)product.DocumentElement.SelectSingleNode("RateAccount[@Type='" + type + "']");
+			XmlElement e = (XmlElement)product.DocumentElement.SelectSingleNode("RateAccount[@Type='" + type + "']");
 			if (account.TestValue("Rate"))
 			{
 				XmlDocument own = new XmlDocument();
 				own.LoadXml(account.GetString("Rate"));
-				rates = own.DocumentElement;
+				e = own.DocumentElement;
 			}
+			RateAccount rates = new RateAccount();
+			if (e != null) rates.MarkupIn(e);
 			decimal balance = account.GetDecimal("Total");
 			Packet item = new Packet();
 			for (int k = 0; start.AddMonths(k) < stop; k++)
 			{
 				DateTime date = start.AddMonths(k);
+				RateEntry bands = rates.GetEntry(date);
 				Packet day = new Packet();
 				day["Date"] = date;
 				if (type == 1)
 				{
-					decimal net = premium - Math.Round(premium * Band(rates, date, "Load") / 100, 2);
-					decimal risk = Math.Round(face * Band(rates, date, "Risk") / 1000 / 12, 2);
+					decimal net = premium - Math.Round(premium * bands.GetRate(0M, "Load") / 100, 2);
+					decimal risk = Math.Round(face * bands.GetRate(0M, "Risk") / 1000 / 12, 2);
 					day["PGross"] = premium;
 					day["PNet"] = net;
 					day["MNet"] = risk;
 					balance += net - risk;
 				}
-				decimal interest = Math.Round(balance * Band(rates, date, "Interest") / 100 / 12, 2);
+				decimal interest = Math.Round(balance * bands.GetRate(0M, "Interest") / 100 / 12, 2);
 				day["IAmount"] = interest;
 				balance += interest;
 				item["Day", k] = day;
@@ -153,35 +146,5 @@ public class ContractPlan
 				+ MyConvert.ToString(data.GetDateTime("DateOpened")) + "\">" + item.MarkupOut(false) + "</StatementItem>";
 		}
 		return s + "</StatementList>";
-	}
-
-	/// <summary>
-	/// The rate of the band tagged so in the latest rate entry dated on or before the date; 0
-	/// without one.
-	/// </summary>
-	private static decimal Band(XmlElement rates, DateTime date, string tag)
-	{
-		decimal rate = 0;
-		DateTime from = DateTime.MinValue;
-		if (rates != null)
-		{
-			foreach (XmlElement entry in rates.GetElementsByTagName("RateEntry"))
-			{
-				DateTime d = MyConvert.ToDateTime(entry.GetAttribute("Date"));
-				if (d <= date && d >= from)
-				{
-					from = d;
-					rate = 0;
-					foreach (XmlElement band in entry.GetElementsByTagName("RateBand"))
-					{
-						if (String.Compare(band.GetAttribute("Tag"), tag, true) == 0)
-						{
-							rate = MyConvert.ToDecimal(band.GetAttribute("Rate"));
-						}
-					}
-				}
-			}
-		}
-		return rate;
 	}
 }
