@@ -105,9 +105,7 @@ namespace Tests.DataNetWeb
 			Assert.Single(Stores.Rows(store, "Address", home.MyGuid, "rowid"));
 			Assert.Equal("5550102030", ((TableBasic)Assert.Single(Stores.Rows(store, "Phone", person.MyGuid, "rowid")))["MyNumberNormal"].GetString());
 			Assert.Single(Stores.Rows(store, "EMail", person.MyGuid, "rowid"));
-			TableBasic profile = store.GetTable("UserProfile");
-			profile.MyGuid = agent.MyGuid;
-			store.Read(profile);
+			TableBasic profile = Stores.Reread(store, agent);
 			XmlDocument stats = new XmlDocument();
 			stats.LoadXml(profile["Stats"].GetString());
 			Assert.Equal("Household.TelnoVio", stats.SelectSingleNode("/Stats/LastAdd/@Type").Value);

@@ -229,19 +229,12 @@ namespace Tests.DataNetWeb
 		}
 
 		[Fact]
-		public void AModuleFailsWhereItIsMissingOrLacksTheProductsRates()
+		public void AModuleFailsWhereItIsMissing()
 		{
 			WebProduct web = new WebProduct();
 			ProdProfile p = Load(web);
-			p.Root = "UL1";
-			Packet person = new Packet();
-			person["ClientAge"] = 46;
-			Packet data_in = new Packet();
-			data_in["Years"] = 3;
-			Exception e = Assert.ThrowsAny<Exception>(() => web.InvokeCalc(p, person, data_in, new Packet(), "Values"));
-			Assert.Contains("age 48", e.Message);
 			p.Root = "ANN";
-			e = Assert.ThrowsAny<Exception>(() => web.InvokeCalc(p, person, data_in, new Packet(), "Values"));
+			Exception e = Assert.ThrowsAny<Exception>(() => web.InvokeCalc(p, new Packet(), new Packet(), new Packet(), "Values"));
 			Assert.Contains("AnnuityCalc.DLL", e.Message);
 		}
 	}

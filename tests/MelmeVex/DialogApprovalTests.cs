@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 using Library;
 using MelmeVex;
@@ -11,25 +10,8 @@ namespace Tests.MelmeVex
 	/// The approval dialog: one ApprovalItem edited, its result, reason and notes. Run in a folder
 	/// of its own, where the dialogs keep their places.
 	/// </summary>
-	public class DialogApprovalTests : IDisposable
+	public class DialogApprovalTests : Dialogs
 	{
-		private string folder = Environment.CurrentDirectory;
-
-		public DialogApprovalTests()
-		{
-			Environment.CurrentDirectory = Temp.Folder();
-		}
-
-		public void Dispose()
-		{
-			Environment.CurrentDirectory = folder;
-		}
-
-		private static Control Find(Form f, string name)
-		{
-			return f.Controls.Find(name, true)[0];
-		}
-
 		[Fact]
 		public void EditsTheItemRefusingDeniedWithoutReasonAndEditsNotesFromThePeek()
 		{
@@ -56,11 +38,11 @@ namespace Tests.MelmeVex
 						((RadioButton)Find(f, "RadioApproved")).PerformClick();
 						cleared = Find(f, "TextReason").Text + Find(f, "TextReason").Enabled;
 						((RadioButton)Find(f, "RadioDenied")).PerformClick();
-						((Button)Find(f, "PushOK")).PerformClick();
+						Click(f, "PushOK");
 						Find(f, "TextReason").Text = "No ID";
 						// A click on the notes glyph peeks at the notes; a click on those edits them.
-						typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find(f, "PeekNotes"), new object[] { EventArgs.Empty });
-						((Button)Find(f, "PushOK")).PerformClick();
+						Raise(Find(f, "PeekNotes"), "OnClick", EventArgs.Empty);
+						Click(f, "PushOK");
 					});
 					return DialogResult.None;
 				}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Globalization;
 using System.Windows.Forms;
 using Library;
 using MelmeVex;
@@ -13,30 +12,8 @@ namespace Tests.MelmeVex
 	/// cashier, and the accounts of a contract to surrender. Run in a folder of their own, where
 	/// they keep their places.
 	/// </summary>
-	public class DialogConfirmTests : IDisposable
+	public class DialogConfirmTests : Dialogs
 	{
-		private string folder = Environment.CurrentDirectory;
-
-		public DialogConfirmTests()
-		{
-			Environment.CurrentDirectory = Temp.Folder();
-		}
-
-		public void Dispose()
-		{
-			Environment.CurrentDirectory = folder;
-		}
-
-		/// <summary>
-		/// Money as "$1,234.50", negative as "($250.00)", whatever the machine's culture.
-		/// </summary>
-		private static NumberFormatInfo Dollars()
-		{
-			NumberFormatInfo info = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
-			info.CurrencySymbol = "$";
-			return info;
-		}
-
 		/// <summary>
 		/// Shows the dialog as a host does, reads its grid up to the first empty row (cells 1 to 6
 		/// joined by "|") and presses a button.
@@ -46,14 +23,14 @@ namespace Tests.MelmeVex
 			DialogResult r = DialogResult.None;
 			new Ui(f =>
 			{
-				CtrlLedger grid = (CtrlLedger)f.Controls.Find("GridList", true)[0];
+				CtrlLedger grid = Find<CtrlLedger>(f, "GridList");
 				for (int y = 1; ; y++)
 				{
 					string row = String.Join("|", grid[1, y], grid[2, y], grid[3, y], grid[4, y], grid[5, y], grid[6, y]);
 					if (row == "|||||") break;
 					rows.Add(row);
 				}
-				((Button)f.Controls.Find(push, true)[0]).PerformClick();
+				Click(f, push);
 				return f.DialogResult;
 			}).Run(() => r = dialog.ShowDialog());
 			return r;
@@ -82,12 +59,8 @@ namespace Tests.MelmeVex
 
 		private static Packet Day(DateTime date, params object[] values)
 		{
-			Packet p = new Packet();
+			Packet p = Stores.Pack(values);
 			p["Date"] = date;
-			for (int i = 0; i < values.Length; i += 2)
-			{
-				p[(string)values[i]] = values[i + 1];
-			}
 			return p;
 		}
 

@@ -11,30 +11,8 @@ namespace Tests.MelmeVex
 	/// The credit limit log: entries added and edited through the entry dialog, with notes. Run in
 	/// a folder of its own, where the dialogs keep their places.
 	/// </summary>
-	public class DialogCreditLimitTests : IDisposable
+	public class DialogCreditLimitTests : Dialogs
 	{
-		private string folder = Environment.CurrentDirectory;
-
-		public DialogCreditLimitTests()
-		{
-			Environment.CurrentDirectory = Temp.Folder();
-		}
-
-		public void Dispose()
-		{
-			Environment.CurrentDirectory = folder;
-		}
-
-		private static Control Find(Form f, string name)
-		{
-			return f.Controls.Find(name, true)[0];
-		}
-
-		private static void Click(Form f, string name)
-		{
-			((Button)Find(f, name)).PerformClick();
-		}
-
 		private static string Row(CtrlLedger grid, int y)
 		{
 			return String.Join("|", grid[1, y], grid[2, y], grid[3, y], grid[4, y]);
@@ -43,8 +21,7 @@ namespace Tests.MelmeVex
 		[Fact]
 		public void ListAddsAndEditsEntriesWithNotesAndLocksAPastEntry()
 		{
-			NumberFormatInfo info = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
-			info.CurrencySymbol = "$";
+			NumberFormatInfo info = Dollars();
 			DateTime today = DateTime.Today;
 			CreditLimitList list = new CreditLimitList("<CreditLimitList><CreditLimitItem DateEffective=\"2023-01-01 00:00:00\" Amount=\"500\" Signature=\"Ann\">Rmlyc3Q=</CreditLimitItem></CreditLimitList>");
 			FormCreditLimitList dialog = new FormCreditLimitList(1f, info, list, "Carol");

@@ -11,35 +11,12 @@ namespace Tests.MelmeVex
 	/// The ledger split: lines added and edited through the line dialog; OK only once the lines sum
 	/// to zero. Run in a folder of its own, where the dialogs keep their places.
 	/// </summary>
-	public class DialogLedgerTests : IDisposable
+	public class DialogLedgerTests : Dialogs
 	{
-		private string folder = Environment.CurrentDirectory;
-
-		public DialogLedgerTests()
-		{
-			Environment.CurrentDirectory = Temp.Folder();
-		}
-
-		public void Dispose()
-		{
-			Environment.CurrentDirectory = folder;
-		}
-
-		private static Control Find(Form f, string name)
-		{
-			return f.Controls.Find(name, true)[0];
-		}
-
-		private static void Click(Form f, string name)
-		{
-			((Button)Find(f, name)).PerformClick();
-		}
-
 		[Fact]
 		public void OKIsRefusedUntilTheLinesAddedAndEditedSumToZero()
 		{
-			NumberFormatInfo info = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
-			info.CurrencySymbol = "$";
+			NumberFormatInfo info = Dollars();
 			LedgerList ledger = new LedgerList("<LedgerList><LedgerItem Number=\"1000\" Name=\"Cash\" SubNumber=\"01\" SubName=\"Till\" Amount=\"150\" /></LedgerList>");
 			FormLedgerList dialog = new FormLedgerList(1f, info);
 			dialog.TheLedger = ledger;

@@ -9,20 +9,8 @@ namespace Tests.MelmeVex
 	/// The notification channel: the dialog opens on the channel the host gives and returns the one
 	/// chosen. Run in a folder of its own, where the dialog keeps its place.
 	/// </summary>
-	public class DialogNotifyTests : IDisposable
+	public class DialogNotifyTests : Dialogs
 	{
-		private string folder = Environment.CurrentDirectory;
-
-		public DialogNotifyTests()
-		{
-			Environment.CurrentDirectory = Temp.Folder();
-		}
-
-		public void Dispose()
-		{
-			Environment.CurrentDirectory = folder;
-		}
-
 		/// <summary>
 		/// Opens the dialog on a channel, notes which radio is checked, checks another and presses
 		/// OK; gives the checked radio's name and the channel returned.
@@ -36,9 +24,9 @@ namespace Tests.MelmeVex
 			{
 				foreach (string name in new string[] { "RadioNotifyLetter", "RadioNotifyPhone", "RadioNotifyEMail" })
 				{
-					if (((RadioButton)f.Controls.Find(name, true)[0]).Checked) open = name;
+					if (Find<RadioButton>(f, name).Checked) open = name;
 				}
-				((RadioButton)f.Controls.Find(radio, true)[0]).PerformClick();
+				Find<RadioButton>(f, radio).PerformClick();
 				return DialogResult.OK;
 			}).Run(() => Assert.Equal(DialogResult.OK, dialog.ShowDialog()));
 			return open + " " + dialog.TheType;

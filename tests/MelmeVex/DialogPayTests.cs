@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
-using System.Reflection;
 using System.Windows.Forms;
 using DataNetCommon;
 using Library;
@@ -15,68 +14,40 @@ namespace Tests.MelmeVex
 	/// The cashier's payment dialog as a host opens it for a policy and a cashier fills it in:
 	/// cash, cheque or card, the agent's signature, and the refusals of OK.
 	/// </summary>
-	public class DialogPayTests
+	public class DialogPayTests : Dialogs
 	{
 		private FormCashierPayAmount form;
 		private DialogResult result;
 
 		/// <summary>
-		/// Opens the dialog for a policy (amounts from 10 to 1234.50) in a new current folder,
-		/// after host has set it up; user drives each other form that opens, from the form's own
-		/// message loop (a message box is answered Yes, or OK). Gives the texts of the message
-		/// boxes shown.
+		/// Opens the dialog for a policy (amounts from 10 to 1234.50), after host has set it up;
+		/// user drives each other form that opens, from the form's own message loop (a message box
+		/// is answered Yes, or OK). Gives the texts of the message boxes shown.
 		/// </summary>
 		private List<string> Pay(Action<FormCashierPayAmount> host, Action<Form> user)
 		{
-			string folder = Environment.CurrentDirectory;
-			Environment.CurrentDirectory = Temp.Folder();
 			Ui ui = new Ui(f =>
 			{
 				if (f is FormMessageBox) return Find<Button>(f, "PushYes").Visible ? DialogResult.Yes : DialogResult.OK;
 				f.BeginInvoke(user, f);
 				return DialogResult.None;
 			});
-			try
+			ui.Run(() =>
 			{
-				ui.Run(() =>
-				{
-					StateList states = new StateList();
-					states.States.Add(new StateItem("NY", "New York"));
-					form = new FormCashierPayAmount(false, 1F, 0, states, new CultureInfo("en-US").NumberFormat, "en");
-					form.PolicyNumber = "P-1001";
-					form.ClientName = "Ann Smith";
-					form.CurrencyCode = "USD";
-					form.AmountMin = 10M;
-					form.AmountMax = 1234.5M;
-					form.Amount = 125M;
-					host(form);
-					result = form.ShowDialog();
-				});
-			}
-			finally
-			{
-				Environment.CurrentDirectory = folder;
-			}
+				StateList states = new StateList();
+				states.States.Add(new StateItem("NY", "New York"));
+				form = new FormCashierPayAmount(false, 1F, 0, states, new CultureInfo("en-US").NumberFormat, "en");
+				form.PolicyNumber = "P-1001";
+				form.ClientName = "Ann Smith";
+				form.CurrencyCode = "USD";
+				form.AmountMin = 10M;
+				form.AmountMax = 1234.5M;
+				form.Amount = 125M;
+				host(form);
+				result = form.ShowDialog();
+			});
 			List<string> seen = ui.Seen.FindAll(s => s.StartsWith("FormMessageBox: "));
 			return seen.ConvertAll(s => s.Split(new string[] { " | " }, StringSplitOptions.None)[1]);
-		}
-
-		private static T Find<T>(Form f, string name) where T : Control
-		{
-			return (T)f.Controls.Find(name, true)[0];
-		}
-
-		private static void Press(Form f)
-		{
-			Find<Button>(f, "PushOK").PerformClick();
-		}
-
-		/// <summary>
-		/// Raises a control's event as the user's mouse does.
-		/// </summary>
-		private static void Raise(Control c, string on, EventArgs e)
-		{
-			typeof(Control).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
 		}
 
 		[Fact]
@@ -94,19 +65,19 @@ namespace Tests.MelmeVex
 					Raise(pad, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 120, 10, 0));
 					Raise(pad, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 120, 10, 0));
 					offered[1] = Find<Button>(f, "PushOK").Enabled;
-					Press(f);
+					Click(f, "PushOK");
 					return;
 				}
 				CtrlSignature box = Find<CtrlSignature>(f, "SignatureAgent");
 				Find<TextBox>(f, "TextAmount").Text = "3";
-				Press(f);
+				Click(f, "PushOK");
 				low = form.AmountText;
 				Raise(box, "OnClick", EventArgs.Empty);
 				Raise(box, "OnClick", EventArgs.Empty);
 				Find<TextBox>(f, "TextAmount").Text = "99,999";
-				Press(f);
+				Click(f, "PushOK");
 				Raise(box, "OnClick", EventArgs.Empty);
-				Press(f);
+				Click(f, "PushOK");
 			});
 			Assert.Equal(new[] { "The agent must sign", "Remove the signature?", "The agent must sign" }, seen);
 			Assert.Equal("Ten and 00/100", low);
@@ -127,10 +98,10 @@ namespace Tests.MelmeVex
 				string[] fields = { "TextBankName", "First Bank", "TextBankRouting", "021000021", "TextAccountNumber", "55-1", "TextCheckNumber", "1042" };
 				for (int i = 0; i < fields.Length; i += 2)
 				{
-					Press(f);
+					Click(f, "PushOK");
 					Find<TextBox>(f, fields[i]).Text = fields[i + 1];
 				}
-				Press(f);
+				Click(f, "PushOK");
 			});
 			Assert.Equal(new[] { "Enter the name of the bank", "Enter the bank's routing number", "Enter the account number", "Enter the check number" }, seen);
 			Assert.Equal(DialogResult.OK, result);
@@ -153,17 +124,17 @@ namespace Tests.MelmeVex
 					Find<TextBox>(f, "TextCardSecurity").Text = "123";
 					Find<TextBox>(f, "TextNameLast").Text = "Smith";
 					Find<NumericUpDown>(f, "NumberYear").Value = 2020;
-					Press(f);
+					Click(f, "PushOK");
 					Find<TextBox>(f, "TextCardNumber").Text = "4111 1111 1111 1111";
-					Press(f);
+					Click(f, "PushOK");
 					Find<NumericUpDown>(f, "NumberYear").Value = year;
-					Press(f);
+					Click(f, "PushOK");
 					return;
 				}
 				Find<RadioButton>(f, "RadioMethodCard").Checked = true;
-				Press(f);
-				Find<Button>(f, "PushCard").PerformClick();
-				Press(f);
+				Click(f, "PushOK");
+				Click(f, "PushCard");
+				Click(f, "PushOK");
 			});
 			Assert.Equal(new[] { "Enter the credit card", "The card number is not valid", "The card has expired" }, seen);
 			Assert.Equal(DialogResult.OK, result);
@@ -184,10 +155,10 @@ namespace Tests.MelmeVex
 			}, f =>
 			{
 				Find<TextBox>(f, "TextAmount").Text = "-5";
-				Press(f);
+				Click(f, "PushOK");
 				Find<TextBox>(f, "TextAmount").Text = "50";
-				Press(f);
-				Find<Button>(f, "PushCancel").PerformClick();
+				Click(f, "PushOK");
+				Click(f, "PushCancel");
 			});
 			Assert.Equal(new[] { "Enter an amount greater than zero", "Choose how the payment is made" }, seen);
 			Assert.Equal(DialogResult.Cancel, result);

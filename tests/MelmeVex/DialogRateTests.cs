@@ -12,30 +12,8 @@ namespace Tests.MelmeVex
 	/// through the entry dialog, one a day. Run in a folder of its own, where the dialogs keep
 	/// their places.
 	/// </summary>
-	public class DialogRateTests : IDisposable
+	public class DialogRateTests : Dialogs
 	{
-		private string folder = Environment.CurrentDirectory;
-
-		public DialogRateTests()
-		{
-			Environment.CurrentDirectory = Temp.Folder();
-		}
-
-		public void Dispose()
-		{
-			Environment.CurrentDirectory = folder;
-		}
-
-		private static Control Find(Form f, string name)
-		{
-			return f.Controls.Find(name, true)[0];
-		}
-
-		private static void Click(Form f, string name)
-		{
-			((Button)Find(f, name)).PerformClick();
-		}
-
 		/// <summary>
 		/// The text box i of the entry dialog: 0 the date, then the rate of each band.
 		/// </summary>
@@ -47,14 +25,6 @@ namespace Tests.MelmeVex
 				if (c is TextBox) boxes.Add(c);
 			}
 			return (TextBox)boxes[i];
-		}
-
-		private static TableBasic Add(UtilityStore store, TableBasic account, DateTime date, decimal a, decimal b)
-		{
-			RateEntry r = new RateEntry(date);
-			r.Add(new RateBand("A", "Low", a));
-			r.Add(new RateBand("B", "High", b));
-			return Stores.Add(store, "RateEntry", account, "TheDate", date, "TheRate", r.rate);
 		}
 
 		/// <summary>
@@ -78,8 +48,8 @@ namespace Tests.MelmeVex
 			DateTime today = DateTime.Today;
 			UtilityStore store = Stores.New();
 			TableBasic account = Stores.Add(store, "Account", null);
-			Add(store, account, today.AddDays(-30), 2.5M, 3.75M);
-			Add(store, account, today.AddDays(10), 3M, 4M);
+			Stores.Rate(store, account, today.AddDays(-30), "A", 2.5M, "B", 3.75M);
+			Stores.Rate(store, account, today.AddDays(10), "A", 3M, "B", 4M);
 			MenuAccount menu = new MenuAccount();
 			menu.list.Add(new MenuBand { tag = "A", title = "Low", rmin = 1M, rmax = 5M });
 			menu.list.Add(new MenuBand { tag = "B", rmin = 2M, rmax = 6M });
@@ -114,7 +84,7 @@ namespace Tests.MelmeVex
 						Click(f, "PushOK");
 						Box(f, 0).Text = today.AddDays(20).ToString("d");
 						Box(f, 1).Text = "9";
-						Add(store, account, today.AddDays(20), 1M, 2M);
+						Stores.Rate(store, account, today.AddDays(20), "A", 1M, "B", 2M);
 						Click(f, "PushOK");
 					});
 					return DialogResult.None;

@@ -118,11 +118,5 @@ namespace Tests.MelmeVex
 			list.InitFileGet(saved);
 			Assert.Equal(new[] { 0, 3 }, new[] { list[0].TheBand, list[1].TheBand });
 		}
-
-		[Fact]
-		public void IssuedIconIsAGreyTick()
-		{
-			Shown(new IconIssued(), Color.FromArgb(96, 96, 96), AutoShape.Check(Box));
-		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Xml;
 using DataNetCommon;
 using DataNetModule;
@@ -310,26 +311,13 @@ namespace Tests.MelmeVex
 			Assert.Null(StatLoanPayment.Mark(new ArrayList()));
 		}
 
-		/// <summary>
-		/// A rate entry row of the account, as FormRateAccount adds it.
-		/// </summary>
-		static void Entry(UtilityStore store, TableBasic account, DateTime date, params object[] bands)
-		{
-			RateEntry r = new RateEntry(date);
-			for (int i = 0; i < bands.Length; i += 2)
-			{
-				r.Add(new RateBand((string)bands[i], "Band " + bands[i], (decimal)bands[i + 1]));
-			}
-			Stores.Add(store, "RateEntry", account, "TheDate", r.date, "TheRate", r.rate);
-		}
-
 		[Fact]
 		public void RateAccountReadsItsEntriesInDateOrder()
 		{
 			UtilityStore store = Stores.New();
 			TableBasic account = Stores.Add(store, "Account", null, "Type", 2L, "Name", "Flexi & Co");
-			Entry(store, account, new DateTime(2024, 3, 1), "LOW", 7M, "HIGH", 4.25M);
-			Entry(store, account, Jan, "LOW", 3M);
+			Stores.Rate(store, account, new DateTime(2024, 3, 1), "LOW", 7M, "HIGH", 4.25M);
+			Stores.Rate(store, account, Jan, "LOW", 3M);
 			RateAccount rates = new RateAccount(account);
 			rates.Read(store, account.MyName, account.MyGuid);
 
@@ -378,10 +366,10 @@ namespace Tests.MelmeVex
 			Packet floor = new Packet();
 			Packet day1 = new Packet();
 			day1["Date"] = new DateTime(2024, 3, 1, 15, 0, 0);
-			day1["Transactions", 0] = Trans(store, account, Concat(cheque, "TransNumber", "CK1", "Amount", 100M));
-			day1["Transactions", 1] = Trans(store, account, Concat(cheque, "TransNumber", "CK1", "Amount", 40M));
+			day1["Transactions", 0] = Trans(store, account, cheque.Concat(new object[] { "TransNumber", "CK1", "Amount", 100M }).ToArray());
+			day1["Transactions", 1] = Trans(store, account, cheque.Concat(new object[] { "TransNumber", "CK1", "Amount", 40M }).ToArray());
 			day1["Transactions", 2] = Trans(store, account, "Class", 1L, "IsAuto", true, "Method", (long)PaymentMethod.Cash, "TransNumber", "C1", "Amount", 70M);
-			day1["Transactions", 3] = Trans(store, account, Concat(cheque, "TransNumber", "CK2", "Amount", 25M));
+			day1["Transactions", 3] = Trans(store, account, cheque.Concat(new object[] { "TransNumber", "CK2", "Amount", 25M }).ToArray());
 			floor["Day", 0] = day1;
 			Packet day2 = new Packet();
 			day2["Date"] = new DateTime(2024, 3, 4);
@@ -397,14 +385,6 @@ namespace Tests.MelmeVex
 			hold.funds.days = 5;
 			Assert.Equal(125M, list.GetReserve(hold, new DateTime(2024, 3, 5, 23, 0, 0)));
 			Assert.Equal(0M, list.GetReserve(hold, new DateTime(2024, 3, 6)));
-		}
-
-		static object[] Concat(object[] a, params object[] b)
-		{
-			object[] r = new object[a.Length + b.Length];
-			a.CopyTo(r, 0);
-			b.CopyTo(r, a.Length);
-			return r;
 		}
 
 		[Fact]

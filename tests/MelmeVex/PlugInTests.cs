@@ -12,12 +12,9 @@ namespace Tests.MelmeVex
 	{
 		private static TableBasic Closed(UtilityStore store, string type, long code, DateTime closed)
 		{
-			TableBasic t = store.GetTable("Contract");
-			t.MyGuid = Stores.Add(store, "Contract", null, "Type", type, "IsIssued", true, "DateIssued", closed.AddYears(-3),
+			return Stores.Add(store, "Contract", null, "Type", type, "IsIssued", true, "DateIssued", closed.AddYears(-3),
 				"IsClosed", true, "DateClosed", closed, "ClosedCode", code,
-				"DataPerson", "<Packet/>", "DataBeneficiary", "<Packet/>", "DataContract", "<Packet/>").MyGuid;
-			store.Read(t);
-			return t;
+				"DataPerson", "<Packet/>", "DataBeneficiary", "<Packet/>", "DataContract", "<Packet/>");
 		}
 
 		[Fact]

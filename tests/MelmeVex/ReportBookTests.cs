@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using Library;
 using MelmeVex;
 using Xunit;
+using static Tests.MelmeVex.Stores;
 
 namespace Tests.MelmeVex
 {
@@ -10,41 +12,15 @@ namespace Tests.MelmeVex
 	/// </summary>
 	public class ReportBookTests
 	{
-		/// <summary>
-		/// A packet as a text column holds it.
-		/// </summary>
-		private static string Markup(params object[] values)
-		{
-			return "<Packet>" + Pack(values).MarkupOut(false) + "</Packet>";
-		}
-
-		private static Packet Pack(params object[] values)
-		{
-			Packet p = new Packet();
-			for (int i = 0; i < values.Length; i += 2)
-			{
-				p[(string)values[i]] = values[i + 1];
-			}
-			return p;
-		}
-
-		private static object[] Join(object[] a, object[] b)
-		{
-			object[] all = new object[a.Length + b.Length];
-			a.CopyTo(all, 0);
-			b.CopyTo(all, a.Length);
-			return all;
-		}
-
 		private static TableBasic User(UtilityStore store, string first, string last, params object[] values)
 		{
-			return Stores.Add(store, "UserProfile", null, Join(new object[] { "NameFirst", first, "NameLast", last, "CompanyNumber", "N-" + last }, values));
+			return Stores.Add(store, "UserProfile", null, new object[] { "NameFirst", first, "NameLast", last, "CompanyNumber", "N-" + last }.Concat(values).ToArray());
 		}
 
 		private static TableBasic Contract(UtilityStore store, string currency, string product, long identity, params object[] values)
 		{
-			return Stores.Add(store, "Contract", null, Join(new object[] { "CurrencyCode", currency, "ProductIndex", product, "PolicyIdentity", identity,
-				"PolicyNumber", "P-" + identity, "DataPerson", Markup("ClientNameReverse", "Li, Bo") }, values));
+			return Stores.Add(store, "Contract", null, new object[] { "CurrencyCode", currency, "ProductIndex", product, "PolicyIdentity", identity,
+				"PolicyNumber", "P-" + identity, "DataPerson", Markup("ClientNameReverse", "Li, Bo") }.Concat(values).ToArray());
 		}
 
 		[Fact]

@@ -4,6 +4,7 @@ using System.Linq;
 using Library;
 using MelmeVex;
 using Xunit;
+using static Tests.MelmeVex.Stores;
 
 namespace Tests.MelmeVex
 {
@@ -15,24 +16,6 @@ namespace Tests.MelmeVex
 	public class ReportPlugInTests
 	{
 		private static readonly DateTime Today = DateTime.Today;
-
-		/// <summary>
-		/// A packet as a text column holds it.
-		/// </summary>
-		private static string Markup(params object[] values)
-		{
-			Packet p = new Packet();
-			for (int i = 0; i < values.Length; i += 2)
-			{
-				p[(string)values[i]] = values[i + 1];
-			}
-			return "<Packet>" + p.MarkupOut(false) + "</Packet>";
-		}
-
-		private static TableBasic Profile(UtilityStore store, string number, string first, string last)
-		{
-			return Stores.Add(store, "UserProfile", null, "CompanyNumber", number, "NameFirst", first, "NameLast", last);
-		}
 
 		/// <summary>
 		/// A "Plan" contract of Li, Bo, issued the given number of years ago and billed monthly, that
@@ -47,14 +30,6 @@ namespace Tests.MelmeVex
 				"CommissionList", "<CommissionList><CommissionItem RateYear1=\"5\" RateRenew=\"2\" /></CommissionList>",
 				"IsIssued", true, "DateIssued", Today.AddYears(-issued).AddDays(-1) };
 			return Stores.Add(store, "Contract", null, basic.Concat(values).ToArray());
-		}
-
-		/// <summary>
-		/// The currency codes of a report's groups, in their order.
-		/// </summary>
-		private static string[] Codes(ArrayList list)
-		{
-			return list.Cast<object>().Select(o => (string)o.GetType().GetField("c_code").GetValue(o)).ToArray();
 		}
 
 		[Fact]
@@ -80,8 +55,8 @@ namespace Tests.MelmeVex
 
 			Assert.Equal(new[] { 2, 2 }, new[] { reopen.report, lapsed.report });
 			Assert.Equal(new[] { 4, 4 }, new[] { reopen.TotalCount, lapsed.TotalCount });
-			Assert.Equal(new[] { "EUR", "USD" }, Codes(reopen.list));
-			Assert.Equal(new[] { "EUR", "USD" }, Codes(lapsed.list));
+			Assert.Equal(new[] { "EUR", "USD" }, ReportTests.Codes(reopen.list));
+			Assert.Equal(new[] { "EUR", "USD" }, ReportTests.Codes(lapsed.list));
 			ReportReopenCurrency usd = (ReportReopenCurrency)reopen.list[1];
 			Assert.Equal(80000m, usd.TotalBenefit);
 			Assert.Equal(new[] { "Ames, Al", "Bee, Cy" }, usd.list.Cast<ReportReopenUser>().Select(u => u.agent_name));
@@ -119,7 +94,7 @@ namespace Tests.MelmeVex
 
 			Assert.Equal(2, r.report);
 			Assert.Equal(4, r.TotalCount);
-			Assert.Equal(new[] { "EUR", "USD" }, Codes(r.list));
+			Assert.Equal(new[] { "EUR", "USD" }, ReportTests.Codes(r.list));
 			ReportGraceCurrency usd = (ReportGraceCurrency)r.list[1];
 			Assert.Equal(450m, usd.TotalAmount);
 			Assert.Equal("Ames, Al", ((ReportGraceUser)usd.list[0]).agent_name);
@@ -148,7 +123,7 @@ namespace Tests.MelmeVex
 			add(me, "EUR", "A", 3, 8000m, 0m);
 
 			Assert.Equal(5, r.TotalCount);
-			Assert.Equal(new[] { "EUR", "USD" }, Codes(r.list));
+			Assert.Equal(new[] { "EUR", "USD" }, ReportTests.Codes(r.list));
 			ReportIssuedCurrency usd = (ReportIssuedCurrency)r.list[1];
 			Assert.Equal(155000m, usd.TotalBenefit);
 			Assert.Equal(new[] { "Ames, Al", "Bee, Cy" }, usd.list.Cast<ReportIssuedUser>().Select(u => u.agent_name));
@@ -300,8 +275,8 @@ namespace Tests.MelmeVex
 
 			Assert.Equal(new[] { 2, 2 }, new[] { flexi.report, life.report });
 			Assert.Equal(new[] { 3, 3 }, new[] { flexi.Count, life.Count });
-			Assert.Equal(new[] { "EUR", "USD" }, Codes(flexi.list));
-			Assert.Equal(new[] { "EUR", "USD" }, Codes(life.list));
+			Assert.Equal(new[] { "EUR", "USD" }, ReportTests.Codes(flexi.list));
+			Assert.Equal(new[] { "EUR", "USD" }, ReportTests.Codes(life.list));
 			ReportFlexiCashCurrency usd = (ReportFlexiCashCurrency)flexi.list[1];
 			Assert.Equal(new[] { "Ames, Al", "Bee, Cy" }, usd.list.Cast<ReportFlexiCashUser>().Select(u => u.agent_name));
 			ReportFlexiCashUser ames = (ReportFlexiCashUser)usd.list[0];

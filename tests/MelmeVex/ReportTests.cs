@@ -4,6 +4,7 @@ using System.Linq;
 using Library;
 using MelmeVex;
 using Xunit;
+using static Tests.MelmeVex.Stores;
 
 namespace Tests.MelmeVex
 {
@@ -16,29 +17,6 @@ namespace Tests.MelmeVex
 		private static readonly DateTime D1 = new DateTime(2024, 3, 1);
 		private static readonly DateTime D2 = new DateTime(2024, 4, 1);
 
-		private static Packet Pack(params object[] values)
-		{
-			Packet p = new Packet();
-			for (int i = 0; i < values.Length; i += 2)
-			{
-				p[(string)values[i]] = values[i + 1];
-			}
-			return p;
-		}
-
-		/// <summary>
-		/// A packet as a text column holds it.
-		/// </summary>
-		private static string Markup(params object[] values)
-		{
-			return "<Packet>" + Pack(values).MarkupOut(false) + "</Packet>";
-		}
-
-		private static TableBasic Profile(UtilityStore store, string number, string first, string last)
-		{
-			return Stores.Add(store, "UserProfile", null, "CompanyNumber", number, "NameFirst", first, "NameLast", last);
-		}
-
 		private static TableBasic Contract(UtilityStore store, string currency, string product, string client)
 		{
 			return Stores.Add(store, "Contract", null, "CurrencyCode", currency, "ProductIndex", product, "PolicyNumber", "P-" + product,
@@ -48,7 +26,7 @@ namespace Tests.MelmeVex
 		/// <summary>
 		/// The currency codes of a report's groups, in their order.
 		/// </summary>
-		private static string[] Codes(ArrayList list)
+		internal static string[] Codes(ArrayList list)
 		{
 			return list.Cast<object>().Select(o => (string)o.GetType().GetField("c_code").GetValue(o)).ToArray();
 		}

@@ -4,6 +4,7 @@ using System.Text;
 using Library;
 using MelmeVex;
 using Xunit;
+using static Tests.MelmeVex.Stores;
 
 namespace Tests.MelmeVex
 {
@@ -14,19 +15,6 @@ namespace Tests.MelmeVex
 	/// </summary>
 	public class RowTests
 	{
-		/// <summary>
-		/// A packet as a text column holds it.
-		/// </summary>
-		private static string Markup(params object[] values)
-		{
-			Packet p = new Packet();
-			for (int i = 0; i < values.Length; i += 2)
-			{
-				p[(string)values[i]] = values[i + 1];
-			}
-			return "<Packet>" + p.MarkupOut(false) + "</Packet>";
-		}
-
 		private static string D(int year, int month, int day)
 		{
 			return new DateTime(year, month, day).ToString("d");

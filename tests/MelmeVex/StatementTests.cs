@@ -3,6 +3,7 @@ using System.Collections;
 using Library;
 using MelmeVex;
 using Xunit;
+using static Tests.MelmeVex.Stores;
 
 namespace Tests.MelmeVex
 {
@@ -12,19 +13,6 @@ namespace Tests.MelmeVex
 	public class StatementTests
 	{
 		private static readonly DateTime Open = new DateTime(2024, 1, 1);
-
-		/// <summary>
-		/// A packet of name, value pairs.
-		/// </summary>
-		private static Packet P(params object[] values)
-		{
-			Packet p = new Packet();
-			for (int i = 0; i < values.Length; i += 2)
-			{
-				p[(string)values[i]] = values[i + 1];
-			}
-			return p;
-		}
 
 		private static StatementItem Item(string guid, AccountType type, params Packet[] days)
 		{
@@ -43,15 +31,15 @@ namespace Tests.MelmeVex
 		private static StatementList Sample()
 		{
 			StatementList list = new StatementList();
-			list.Add(Item("u1", AccountType.Universal, P("Date", Open, "_GAV", 10m, "PNet", 3m), P("Date", Open.AddDays(1), "PNet", 4m)));
-			StatementItem loan = Item("l1", AccountType.Loan, P("Date", Open), P("Date", Open.AddDays(1), "_LAV", 7m));
-			loan.data.GetPacket("Day", 1)["Transactions", 0] = P("TransIdentity", 5L);
-			loan.data.GetPacket("Day", 1)["Transactions", 1] = P("TransIdentity", 2L);
+			list.Add(Item("u1", AccountType.Universal, Pack("Date", Open, "_GAV", 10m, "PNet", 3m), Pack("Date", Open.AddDays(1), "PNet", 4m)));
+			StatementItem loan = Item("l1", AccountType.Loan, Pack("Date", Open), Pack("Date", Open.AddDays(1), "_LAV", 7m));
+			loan.data.GetPacket("Day", 1)["Transactions", 0] = Pack("TransIdentity", 5L);
+			loan.data.GetPacket("Day", 1)["Transactions", 1] = Pack("TransIdentity", 2L);
 			list.Add(loan);
-			StatementItem u2 = Item("u2", AccountType.Universal, P("Date", Open, "_GAV", 20m), P("Date", Open.AddDays(1), "PNet", 6m,
-				"Close", P("Mode", (int)CloseMode.None)));
-			u2.data.GetPacket("Day", 1)["Transactions", 0] = P("TransIdentity", 3L);
-			u2.data["Close"] = P("Mode", (int)CloseMode.Mature, "Date", Open.AddDays(1), "Age", 65);
+			StatementItem u2 = Item("u2", AccountType.Universal, Pack("Date", Open, "_GAV", 20m), Pack("Date", Open.AddDays(1), "PNet", 6m,
+				"Close", Pack("Mode", (int)CloseMode.None)));
+			u2.data.GetPacket("Day", 1)["Transactions", 0] = Pack("TransIdentity", 3L);
+			u2.data["Close"] = Pack("Mode", (int)CloseMode.Mature, "Date", Open.AddDays(1), "Age", 65);
 			list.Add(u2);
 			list.year.SOY["Date"] = Open;
 			list.year.EOY["Date"] = Open.AddDays(364);
@@ -117,8 +105,8 @@ namespace Tests.MelmeVex
 		[Fact]
 		public void AccountItemTakesTheFiguresOfItsTypeAndTheDaysLimits()
 		{
-			Packet day = P("GAV_", 100m, "GSV_", 90m, "SAV_", 50m, "SSV_", 45m, "LAV_", 30m, "Reserve", 5m,
-				"LimitCashier", P("FOut", true, "FOutMin", 10m, "FOutMax", 500m));
+			Packet day = Pack("GAV_", 100m, "GSV_", 90m, "SAV_", 50m, "SSV_", 45m, "LAV_", 30m, "Reserve", 5m,
+				"LimitCashier", Pack("FOut", true, "FOutMin", 10m, "FOutMax", 500m));
 			WithAccountItem universal = new WithAccountItem(Item("u", AccountType.Universal, day), 0);
 			WithAccountItem saving = new WithAccountItem(Item("s", AccountType.Saving, day), 0);
 			WithAccountItem loan = new WithAccountItem(Item("l", AccountType.Loan, day), 0);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Library;
 using MelmeVex;
@@ -68,6 +69,57 @@ namespace Tests.MelmeVex
 				rows.Add(n.my_table);
 			}
 			return rows;
+		}
+
+		/// <summary>
+		/// A packet of name, value pairs.
+		/// </summary>
+		public static Packet Pack(params object[] values)
+		{
+			Packet p = new Packet();
+			for (int i = 0; i < values.Length; i += 2)
+			{
+				p[(string)values[i]] = values[i + 1];
+			}
+			return p;
+		}
+
+		/// <summary>
+		/// A packet as a text column holds it.
+		/// </summary>
+		public static string Markup(params object[] values)
+		{
+			return "<Packet>" + Pack(values).MarkupOut(false) + "</Packet>";
+		}
+
+		public static TableBasic Profile(UtilityStore store, string number, string first, string last)
+		{
+			return Add(store, "UserProfile", null, "CompanyNumber", number, "NameFirst", first, "NameLast", last);
+		}
+
+		/// <summary>
+		/// A rate entry row of the account, as FormRateAccount adds it, with a rate for each band
+		/// given as tag, rate pairs.
+		/// </summary>
+		public static TableBasic Rate(UtilityStore store, TableBasic account, DateTime date, params object[] bands)
+		{
+			RateEntry r = new RateEntry(date);
+			for (int i = 0; i < bands.Length; i += 2)
+			{
+				r.Add(new RateBand((string)bands[i], "Band " + bands[i], (decimal)bands[i + 1]));
+			}
+			return Add(store, "RateEntry", account, "TheDate", r.date, "TheRate", r.rate);
+		}
+
+		/// <summary>
+		/// The row as the store now holds it.
+		/// </summary>
+		public static TableBasic Reread(UtilityStore store, TableBasic row)
+		{
+			TableBasic t = store.GetTable(row.MyName);
+			t.MyGuid = row.MyGuid;
+			store.Read(t);
+			return t;
 		}
 	}
 }

@@ -12,17 +12,6 @@ namespace Tests.MelmeVex
 	{
 		private static readonly DateTime Open = new DateTime(2024, 1, 1);
 
-		/// <summary>
-		/// The row as the store now holds it.
-		/// </summary>
-		private static TableBasic Reread(UtilityStore store, TableBasic row)
-		{
-			TableBasic t = store.GetTable(row.MyName);
-			t.MyGuid = row.MyGuid;
-			store.Read(t);
-			return t;
-		}
-
 		private static BasicNodeData Tree(UtilityStore store, TableBasic contract)
 		{
 			return Stores.Node(store, contract, "Account", "TransItem");
@@ -41,14 +30,14 @@ namespace Tests.MelmeVex
 			EngineTests.Credit(store, universal, ActionCredit.Payment, 5m, ClearedState.Ignore, "SponsorNumber", "S-9");
 
 			UtilityContract.Refresh(Tree(store, contract), store);
-			invoice = Reread(store, invoice);
+			invoice = Stores.Reread(store, invoice);
 			Assert.True(invoice["IsPaid"].GetBoolean());
 			Assert.Equal(Open.AddDays(20), invoice["DatePaid"].MyData);
-			term = Reread(store, term);
+			term = Stores.Reread(store, term);
 			Assert.Equal(-250m, term["Total"].MyData);
 			Assert.Contains("SponsorNumber=\"S-7\"", term["Stats"].GetString());
-			Assert.Contains("SponsorNumber=\"S-9\"", Reread(store, universal)["Stats"].GetString());
-			contract = Reread(store, contract);
+			Assert.Contains("SponsorNumber=\"S-9\"", Stores.Reread(store, universal)["Stats"].GetString());
+			contract = Stores.Reread(store, contract);
 			Assert.True(contract["HasSponsor"].GetBoolean());
 			Assert.Contains("<LastSponsor TransNumber=\"\" SponsorNumber=\"S-7\"", contract["Stats"].GetString());
 			Assert.Equal(-250m, contract["Total"].MyData);
@@ -70,7 +59,7 @@ namespace Tests.MelmeVex
 			Statement(store, universal, false, new DateTime(2024, 4, 30));
 
 			UtilityContract.Refresh(Tree(store, contract), store);
-			contract = Reread(store, contract);
+			contract = Stores.Reread(store, contract);
 			Assert.Equal(new DateTime(2024, 4, 1), contract["DateBillTo"].MyData);
 			Assert.False(contract["HasSponsor"].GetBoolean());
 			Assert.Equal("", contract["Stats"].MyData);
@@ -132,16 +121,16 @@ namespace Tests.MelmeVex
 			list.Add(Item(idle.MyGuid, AccountType.Loan));
 
 			UtilityContract.Reflect(Tree(store, contract), store, new StatementList(list.MarkupOut()));
-			loan = Reread(store, loan);
+			loan = Stores.Reread(store, loan);
 			Assert.Equal(new DateTime(2024, 5, 31), loan["DatePaidTo"].MyData);
 			Assert.Equal(new DateTime(2024, 6, 30), loan["DueDate"].MyData);
 			Assert.Equal(1234.57m, loan["DueBalance"].MyData);
 			Assert.Equal(80m, loan["DuePayment"].MyData);
 			Assert.Equal(fixd["DataFixed"].MyData, loan["DataFixed"].MyData);
-			idle = Reread(store, idle);
+			idle = Stores.Reread(store, idle);
 			Assert.Equal(0m, idle["DueBalance"].MyData);
 			Assert.True(idle["DueDate"].IsNull);
-			contract = Reread(store, contract);
+			contract = Stores.Reread(store, contract);
 			Assert.Equal(new DateTime(2024, 7, 15), contract["DatePaidTo"].MyData);
 			Assert.Equal("<Stats><LoanPayment Date=\"2024-05-31 00:00:00\" Amount=\"80.00\" /></Stats>", contract["Stats"].MyData);
 		}
@@ -158,14 +147,14 @@ namespace Tests.MelmeVex
 			list.Add(u);
 
 			UtilityContract.Reflect(Tree(store, contract), store, list);
-			Assert.Equal(new DateTime(2024, 9, 30), Reread(store, contract)["DatePaidTo"].MyData);
+			Assert.Equal(new DateTime(2024, 9, 30), Stores.Reread(store, contract)["DatePaidTo"].MyData);
 			u.data["Close"] = Event(CloseMode.Mature, new DateTime(2024, 8, 31));
 			UtilityContract.Reflect(Tree(store, contract), store, list);
-			contract = Reread(store, contract);
+			contract = Stores.Reread(store, contract);
 			Assert.True(contract["DatePaidTo"].IsNull);
 
 			UtilityContract.Refresh(Tree(store, contract), store);
-			Assert.Equal(Open, Reread(store, contract)["DatePaidTo"].MyData);
+			Assert.Equal(Open, Stores.Reread(store, contract)["DatePaidTo"].MyData);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Windows.Forms;
 using Library;
 using Microsoft.Win32;
 using Xunit;
@@ -198,10 +197,8 @@ namespace Tests.NETUpdate
 			{
 				UpdateTests.Executable(run.App + "App", UpdateTests.AppScript);
 				run.Server.Put("1.1", "App.script", "DataExtract \"x\" \"None.res\"\r\nResult \"App\"\r\n");
-				Ui ui = new Ui(f => DialogResult.OK);
-				ui.Run(() => Application.Run(run.Form("secret", "App")));
 				string error = "Line 1 DataExtract {Cannot extract data \"x\" from resource \"" + run.App + "None.res\" {File \"" + run.App + "None.res\" not found}}\r\n";
-				Assert.Equal("FormErrLog: The update finished with errors: | " + error + " | OK", Assert.Single(ui.Seen));
+				Assert.Equal("FormErrLog: The update finished with errors: | " + error + " | OK", Assert.Single(run.Show("secret", "App")));
 				Assert.Equal(error, run.LogPart("ErrorLog"));
 				Assert.False(File.Exists(run.App + "ran.txt"));
 			}

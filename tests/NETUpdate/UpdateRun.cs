@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -57,9 +58,18 @@ namespace Tests.NETUpdate
 		public void Run(string script)
 		{
 			Server.Put("1.1", "App.script", script);
+			Assert.Equal(new string[0], Show("secret", "App"));
+		}
+
+		/// <summary>
+		/// Runs a FormMain of this run for a package, answering Abort to a retry and OK to any
+		/// other dialog; gives the dialogs seen.
+		/// </summary>
+		public List<string> Show(string key, string package)
+		{
 			Ui ui = new Ui(f => f is FormRetryFail ? DialogResult.Abort : DialogResult.OK);
-			ui.Run(() => Application.Run(Form("secret", "App")));
-			Assert.Equal(new string[0], ui.Seen);
+			ui.Run(() => Application.Run(Form(key, package)));
+			return ui.Seen;
 		}
 
 		/// <summary>

@@ -61,9 +61,7 @@ namespace Tests.NETUpdate
 			using (UpdateRun run = new UpdateRun())
 			{
 				run.Server.Put("1.1\\App", "App", AppScript);
-				Ui ui = new Ui(f => f is FormRetryFail ? DialogResult.Abort : DialogResult.OK);
-				ui.Run(() => Application.Run(run.Form(key, package)));
-				Assert.Equal(new[] { "FormRetryFail: ", end }, ui.Seen.ConvertAll(s => s.StartsWith("FormRetryFail") ? "FormRetryFail: " : s));
+				Assert.Equal(new[] { "FormRetryFail: ", end }, run.Show(key, package).ConvertAll(s => s.StartsWith("FormRetryFail") ? "FormRetryFail: " : s));
 				Assert.Equal(fatal, run.LogPart("ErrorFatal"));
 			}
 		}
