@@ -20,9 +20,7 @@ namespace DataNetModule
 		/// </summary>
 		public static string NameFull(ModuleData d, string prefix)
 		{
-			string name = PersonName.NameFirst(Field(d, prefix + "NameFirst"), Field(d, prefix + "NameMiddle"));
-			string last = Field(d, prefix + "NameLast").Trim();
-			return name.Length > 0 && last.Length > 0 ? name + " " + last : name + last;
+			return PersonName.NameFull(Field(d, prefix + "NameFirst"), Field(d, prefix + "NameMiddle"), Field(d, prefix + "NameLast"));
 		}
 
 		/// <summary>

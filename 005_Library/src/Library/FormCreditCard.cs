@@ -275,7 +275,7 @@ namespace Library
 				p["NameFirst"] = first;
 				p["NameMiddle"] = middle;
 				p["NameLast"] = last;
-				p["Name"] = (PersonName.NameFirst(first, middle) + " " + last).Trim();
+				p["Name"] = PersonName.NameFull(first, middle, last);
 				p["AddLine1"] = TextAddLine1.Text.Trim();
 				p["AddLine2"] = TextAddLine2.Text.Trim();
 				p["Address"] = AddressMultiline.Assemble(TextAddLine1.Text, TextAddLine2.Text);

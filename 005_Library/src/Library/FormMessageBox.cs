@@ -59,7 +59,7 @@ namespace Library
 		/// </summary>
 		public DialogResult Ask(Form owner, string text, MessageBoxButtons buttons, MessageBoxIcon icon, float grow)
 		{
-			Font = new Font(Font.FontFamily, Font.Size * grow, Font.Style, Font.Unit);
+			Font = Sizer.Grow(Font, grow);
 			int m = (int)(12 * grow);
 			int x = m;
 			Icon show = null;

@@ -46,7 +46,7 @@ namespace Library
 		/// </summary>
 		public void Place(string notes, float grow, Rectangle at)
 		{
-			Font = new Font(Font.FontFamily, Font.Size * grow, Font.Style, Font.Unit);
+			Font = Sizer.Grow(Font, grow);
 			LabelHeading.Font = new Font(Font, FontStyle.Bold);
 			LabelNotes.Text = notes;
 			int m = (int)(6 * grow);

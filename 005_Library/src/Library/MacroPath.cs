@@ -45,7 +45,6 @@ namespace Library
 			if (e.HasAttribute("Points"))
 			{
 				PointF[] points = MyDrawing.ToPoints(e.GetAttribute("Points"));
-				Path = new GraphicsPath();
 				if (e.HasAttribute("Types"))
 				{
 					string[] s = e.GetAttribute("Types").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -53,6 +52,7 @@ namespace Library
 				}
 				else
 				{
+					Path = new GraphicsPath();
 					Path.AddPolygon(points);
 				}
 			}

@@ -24,6 +24,14 @@ namespace Library
 		}
 
 		/// <summary>
+		/// "First M. Last".
+		/// </summary>
+		public static string NameFull(string first, string middle, string last)
+		{
+			return (NameFirst(first, middle) + " " + last.Trim()).Trim();
+		}
+
+		/// <summary>
 		/// "Last, First M.", the form lists are sorted by.
 		/// </summary>
 		public static string NameFullReverse(string first, string middle, string last)

@@ -86,7 +86,7 @@ namespace Library
 			return new FormSize(FormSizeMode.Min, grow, FormSizeMode.Min, grow).GetSize(s, Screen.FromControl(form).WorkingArea.Size);
 		}
 
-		private static Font Grow(Font f, float grow)
+		internal static Font Grow(Font f, float grow)
 		{
 			return new Font(f.FontFamily, f.Size * grow, f.Style, f.Unit);
 		}
