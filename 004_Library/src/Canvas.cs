@@ -769,8 +769,23 @@ namespace Library
 					// to keep precision, so 850 becomes 12240.
 					device.paper.size.Width  = ps.DefaultPageSettings.PaperSize.Width  * 1440 / 100;
 					device.paper.size.Height = ps.DefaultPageSettings.PaperSize.Height * 1440 / 100;
-					device.paper.ppi.Width  = ps.DefaultPageSettings.PrinterResolution.X;
-					device.paper.ppi.Height = ps.DefaultPageSettings.PrinterResolution.Y;
+					// A resolution given in dots per inch is used as it is (Mono has no measurement
+					// graphics); a named quality (Draft, High...), which .NET gives as a negative
+					// number, is measured.
+					PrinterResolution res = ps.DefaultPageSettings.PrinterResolution;
+					if (res.X > 0)
+					{
+						device.paper.ppi.Width  = res.X;
+						device.paper.ppi.Height = res.Y;
+					}
+					else
+					{
+						Graphics g = ps.CreateMeasurementGraphics();
+						g.PageUnit = GraphicsUnit.Pixel;
+						device.paper.ppi.Width  = (int)(g.DpiX);
+						device.paper.ppi.Height = (int)(g.DpiY);
+						g.Dispose();
+					}
 				}
 				else
 				{
