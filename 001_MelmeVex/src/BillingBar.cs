@@ -114,6 +114,7 @@ namespace MelmeVex
 				// Band 0 is held to SpanMin..SpanMax and band 1 to Band0..SpanMax, so the bands
 				// never fall out of order, e.g. Billing1=5 with Billing0=7 becomes 7.
 				Band0 = Math.Max(BillingList.SpanMin,Math.Min(BillingList.SpanMax,Init.GetInt32("Billing0")));
+				Band1 = Math.Max(Band0,Band1);
 			}
 			if (Init.Exists("Billing1"))
 			{

@@ -894,6 +894,7 @@ namespace MelmeVex {
 				this.card_security = f.TextCardSecurity.Text;
 				this.data_cardholder = f.DataCardholder;
 			}//if
+			f.Dispose();
 		}//PushCard_Click
 
 		/// <summary>
@@ -936,6 +937,7 @@ namespace MelmeVex {
 					answer = f.Signature;
 				}//if
 			}//if
+			f.Dispose();
 
 			return answer;
 		}//SigCashier_SignatureOn

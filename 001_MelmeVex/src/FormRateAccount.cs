@@ -416,6 +416,9 @@ namespace MelmeVex
 					if (x.Message.IndexOf("Table") != -1
 						&& x.Message.IndexOf("limit") != -1)
 					{
+						// The row goes back to what the store holds, so a cancel leaves no
+						// unsaved date or rate in it.
+						Store.Read(t);
 						string heading = TableMess.Table["ErrHeading"];
 						string text = TableMess.Table["ErrLimit"];
 						MyMessageBox.Show(this,text,heading,MessageBoxButtons.OK,MessageBoxIcon.Asterisk,GrowRate,LangDocument.Document.DocumentElement);

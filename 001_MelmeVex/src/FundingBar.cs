@@ -122,6 +122,7 @@ namespace MelmeVex
 			if (Init.Exists("Funding0"))
 			{
 				Band0 = Math.Max(FundingList.SpanMin,Math.Min(FundingList.SpanMax,Init.GetInt32("Funding0")));
+				Band1 = Math.Min(Band0,Band1);
 			}
 			if (Init.Exists("Funding1"))
 			{

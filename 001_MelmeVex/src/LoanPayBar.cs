@@ -109,6 +109,7 @@ namespace MelmeVex
 			{
 				// Same clamping as billing: band 1 never goes below band 0.
 				Band0 = Math.Max(LoanPayList.SpanMin,Math.Min(LoanPayList.SpanMax,Init.GetInt32("LoanPay0")));
+				Band1 = Math.Max(Band0,Band1);
 			}
 			if (Init.Exists("LoanPay1"))
 			{

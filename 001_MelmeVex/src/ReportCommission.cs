@@ -539,7 +539,7 @@ namespace MelmeVex
 
                 // Class 0 gives invoiced/paid dates and class 1 gives received/cleared data. Any
                 // other class leaves all of these at DateTime(0).
-                long the_class = t_trans["Class"].GetInt64();
+                this.the_class = t_trans["Class"].GetInt64();
                 if (the_class == 0)
                 {
                     this.date_invoiced = t_trans["DateCreated"].GetDateTime();

@@ -130,13 +130,13 @@ namespace MelmeVex
 				case PayEventType.ReservationRefund:
 					{
 						// The currency from DataIn is overridden by the exchange's CodeIn when the
-						// payment data carries DataExchange, so converted payments are grouped
-						// under the currency actually taken.
+						// payment (or, for a refund, the refund) data carries DataExchange, so
+						// converted payments and refunds are grouped under the currency actually taken.
 						Packet pack_in = new Packet();
 						pack_in.MarkupIn(t_res["DataIn"].GetString(), "Packet");
 						s_currency = pack_in.GetString("CurrencyCode");
 						Packet pack_pay = new Packet();
-						pack_pay.MarkupIn(t_res["DataPayment"].GetString(), "Packet");
+						pack_pay.MarkupIn(t_res[event_type == PayEventType.ReservationPayment ? "DataPayment" : "DataRefund"].GetString(), "Packet");
 						if (pack_pay.TestValue("DataExchange"))
 						{
 							Packet pack_pay_ex = pack_pay.GetPacket("DataExchange");

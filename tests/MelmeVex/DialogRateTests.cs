@@ -109,5 +109,51 @@ namespace Tests.MelmeVex
 			Assert.Contains("| Delete this entry? |", ui.Seen[6]);
 			Assert.Equal("-30:2.5/3.75 20:1/2 21:5.00/4 ", Rows(store, account));
 		}
+
+		[Fact]
+		public void AnEditTheStoreRefusesThenCancelledLeavesTheEntryAsStored()
+		{
+			DateTime today = DateTime.Today;
+			UtilityStore store = Stores.New();
+			TableBasic account = Stores.Add(store, "Account", null);
+			Stores.Rate(store, account, today.AddDays(10), "A", 3M, "B", 4M);
+			MenuAccount menu = new MenuAccount();
+			menu.list.Add(new MenuBand { tag = "A", rmin = 1M, rmax = 5M });
+			menu.list.Add(new MenuBand { tag = "B", rmin = 2M, rmax = 6M });
+			FormRateAccount dialog = new FormRateAccount(1f, menu, store, account.MyName, account.MyGuid);
+			string shown = null;
+			int entries = 0;
+			Ui ui = new Ui(f =>
+			{
+				if (f is FormRateAccount)
+				{
+					f.BeginInvoke((Action)delegate
+					{
+						Click(f, "PushEdit");
+						Click(f, "PushEdit");
+						Click(f, "PushClose");
+					});
+					return DialogResult.None;
+				}
+				if (f is FormRateEntry && ++entries == 1)
+				{
+					// Another user takes the new day meanwhile, so the store refuses it; the
+					// dialog shown again is cancelled, and the entry is edited once more.
+					Box(f, 0).Text = today.AddDays(15).ToString("d");
+					Stores.Rate(store, account, today.AddDays(15), "A", 1M, "B", 2M);
+					f.BeginInvoke((Action)delegate { Click(f, "PushOK"); });
+					return DialogResult.None;
+				}
+				if (f is FormRateEntry && entries == 3)
+					shown = Box(f, 0).Text;
+				return f is FormRateEntry ? DialogResult.Cancel : DialogResult.OK;
+			});
+			ui.Run(() => dialog.ShowDialog());
+			Assert.Equal(today.AddDays(10).ToString("d"), shown);
+			Assert.Equal(5, ui.Seen.Count);
+			Assert.Contains("| There is already an entry on this date |", ui.Seen[2]);
+			Assert.False(dialog.IsDirty);
+			Assert.Equal("10:3/4 15:1/2 ", Rows(store, account));
+		}
 	}
 }

@@ -83,6 +83,11 @@ namespace Tests.MelmeVex
 			Assert.Equal(Open.AddMonths(3), p["DateBillTo"]);
 			Assert.Equal(Open.AddMonths(9), p["DatePaidTo"]);
 			Assert.True(StreamTrans.AutoDate(Open, (long)MyClass.Debit, s).IsEmpty);
+
+			// A free first invoice, paid: no cycles bought, the period is paid.
+			TableBasic free = Stores.Add(store, "Account", null);
+			Debit(store, free, ActionDebit.Invoice, 0m, Open, Open.AddMonths(1));
+			Assert.Equal(Open.AddMonths(1), StreamTrans.AutoDate(Open, (long)MyClass.Credit, Trans(store, free))["DatePaidTo"]);
 		}
 
 		[Fact]

@@ -76,14 +76,16 @@ namespace Tests.MelmeVex
 			r.Append(PayEventType.ReservationPayment, null, Stores.Add(store, "Reservation", null, res.Concat(new object[] { "ResIdentity", 3L }).ToArray()), null, null, null);
 			r.Append(PayEventType.ReservationRefund, null, Stores.Add(store, "Reservation", null, res.Concat(new object[] { "ResIdentity", 4L,
 				"DataRefund", Markup("MyNameReverse", "cash, ann", "Amount", 20m) }).ToArray()), null, null, null);
+			r.Append(PayEventType.ReservationRefund, null, Stores.Add(store, "Reservation", null, res.Concat(new object[] { "ResIdentity", 6L,
+				"DataRefund", Markup("MyNameReverse", "cash, ann", "Amount", 10m, "DataExchange", Pack("CodeIn", "EUR", "Amount", 9m, "Net", 9m)) }).ToArray()), null, null, null);
 			r.Append(PayEventType.GroupPayment, Stores.Add(store, "GroupPayment", null, "CurrencyCode", "usd", "CashierGuid", "g-zed",
 				"CashierName", "Zed, Bo", "Amount", 200m, "MemberList", "<MemberList><MemberItem/><MemberItem/></MemberList>"), null, null, null, null);
 
 			Assert.Equal(2, r.report);
-			Assert.Equal(5, r.TotalCount);
+			Assert.Equal(6, r.TotalCount);
 			Assert.Equal(new[] { "EUR", "USD" }, Codes(r.list));
 			ReportPayCurrency usd = (ReportPayCurrency)r.list[1];
-			Assert.Equal(36m, ((ReportPayCurrency)r.list[0]).TotalAmount);
+			Assert.Equal(27m, ((ReportPayCurrency)r.list[0]).TotalAmount);
 			Assert.Equal(330m, usd.TotalAmount);
 			ReportPayCashier ann = (ReportPayCashier)usd.list[0], zed = (ReportPayCashier)usd.list[1];
 			Assert.Equal("Cash, Ann", ann.the_name);
