@@ -162,7 +162,7 @@ namespace DataNetWeb
 
 			// *** address ***
 
-			my_node = my_data.FindNode(guid.id_household).ChildPrimary("Address");
+			my_node = my_data.FindNode(guid.id_household)?.ChildPrimary("Address");
 			if (my_node != null)
 			{
 				TableBasic my_table = my_node.my_table;
@@ -172,7 +172,7 @@ namespace DataNetWeb
 
 			// *** phone ***
 
-			my_node = my_person_node.ChildPrimary("Phone");
+			my_node = my_person_node?.ChildPrimary("Phone");
 			if (my_node != null)
 			{
 				TableBasic my_table = my_node.my_table;
@@ -182,7 +182,7 @@ namespace DataNetWeb
 
 			// *** internet ***
 
-			my_node = my_person_node.ChildPrimary("EMail");
+			my_node = my_person_node?.ChildPrimary("EMail");
 			if (my_node != null)
 			{
 				TableBasic my_table = my_node.my_table;
@@ -192,7 +192,7 @@ namespace DataNetWeb
 
 			// *** identification ***
 
-			my_node = my_person_node.ChildPrimary("Identification");
+			my_node = my_person_node?.ChildPrimary("Identification");
 			if (my_node != null)
 			{
 				TableBasic my_table = my_node.my_table;

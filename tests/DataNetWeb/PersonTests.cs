@@ -81,6 +81,12 @@ namespace Tests.DataNetWeb
 			Assert.Equal("john@example.com", p["ClientEMail"]);
 			Assert.Equal("Passport", p["ClientIDType"]);
 			Assert.Equal("X123", p["ClientIDNumber"]);
+
+			// A household and person not found: their rows are left out.
+			guid.id_household = guid.id_person = Guid.NewGuid().ToString();
+			p = new WebPerson().MakePacket(guid, store);
+			Assert.Equal("Ann Agent", p["AgentName"]);
+			Assert.False(p.TestValue("ClientNameReverse") || p.TestValue("ClientLocale"));
 		}
 
 		[Fact]
