@@ -138,6 +138,7 @@ namespace Library
                     GraphicsPath path = new GraphicsPath(mt.Path.PathPoints, mt.Path.PathTypes);
                     path.Flatten();
                     PointF[] points = path.PathPoints;
+                    path.Dispose();
                     // A path that flattens to fewer than two points emits nothing.
                     if (points.Length > 1)
                     {
@@ -922,9 +923,15 @@ namespace Library
             // The output goes through a temporary file because FileOut writes to a path. The file
             // is deleted once it has been read.
             string draft = Path.GetTempFileName();
-            FileOut(draft);
-            back = RawFile.Read(draft);
-            File.Delete(draft);
+            try
+            {
+                FileOut(draft);
+                back = RawFile.Read(draft);
+            }
+            finally
+            {
+                File.Delete(draft);
+            }
             return back;
         }
     }

@@ -1339,9 +1339,10 @@ namespace Library
 			{
 				string filename=c_dir+name;
 				// FileMode.Create replaces any earlier file of the same name.
-				System.IO.FileStream fs=new System.IO.FileStream(filename,System.IO.FileMode.Create,System.IO.FileAccess.Write);
-				fs.Write(data,0,data.Length);
-				fs.Close();
+				using(System.IO.FileStream fs=new System.IO.FileStream(filename,System.IO.FileMode.Create,System.IO.FileAccess.Write))
+				{
+					fs.Write(data,0,data.Length);
+				}
 			}
 		}
 

@@ -715,7 +715,7 @@ namespace Library
 		{
 			bool good = true;
 			// An empty name, the image-only device, reports good without querying.
-			if (name.Length > 0) good = Printer.StatusError(name);
+			if (name.Length > 0) good = !Printer.StatusError(name);
 			return good;
 		}
 
@@ -988,6 +988,9 @@ namespace Library
 				// Converts 1/1440-inch units to 96-per-inch pixels, so 1440 becomes 96.
 				dx = (int)(sx * 96 / 1440);
 				dy = (int)(sy * 96 / 1440);
+				// A zero size, the natural size, has no picture to take it from: an inch is used.
+				if (dx == 0) dx = 96;
+				if (dy == 0) dy = 96;
 				nb = new Bitmap(dx, dy);
 				Graphics g = Graphics.FromImage(nb);
 				//fill with light gray

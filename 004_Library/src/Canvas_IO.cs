@@ -313,8 +313,14 @@ namespace Library
             string tmp = Path.GetTempFileName();
             RawFile.Write(tmp, data);
 
-            FileIn(tmp, append);
-            File.Delete(tmp);
+            try
+            {
+                FileIn(tmp, append);
+            }
+            finally
+            {
+                File.Delete(tmp);
+            }
         }
 
         //======================================================================
@@ -326,7 +332,8 @@ namespace Library
 
         public void FileIn(string fname, bool append)
         {
-            if(append == false) 
+            // A file not found leaves the canvas as it was.
+            if(append == false && File.Exists(fname) == true) 
             {
                 this.Reset(this.device.name);
             }

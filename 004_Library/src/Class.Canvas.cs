@@ -354,7 +354,7 @@ namespace Library
             s.Height = page.size.Height * device.ppi / 1440;
             Bitmap b = new Bitmap(s.Width, s.Height);
             Graphics g = Graphics.FromImage(b);
-            g.FillRectangle(new SolidBrush(Color.White), 0, 0, s.Width, s.Height);
+            g.FillRectangle(Brushes.White, 0, 0, s.Width, s.Height);
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 #if ! __MonoCS__
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;

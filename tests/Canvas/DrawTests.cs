@@ -31,6 +31,12 @@ namespace Tests.Canvas
 			Assert.True(Paper.Is(b, 40, 40, Color.Lime));
 			Assert.True(Paper.Is(b, 90, 90, Color.White));
 			Assert.NotEqual(Rectangle.Empty, Paper.Ink(b, new Rectangle(20, 146, 100, 20)));
+
+			// A picture not found, at its natural size: a gray placeholder.
+			c = new Canvas();
+			c.Reset("", 2880, 2880);
+			c.PutImage(720, 720, 0, 0, Temp.Folder() + "missing.png", false);
+			Assert.True(Paper.Is(c.Draw(1), 60, 60, Color.LightGray));
 		}
 
 		/// <summary>

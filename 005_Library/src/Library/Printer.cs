@@ -10,9 +10,9 @@ namespace Library
 	public class Printer
 	{
 		/// <summary>
-		/// The status of the named printer, as Canvas.Status reads it: true when the printer is known
-		/// and the print system does not say it is stopped, false when it is unknown or stopped. Mono
-		/// reads the state from CUPS; where the framework gives no state, a known printer is good.
+		/// Whether the named printer is in error: true when it is unknown or the print system says it
+		/// is stopped. Mono reads the state from CUPS; where the framework gives no state, a known
+		/// printer is not in error.
 		/// </summary>
 		public static bool StatusError(string name)
 		{
@@ -21,12 +21,12 @@ namespace Library
 			{
 				if (installed == name) known = true;
 			}
-			if (!known) return false;
+			if (!known) return true;
 			Type sys = typeof(PrinterSettings).Assembly.GetType("System.Drawing.Printing.SysPrn");
-			if (sys == null) return true;
+			if (sys == null) return false;
 			object[] info = { name, null, null, null, null };
 			sys.GetMethod("GetPrintDialogInfo", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, info);
-			return (string)info[3] != "Stopped";
+			return (string)info[3] == "Stopped";
 		}
 	}
 }
