@@ -53,8 +53,8 @@ namespace Library
         {
             public IntPtr hwnd;
             public Int32 message;
-            public Int32 wParam;
-            public Int32 lParam;
+            public IntPtr wParam;
+            public IntPtr lParam;
             public Int32 time;
             public POINT pt;
         }
@@ -199,7 +199,7 @@ namespace Library
             /// <param name="wMsgFilterMax">Valor de mensaje máximo</param>
             /// <returns>Si la función recupera un mensaje distinto de WM_QUIT, el valor devuelto es distinto de cero. Si la función recupera el mensaje WM_QUIT, el valor devuelto es cero. Si hay un error, el valor devuelto es -1</returns>
             [DllImport("User32.dll")]
-            public static extern bool GetMessage(ref MSG lpMsg, IntPtr hWnd, int wMsgFilterMin, int wMsgFilterMax);
+            public static extern int GetMessage(ref MSG lpMsg, IntPtr hWnd, int wMsgFilterMin, int wMsgFilterMax);
             /// <summary>
             /// Comprueba "en busca de" mensajes en la cola de mensajes del subproceso que llama y devuelve inmediatamente el control al subproceso que llama. 
             /// La función no espera a que esté disponible un mensaje
@@ -482,14 +482,14 @@ namespace Library
         /// <param name="hWnd">Identificador de la ventana cuyos mensajes se recuperan</param>
         /// <param name="wMsgFilterMin">Valor de mensaje mínimo</param>
         /// <param name="wMsgFilterMax">Valor de mensaje máximo</param>
-        /// <returns>Si la función recupera un mensaje distinto de WM_QUIT, el valor devuelto es distinto de cero. Si la función recupera el mensaje WM_QUIT, el valor devuelto es cero. Si hay un error, el valor devuelto es -1</returns>
+        /// <returns>Si la función recupera un mensaje distinto de WM_QUIT, el valor devuelto es true. Si la función recupera el mensaje WM_QUIT o hay un error, el valor devuelto es false</returns>
         public static bool GetMessage(WinMSG lpMsg, IntPtr hWnd, int wMsgFilterMin, int wMsgFilterMax)
         {
             // A fresh native MSG is filled by the call. The caller's WinMSG is then overwritten
             // even when the call returns false, for example on WM_QUIT.
             WinAPI.MSG msg;
             msg = new WinAPI.MSG();
-            bool ok = WinAPI.User32.GetMessage(ref msg, hWnd, wMsgFilterMin, wMsgFilterMax);
+            bool ok = WinAPI.User32.GetMessage(ref msg, hWnd, wMsgFilterMin, wMsgFilterMax) > 0;
             lpMsg.hwnd = msg.hwnd;
             lpMsg.message = msg.message;
             lpMsg.wParam = msg.wParam;

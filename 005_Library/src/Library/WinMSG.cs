@@ -18,11 +18,11 @@ namespace Library
         /// <summary>
         /// Información adicional usada en el procesamiento de mensajes, dependen del mensaje recibido
         /// </summary>
-        public int wParam;
+        public IntPtr wParam;
         /// <summary>
         /// Información adicional usada en el procesamiento de mensajes, dependen del mensaje recibido
         /// </summary>
-        public int lParam;
+        public IntPtr lParam;
         /// <summary>
         /// Tiempo en el que se publicó el mensaje. Esto se mide en milisegundos comenzando desde cuando se iniciado el sistema
         /// </summary>

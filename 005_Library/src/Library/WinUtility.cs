@@ -27,8 +27,14 @@ namespace Library
             msg = new WinMSG();
             // This blocks until any message for the thread arrives, because the zero handle and
             // the 0,0 filter accept every window and message. One call handles exactly one
-            // message.
-            WinAPI.GetMessage(msg, IntPtr.Zero, 0, 0);
+            // message. WM_QUIT is posted again for the application's own loop, and neither it nor
+            // an error is dispatched.
+            if (!WinAPI.GetMessage(msg, IntPtr.Zero, 0, 0))
+            {
+                if (msg.message == 18) // WM_QUIT
+                    WinAPI.PostMessage(IntPtr.Zero, msg.message, (int)msg.wParam.ToInt64(), 0);
+                return;
+            }
             // Only messages aimed at a child of hWnd are redirected. Messages for hWnd itself or
             // for other windows pass through unchanged.
             if (WinAPI.IsChild(hWnd, msg.hwnd))
@@ -37,11 +43,11 @@ namespace Library
                 {
                     case 256: // WM_KEYDOWN
                     case 257: // WM_KEYUP
-                        wParam = msg.wParam;
+                        wParam = (int)msg.wParam.ToInt64();
                         // When wParam is zero the key code is taken from lParam instead.
                         if (wParam == 0)
                         {
-                            wParam = msg.lParam;
+                            wParam = (int)msg.lParam.ToInt64();
                         }
                         switch (wParam)
                         {

@@ -1132,7 +1132,15 @@ namespace NETUpdate
                         {
                             ResLoad rl = new ResLoad();
                             string temp = Path.GetTempFileName();
-                            rl.Extract(build + "|" + the_file, temp);
+                            try
+                            {
+                                rl.Extract(build + "|" + the_file, temp);
+                            }
+                            catch
+                            {
+                                File.Delete(temp);
+                                throw;
+                            }
                             string sfn = temp;
                             string dfn = path + the_file;
                             try
@@ -1154,6 +1162,7 @@ namespace NETUpdate
                             catch (Exception err)
                             {
                                 bank["ErrorLog"] = bank.GetString("ErrorLog") + "Cannot extract data \"" + the_file + "\" {" + err.Message + "}\r\n";
+                                File.Delete(temp);
                             }
                         }
                         else throw new Exception("File \"" + build + "\" not found");
@@ -1787,8 +1796,9 @@ namespace NETUpdate
                         bank["Activity"] = bank.GetString("Activity") + pack.GetString("Activity");
                         bank["ErrorLog"] = bank.GetString("ErrorLog") + pack.GetString("ErrorLog");
                     }
-                    catch
+                    catch (Exception err)
                     {
+                        bank["ErrorLog"] = bank.GetString("ErrorLog") + "Cannot update package \"" + p_package + "\" {" + err.Message + "}\r\n";
                     }
                 }
                 else
@@ -1922,8 +1932,9 @@ namespace NETUpdate
                         bank["Activity"] = bank.GetString("Activity") + pack.GetString("Activity");
                         bank["ErrorLog"] = bank.GetString("ErrorLog") + pack.GetString("ErrorLog");
                     }
-                    catch
+                    catch (Exception err)
                     {
+                        bank["ErrorLog"] = bank.GetString("ErrorLog") + "Cannot update package \"" + p_package + "\" {" + err.Message + "}\r\n";
                     }
                 }
                 else
