@@ -212,12 +212,13 @@ namespace Library
                             }
                         }
                         // Only an image with no earlier match keeps the bitmap and checksum. A
-                        // match stores just the index of that earlier item.
+                        // match stores just the index of that earlier item. The canvas owns a
+                        // copy, so the macro keeps its own picture.
                         if (t.refer == -1)
                         {
                             t.crc = crc;
                             t.cache = mt.Cache;
-                            t.bshow = image;
+                            t.bshow = new Bitmap(image);
                         }
                         // Images always dirty the page with level 2, and no colour test is done.
                         Dirty(t.page, 2);

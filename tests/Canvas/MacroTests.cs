@@ -39,6 +39,9 @@ namespace Tests.Canvas
 			Assert.True(Paper.Is(b, 60, 128, Color.Blue));
 			Assert.True(Paper.Is(b, 130, 104, Color.White));
 			Assert.True(Paper.Is(b, 130, 130, Color.Magenta));
+			// The macro keeps its picture when the canvas it was put on is collected.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			Assert.Equal(Imaging.GetPixels(b), Imaging.GetPixels(Drawn(new MacroList(macro.DocumentOut()))));
 		}
 	}
