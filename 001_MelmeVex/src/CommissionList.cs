@@ -80,8 +80,7 @@ namespace MelmeVex
 			// 2.
 			if (e_item.HasAttribute("RateYear1"))
 			{
-				decimal y1 = MyConvert.ToDecimal(e_item.GetAttribute("RateYear1"));
-				Rate[0] = y1;
+				Rate[0] = MyConvert.ToDecimal(e_item.GetAttribute("RateYear1"));
 			}
 			if (e_item.HasAttribute("RateRenew"))
 			{
@@ -95,8 +94,7 @@ namespace MelmeVex
 				string n = "_" + year.ToString();
 				if (e_item.HasAttribute(n))
 				{
-					decimal rt = MyConvert.ToDecimal(e_item.GetAttribute(n));
-					Rate[r] = rt;
+					Rate[r] = MyConvert.ToDecimal(e_item.GetAttribute(n));
 				}
 			}
 		}

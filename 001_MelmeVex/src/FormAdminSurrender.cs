@@ -81,16 +81,16 @@ namespace MelmeVex {
     case AccountType.Saving:
     decimal sav=TheItem.GetDecimal (TheIndex,"SAV_");
     decimal ssv=TheItem.GetDecimal (TheIndex,"SSV_");
-    decimal reserve2=TheItem.GetDecimal (TheIndex,"Reserve");
-    list_value+=ssv; svalue=TextForm.SetDollar (sav,2,FormInfo); soutstand=TextForm.SetDollar (ssv,2,FormInfo); if (reserve2>0M) { sreserve=TextForm.SetDollar (reserve2,2,FormInfo); }
+    decimal saving_reserve=TheItem.GetDecimal (TheIndex,"Reserve");
+    list_value+=ssv; svalue=TextForm.SetDollar (sav,2,FormInfo); soutstand=TextForm.SetDollar (ssv,2,FormInfo); if (saving_reserve>0M) { sreserve=TextForm.SetDollar (saving_reserve,2,FormInfo); }
     break;
     case AccountType.Loan:
     decimal lav=TheItem.GetDecimal (TheIndex,"LAV_");
-    decimal reserve3=TheItem.GetDecimal (TheIndex,"Reserve");
+    decimal loan_reserve=TheItem.GetDecimal (TheIndex,"Reserve");
     // A loan owing 250 beside a universal surrender value of 1,000 makes the total 750. A loan of
     // zero or less adds nothing and shows no surrender value.
     if (lav>0M) { list_value-=lav; }
-    svalue=TextForm.SetDollar (lav,2,FormInfo); if (lav>0M) { soutstand=TextForm.SetDollar (-lav,2,FormInfo); } if (reserve3>0M) { sreserve=TextForm.SetDollar (reserve3,2,FormInfo); }
+    svalue=TextForm.SetDollar (lav,2,FormInfo); if (lav>0M) { soutstand=TextForm.SetDollar (-lav,2,FormInfo); } if (loan_reserve>0M) { sreserve=TextForm.SetDollar (loan_reserve,2,FormInfo); }
     break; }
     // ColorOfText is set just before the reserve cell and restored right after it. This keeps the
     // orange to that one cell and off the cells of the next row.
@@ -140,13 +140,13 @@ namespace MelmeVex {
     GridList.FontName=GridList.Font.Name; GridList.FontSize=(int) (GridList.Font.Size*1f); GridList.FontBold=true; GridList.FontItalic=false; GridList.FontUnder=false;
     // The total row follows the last item. With 4 items it is row 7; with none it is row 3 and
     // shows 0.00.
-    int i9=n+(GridList.HeadingSize+1);
+    int total_row=n+(GridList.HeadingSize+1);
     GridList.CellAlignX=LedgerAlignX.Left;
-    GridList[1,i9]=TableMess.Table["GridTotal"];
+    GridList[1,total_row]=TableMess.Table["GridTotal"];
     GridList.CellAlignX=LedgerAlignX.Right;
     // A negative sum, where loans exceed the surrender values, is shown as 0.00.
-    GridList[5,i9]=TextForm.SetDollar (Math.Max (0M,c),2,FormInfo);
-    GridList.YSize (i9,GridList.YAuto (i9));
+    GridList[5,total_row]=TextForm.SetDollar (Math.Max (0M,c),2,FormInfo);
+    GridList.YSize (total_row,GridList.YAuto (total_row));
     GridList.FootnoteSize=1;
     // Each column gets its fitted width plus the whole point size of the font as padding, 12 with
     // the designer font. Widths are set after every row exists so all content counts.

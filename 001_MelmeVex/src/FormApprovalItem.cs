@@ -338,9 +338,7 @@ namespace MelmeVex
       TheSizer = new Library.Sizer(this);
       FontScale = font_scale;
 
-      Bitmap image;
-      image = GlyphDraw.Notes(font_scale, 12, 20);
-      PeekNotes.Image = image;
+      PeekNotes.Image = GlyphDraw.Notes(font_scale, 12, 20);
 
       // subroutines
       hover = new GlyphHover();
@@ -502,7 +500,7 @@ namespace MelmeVex
 
       // get form data
       Init.FileLoad(IName);
-      Init.FormLoad((System.Windows.Forms.Form)this);
+      Init.FormLoad(this);
     }
 
     private void FormApprovalItem_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
@@ -539,7 +537,7 @@ namespace MelmeVex
       if (!e.Cancel)
       {
         // save form data
-        Init.FormSave((System.Windows.Forms.Form)this);
+        Init.FormSave(this);
         Init.FileSave(IName);
       }
     }

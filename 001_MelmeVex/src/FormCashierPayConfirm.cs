@@ -185,20 +185,20 @@ namespace MelmeVex {
     int i;
     int n=TheList.Count;
     for (i=0;i<n;i++) {
-    int i1=GridList.HeadingSize+1+i;
+    int item_row=GridList.HeadingSize+1+i;
     PayConfirmItem TheItem=(PayConfirmItem) TheList[i];
-    ShowItem (i1,TheItem);
+    ShowItem (item_row,TheItem);
     // The sum is passed on without clamping, so a negative amount lowers the total.
     sum+=TheItem.Amount; }
     GridList.FootnoteSize=1;
     // After the loop i equals n, so the total sits directly under the last payment. Three payments
     // put it on row 5; an empty list puts it on row 2 with a sum of 0.
-    int i2=GridList.HeadingSize+1+i;
+    int total_row=GridList.HeadingSize+1+i;
     GridList.CellAlignX=LedgerAlignX.Left;
-    GridList[1,i2]=TableMess.Table["GridTotal"];
+    GridList[1,total_row]=TableMess.Table["GridTotal"];
     GridList.CellAlignX=LedgerAlignX.Right;
-    GridList[4,i2]=TextForm.SetDollar (sum,2,FormInfo);
-    GridList.YSize (i2,GridList.YAuto (i2));
+    GridList[4,total_row]=TextForm.SetDollar (sum,2,FormInfo);
+    GridList.YSize (total_row,GridList.YAuto (total_row));
     // Each column gets its fitted width plus the whole point size of the font as padding. Widths
     // are set after the total row so every cell counts.
     int dsize=(int) GridList.Font.Size;

@@ -170,8 +170,8 @@ namespace MelmeVex
 			this.GridList.AutoSelect = Library.LedgerAutoSelect.None;
 			this.GridList.CanScrollH = true;
 			this.GridList.CanScrollV = true;
-			this.GridList.CellAlignX = 0;
-			this.GridList.CellAlignY = 0;
+			this.GridList.CellAlignX = Library.LedgerAlignX.Left;
+			this.GridList.CellAlignY = Library.LedgerAlignY.Center;
 			this.GridList.Effects = false;
 			this.GridList.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte) (0)));
 			this.GridList.FootnoteSize = 0;

@@ -125,9 +125,9 @@ namespace MelmeVex
 			int k = GridList.SelectedY;
 			if (k == -1)
 			{
-				string cap1 = TableMess.Table["ErrHeading"];
-				string err1 = TableMess.Table["ErrEntrySelect"];
-				MyMessageBox.Show(this, err1, cap1, MessageBoxButtons.OK, MessageBoxIcon.Warning, FontScale, LangDocument.Document.DocumentElement);
+				string cap = TableMess.Table["ErrHeading"];
+				string err = TableMess.Table["ErrEntrySelect"];
+				MyMessageBox.Show(this, err, cap, MessageBoxButtons.OK, MessageBoxIcon.Warning, FontScale, LangDocument.Document.DocumentElement);
 				return;
 			}
 
@@ -159,17 +159,17 @@ namespace MelmeVex
 			int k = GridList.SelectedY;
 			if (k == -1)
 			{
-				string cap1 = TableMess.Table["ErrHeading"];
-				string err1 = TableMess.Table["ErrEntrySelect"];
-				MyMessageBox.Show(this, err1, cap1, MessageBoxButtons.OK, MessageBoxIcon.Warning, FontScale, LangDocument.Document.DocumentElement);
+				string cap = TableMess.Table["ErrHeading"];
+				string err = TableMess.Table["ErrEntrySelect"];
+				MyMessageBox.Show(this, err, cap, MessageBoxButtons.OK, MessageBoxIcon.Warning, FontScale, LangDocument.Document.DocumentElement);
 				return;
 			}
 
 			// Normal Query
 			{
-				string cap1 = TableMess.Table["AskHeading"];
-				string ask1 = TableMess.Table["AskEntryDelete"];
-				if (MyMessageBox.Show(this, ask1, cap1, MessageBoxButtons.YesNo, MessageBoxIcon.Question, FontScale, LangDocument.Document.DocumentElement) == DialogResult.Yes)
+				string cap = TableMess.Table["AskHeading"];
+				string ask = TableMess.Table["AskEntryDelete"];
+				if (MyMessageBox.Show(this, ask, cap, MessageBoxButtons.YesNo, MessageBoxIcon.Question, FontScale, LangDocument.Document.DocumentElement) == DialogResult.Yes)
 				{
 					TheList.List.RemoveAt(k);
 					ShowList(0);
@@ -181,7 +181,7 @@ namespace MelmeVex
 		private void ShowItem(int k)
 		{
 			CreditLimitItem item = TheList[k];
-			int k1 = k + (GridList.HeadingSize + 1);
+			int row = k + (GridList.HeadingSize + 1);
 
 			// Font and alignment settings apply to the cells written after them. This row must set
 			// its own body style, because ShowList leaves the bold heading style active.
@@ -191,23 +191,22 @@ namespace MelmeVex
 			GridList.FontItalic = false;
 			GridList.FontUnder = false;
 
-			GridList.CellAlignX = (int)LedgerAlignX.Centered;
-			GridList[1, k1] = item.DateEffective.ToString("d");
-			GridList.CellAlignX = (int)LedgerAlignX.Right;
-			GridList[2, k1] = TextForm.SetDollar(item.Amount, 0, FormInfo);
-			GridList.CellAlignX = (int)LedgerAlignX.Left;
-			GridList[3, k1] = item.Signature;
+			GridList.CellAlignX = LedgerAlignX.Centered;
+			GridList[1, row] = item.DateEffective.ToString("d");
+			GridList.CellAlignX = LedgerAlignX.Right;
+			GridList[2, row] = TextForm.SetDollar(item.Amount, 0, FormInfo);
+			GridList.CellAlignX = LedgerAlignX.Left;
+			GridList[3, row] = item.Signature;
 			if (item.Notes.Length > 0)
 			{
-				GridList.SetAsLink(4, k1, TableMess.Table["LinkView"]);
+				GridList.SetAsLink(4, row, TableMess.Table["LinkView"]);
 			}
 			else
 			{
-				GridList[4, k1] = string.Empty;
+				GridList[4, row] = string.Empty;
 			}
 
-			int d = GridList.YAuto(k1);
-			GridList.YSize(k1, d);
+			GridList.YSize(row, GridList.YAuto(row));
 		}
 
 		private void ShowList(int select)
@@ -230,13 +229,12 @@ namespace MelmeVex
 			GridList.FontItalic = false;
 			GridList.FontUnder = false;
 
-			GridList.CellAlignX = (int)LedgerAlignX.Left;
+			GridList.CellAlignX = LedgerAlignX.Left;
 			GridList[1, 1] = TableMess.Table["GridDateEffective"];
 			GridList[2, 1] = TableMess.Table["GridAmount"];
 			GridList[3, 1] = TableMess.Table["GridSignature"];
 			GridList[4, 1] = TableMess.Table["GridNotes"];
-			int d = GridList.YAuto(1);
-			GridList.YSize(1, d);
+			GridList.YSize(1, GridList.YAuto(1));
 			// This must be set before the items are written, because ShowItem uses HeadingSize for
 			// its row offset. With the designer's 0, entry 0 would overwrite the heading row.
 			GridList.HeadingSize = 1;

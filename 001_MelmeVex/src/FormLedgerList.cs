@@ -111,8 +111,8 @@ namespace MelmeVex
             this.GridLedger.AutoSelect = Library.LedgerAutoSelect.NONE;
             this.GridLedger.CanScrollH = true;
             this.GridLedger.CanScrollV = true;
-            this.GridLedger.CellAlignX = 0;
-            this.GridLedger.CellAlignY = 0;
+            this.GridLedger.CellAlignX = Library.LedgerAlignX.Left;
+            this.GridLedger.CellAlignY = Library.LedgerAlignY.Center;
             this.GridLedger.Effects = false;
             this.GridLedger.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.GridLedger.FootnoteSize = 0;
@@ -284,15 +284,15 @@ namespace MelmeVex
         // FormClosing
         private void FormLedgerList_FormClosing(object sender, FormClosingEventArgs e)
         {
-            string Num;
+            string Heading;
             string Mess;
 
             // show error
             if ((this.DialogResult == DialogResult.OK) && (the_ledger.amount != 0))
             {
-                Num = this.TableMess.Table["ErrHeading"];
+                Heading = this.TableMess.Table["ErrHeading"];
                 Mess = this.TableMess.Table["ErrBalance"];
-                MyMessageBox.Show(this, Mess, Num, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, FontScale, LangDocument.Document.DocumentElement);
+                MyMessageBox.Show(this, Mess, Heading, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, FontScale, LangDocument.Document.DocumentElement);
                 e.Cancel = true;
             }
 
@@ -348,9 +348,9 @@ namespace MelmeVex
             // A SelectedY of -1 means that no row is selected.
             if (k == -1)
             {
-                string Num = TableMess.Table["ErrHeading"];
+                string Heading = TableMess.Table["ErrHeading"];
                 string Mess = TableMess.Table["ErrEntrySelect"];
-                MyMessageBox.Show(this, Mess, Num, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, FontScale, LangDocument.Document.DocumentElement);
+                MyMessageBox.Show(this, Mess, Heading, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, FontScale, LangDocument.Document.DocumentElement);
                 return;
             }
 
@@ -392,9 +392,9 @@ namespace MelmeVex
             int k = GridLedger.SelectedY;
             if (k == -1)
             {
-                string Num = TableMess.Table["ErrHeading"];
+                string Heading = TableMess.Table["ErrHeading"];
                 string Mess = TableMess.Table["ErrEntrySelect"];
-                MyMessageBox.Show(this, Mess, Num, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, FontScale, LangDocument.Document.DocumentElement);
+                MyMessageBox.Show(this, Mess, Heading, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, FontScale, LangDocument.Document.DocumentElement);
                 return;
             }
             string Head = TableMess.Table["AskHeading"];
@@ -427,8 +427,8 @@ namespace MelmeVex
             GridLedger.FontUnder = false;
 
             // str align
-            GridLedger.CellAlignX = 0;
-            GridLedger.CellAlignY = 0;
+            GridLedger.CellAlignX = LedgerAlignX.Left;
+            GridLedger.CellAlignY = LedgerAlignY.Center;
 
             // str show
             GridLedger[1, 1] = TableMess.Table["GridAccount"];
@@ -454,10 +454,10 @@ namespace MelmeVex
             int y = GridLedger.HeadingSize + 1 + the_ledger.Count;
 
             // str align
-            GridLedger.CellAlignX = 2;
+            GridLedger.CellAlignX = LedgerAlignX.Right;
             // The footer row comes right after the last item. With HeadingSize 1 and 3 items, y =
             // 1 + 1 + 3 = 5.
-            GridLedger.CellAlignY = 0;
+            GridLedger.CellAlignY = LedgerAlignY.Center;
 
             // str show
             GridLedger[5, y] = Library.TextForm.SetDollar(the_ledger.amount, 2, this.FormInfo);
@@ -500,10 +500,10 @@ namespace MelmeVex
             GridLedger.FontBold = false;
             GridLedger.FontItalic = false;
             GridLedger.FontUnder = false;
-            GridLedger.CellAlignY = 0;
-            GridLedger.CellAlignX = 1;
+            GridLedger.CellAlignY = LedgerAlignY.Center;
+            GridLedger.CellAlignX = LedgerAlignX.Center;
             GridLedger[1, i] = my_number;
-            GridLedger.CellAlignX = 0;
+            GridLedger.CellAlignX = LedgerAlignX.Left;
             GridLedger[2, i] = my_name;
             GridLedger.FontName = GridLedger.Font.Name;
             // The sub-account uses three quarters of the font size. For example, 12 pt becomes 9.
@@ -511,18 +511,18 @@ namespace MelmeVex
             GridLedger.FontBold = false;
             GridLedger.FontItalic = false;
             GridLedger.FontUnder = false;
-            GridLedger.CellAlignY = 1;
-            GridLedger.CellAlignX = 1;
+            GridLedger.CellAlignY = LedgerAlignY.Bottom;
+            GridLedger.CellAlignX = LedgerAlignX.Center;
             GridLedger[3, i] = sub_number;
-            GridLedger.CellAlignX = 0;
+            GridLedger.CellAlignX = LedgerAlignX.Left;
             GridLedger[4, i] = sub_name;
             GridLedger.FontName = GridLedger.Font.Name;
             GridLedger.FontSize = (int)(GridLedger.Font.Size * 1F);
             GridLedger.FontBold = false;
             GridLedger.FontItalic = false;
             GridLedger.FontUnder = false;
-            GridLedger.CellAlignY = 0;
-            GridLedger.CellAlignX = 2;
+            GridLedger.CellAlignY = LedgerAlignY.Center;
+            GridLedger.CellAlignX = LedgerAlignX.Right;
             GridLedger[5, i] = data;
             GridLedger.YSize(i, GridLedger.YAuto(i));
             #endregion cell adjust

@@ -112,8 +112,8 @@ namespace MelmeVex
 			this.GridList.AutoSelect = Library.LedgerAutoSelect.Off;
 			this.GridList.CanScrollH = true;
 			this.GridList.CanScrollV = true;
-			this.GridList.CellAlignX = 0;
-			this.GridList.CellAlignY = 0;
+			this.GridList.CellAlignX = Library.LedgerAlignX.Left;
+			this.GridList.CellAlignY = Library.LedgerAlignY.Center;
 			this.GridList.Effects = false;
 			this.GridList.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.GridList.FootnoteSize = 0;
@@ -314,7 +314,7 @@ namespace MelmeVex
 			{
 				if (f.ShowDialog(this) != DialogResult.OK)
 					return;
-				t = (TableBasic)((Table)Store.GetTable("RateEntry")).Clone(false);
+				t = ((Table)Store.GetTable("RateEntry")).Clone(false);
 				DataNetModule.ModuleData.NewInternals(t);
 				t["Extension"].MyData = "Internal";
 				t.New();
@@ -491,7 +491,7 @@ namespace MelmeVex
 			GridList.FontBold = true;
 			GridList.FontItalic = false;
 			GridList.FontUnder = false;
-			GridList.CellAlignX = 1;
+			GridList.CellAlignX = LedgerAlignX.Center;
 			// Column 1 holds the date. Each band gets its own column from 2 onward, and a band
 			// with no title falls back to the generic rate heading.
 			GridList[1,1] = date_name;
@@ -560,10 +560,10 @@ namespace MelmeVex
 			RateEntry r = new RateEntry(t);
 			int y;
 
-			GridList.CellAlignX = 1;
+			GridList.CellAlignX = LedgerAlignX.Center;
 			GridList[1,i] = r.date.ToString("d");
 
-			GridList.CellAlignX = 2;
+			GridList.CellAlignX = LedgerAlignX.Right;
 			for (y = 0 ; y < TheAccount.Count ; ++y)
 			{
 				MenuBand mb = TheAccount[y];

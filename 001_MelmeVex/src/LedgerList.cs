@@ -78,7 +78,7 @@ namespace MelmeVex
 		}
 		public string MarkupOut()
 		{
-			string r =
+			return
 				"<LedgerItem"
 				+ " Number=\"" + MyXMLEscape.Out(my_number) + "\""
 				+ " Name=\"" + MyXMLEscape.Out(my_name) + "\""
@@ -86,7 +86,6 @@ namespace MelmeVex
 				+ " SubName=\"" + MyXMLEscape.Out(sub_name) + "\""
 				+ " Amount=\"" + MyConvert.ToString(amount) + "\""
 				+ " />";
-			return r;
 		}
 	}
 	public class LedgerList
@@ -214,14 +213,14 @@ namespace MelmeVex
 		/// </summary>
 		public void Merge(LedgerList the_list)
 		{
-			foreach (LedgerItem the_item in (ArrayList) the_list.list)
+			foreach (LedgerItem the_item in the_list.list)
 			{
 				bool find_new = false;
 				foreach (LedgerItem item in list)
 				{
-					bool b1 = DataNetAccount.IsMatch(item.my_number, item.my_name, the_item.my_number, the_item.my_name);
-					bool b2 = DataNetAccount.IsMatch(item.sub_number, item.sub_name, the_item.sub_number, the_item.sub_name);
-					if (b1 && b2)
+					bool same_account = DataNetAccount.IsMatch(item.my_number, item.my_name, the_item.my_number, the_item.my_name);
+					bool same_sub = DataNetAccount.IsMatch(item.sub_number, item.sub_name, the_item.sub_number, the_item.sub_name);
+					if (same_account && same_sub)
 					{
 						item.my_name = the_item.my_name;
 						item.sub_name = the_item.sub_name;

@@ -72,8 +72,7 @@ namespace MelmeVex
 
 		public int Compare(ReportReopenCurrency that)
 		{
-			int c = string.Compare(this.c_code,that.c_code,true);
-			return c;
+			return string.Compare(this.c_code,that.c_code,true);
 		}
 
 		/// <summary>
@@ -84,7 +83,7 @@ namespace MelmeVex
 		{
 			string my_guid = t_user.MyGuid;
 
-			bool retry = false;
+			bool found = false;
 
 			int n_left = list.Count;
 			for (int i = 0; i < n_left; ++i)
@@ -93,12 +92,12 @@ namespace MelmeVex
 				if (string.Compare(my_guid,report_user.guid,true) == 0)
 				{
 					report_user.Append(t_person,t_app,t_contract,r_path);
-					retry = true;
+					found = true;
 					break;
 				}
 			}
 
-			if (!retry)
+			if (!found)
 			{
 				ReportReopenUser report_user = new ReportReopenUser(t_user);
 				report_user.Append(t_person,t_app,t_contract,r_path);
@@ -278,8 +277,7 @@ namespace MelmeVex
 
 		public int Compare(ReportReopenUser that)
 		{
-			int c = string.Compare(this.agent_name,that.agent_name,true);
-			return c;
+			return string.Compare(this.agent_name,that.agent_name,true);
 		}
 
 		public void Append(TableBasic t_person, TableBasic t_app, TableBasic t_contract, string r_path)
@@ -458,7 +456,7 @@ namespace MelmeVex
 			}
 
 			string my_guid = t_user.MyGuid;
-			bool retry = false;
+			bool found = false;
 			int n_left = list.Count;
 			for (int i = 0; i < n_left; ++i)
 			{
@@ -466,12 +464,12 @@ namespace MelmeVex
 				if (string.Compare(my_guid,o.guid,true) == 0)
 				{
 					o.Append(t_user, t_person, t_contract);
-					retry = true;
+					found = true;
 					break;
 				}
 			}
 
-			if (!retry)
+			if (!found)
 			{
 				ReportFundingUser fu = new ReportFundingUser(t_user);
 				fu.Append(t_user, t_person, t_contract);
@@ -622,8 +620,7 @@ namespace MelmeVex
 
 		public int Compare(ReportFundingUser that)
 		{
-			int c = string.Compare(this.agent_name,that.agent_name,true);
-			return c;
+			return string.Compare(this.agent_name,that.agent_name,true);
 		}
 
 		public void Append(TableBasic t_user, TableBasic t_person, TableBasic t_contract)
@@ -755,7 +752,7 @@ namespace MelmeVex
 			// one group.
 			string my_currency = t_contract["CurrencyCode"].GetString();
 
-			bool retry = false;
+			bool found = false;
 
 			int n_left = list.Count;
 			for (int i = 0; i < n_left; ++i)
@@ -764,12 +761,12 @@ namespace MelmeVex
 				if (string.Compare(my_currency,o.c_code,true) == 0)
 				{
 					o.Append(t_user, t_contract, t_service);
-					retry = true;
+					found = true;
 					break;
 				}
 			}
 
-			if (!retry)
+			if (!found)
 			{
 				ReportLoanInCurrency o = new ReportLoanInCurrency(my_currency);
 				o.Append(t_user, t_contract, t_service);
@@ -848,15 +845,14 @@ namespace MelmeVex
 
 		public int Compare(ReportLoanInCurrency that)
 		{
-			int c = string.Compare(this.c_code,that.c_code,true);
-			return c;
+			return string.Compare(this.c_code,that.c_code,true);
 		}
 
 		public void Append(TableBasic t_user, TableBasic t_contract, TableBasic t_service)
 		{
 			string my_guid = t_user.MyGuid;
 
-			bool retry = false;
+			bool found = false;
 
 			int n_left = list.Count;
 			for (int i = 0; i < n_left; ++i)
@@ -865,12 +861,12 @@ namespace MelmeVex
 				if (string.Compare(my_guid,report_user.guid,true) == 0)
 				{
 					report_user.Append(t_user, t_contract, t_service);
-					retry = true;
+					found = true;
 					break;
 				}
 			}
 
-			if (!retry)
+			if (!found)
 			{
 				ReportLoanInUser report_user = new ReportLoanInUser(t_user);
 				report_user.Append(t_user, t_contract, t_service);
@@ -1042,8 +1038,7 @@ namespace MelmeVex
 
 		public int Compare(ReportLoanInUser that)
 		{
-			int c = string.Compare(this.agent_name,that.agent_name,true);
-			return c;
+			return string.Compare(this.agent_name,that.agent_name,true);
 		}
 
 		/// <summary>
@@ -1118,7 +1113,7 @@ namespace MelmeVex
 
 			string my_currency = t_contract["CurrencyCode"].GetString();
 
-			bool retry = false;
+			bool found = false;
 
 			int n_left = list.Count;
 			for (int i = 0; i < n_left; ++i)
@@ -1127,12 +1122,12 @@ namespace MelmeVex
 				if (string.Compare(my_currency,o.c_code,true) == 0)
 				{
 					o.Append(t_user, t_contract, t_trans);
-					retry = true;
+					found = true;
 					break;
 				}
 			}
 
-			if (!retry)
+			if (!found)
 			{
 				ReportLoanOutCurrency o = new ReportLoanOutCurrency(my_currency);
 				o.Append(t_user, t_contract, t_trans);
@@ -1211,8 +1206,7 @@ namespace MelmeVex
 
 		public int Compare(ReportLoanOutCurrency that)
 		{
-			int c = string.Compare(this.c_code,that.c_code,true);
-			return c;
+			return string.Compare(this.c_code,that.c_code,true);
 		}
 
 		/// <summary>
@@ -1223,7 +1217,7 @@ namespace MelmeVex
 		{
 			string my_guid = t_user.MyGuid;
 
-			bool retry = false;
+			bool found = false;
 
 			int n_left = list.Count;
 			for (int i = 0; i < n_left; ++i)
@@ -1232,12 +1226,12 @@ namespace MelmeVex
 				if (string.Compare(my_guid,report_user.guid,true) == 0)
 				{
 					report_user.Append(t_user, t_contract, t_trans);
-					retry = true;
+					found = true;
 					break;
 				}
 			}
 
-			if (!retry)
+			if (!found)
 			{
 				ReportLoanOutUser report_user = new ReportLoanOutUser(t_user);
 				report_user.Append(t_user, t_contract, t_trans);

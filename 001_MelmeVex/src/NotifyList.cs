@@ -63,14 +63,13 @@ namespace MelmeVex
 		}
 		public string MarkupOut()
 		{
-			string r =
+			return
 				"<NotifyItem"
 				+ " Date=\"" + MyConvert.ToString(date) + "\""
 				+ " Type=\"" + MyXMLEscape.Out(type) + "\""
 				+ " Reason=\"" + MyXMLEscape.Out(reason) + "\""
 				+ " Guid=\"" + MyXMLEscape.Out(guid) + "\""
 				+ " />";
-			return r;
 		}
 	}
 	public class NotifyList
