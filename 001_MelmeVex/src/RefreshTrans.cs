@@ -68,7 +68,7 @@ namespace MelmeVex
 
 				switch (aclass)
 				{
-					case 0:
+					case (long)MyClass.Debit:
 						c_balance += net;
 
 						if (is_auto)
@@ -125,7 +125,7 @@ namespace MelmeVex
 							}
 						}
 					break; 
-					case 1:
+					case (long)MyClass.Credit:
 					{
 						DateTime dc = (DateTime)dt_trans.GetField("DateCreated");
 						long cleared_state = (long)dt_trans.GetField("ClearedState");
@@ -181,7 +181,7 @@ namespace MelmeVex
 				long aclass = (long)dtctrl.GetField("Class");
 				switch (aclass)
 				{
-					case 0:
+					case (long)MyClass.Debit:
 					{
 						PaidItem ppaid = (PaidItem)a_support[i];
 

@@ -147,8 +147,7 @@ namespace MelmeVex
 
 		public int Compare(ReportGraceCurrency that)
 		{
-			int code_cmp = string.Compare(this.c_code, that.c_code, true);
-			return code_cmp;
+			return string.Compare(this.c_code, that.c_code, true);
 		}
 
 		/// <summary>
@@ -331,8 +330,7 @@ namespace MelmeVex
 
 		public int Compare(ReportGraceUser that)
 		{
-			int cmp = string.Compare(this.agent_name, that.agent_name, true);
-			return cmp;
+			return string.Compare(this.agent_name, that.agent_name, true);
 		}
 
 		public void Append(

@@ -37,8 +37,8 @@ namespace MelmeVex
             get
             {
                 int total = 0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportCommCurrency currency =
                         (ReportCommCurrency)list[i];
@@ -105,35 +105,35 @@ namespace MelmeVex
                 }
             }
 
-            bool test2 = false;
-            int test1 = list.Count;
-            for (int i = 0; i < test1; ++i)
+            bool found = false;
+            int list_count = list.Count;
+            for (int i = 0; i < list_count; ++i)
             {
-                ReportCommCurrency tmp1 = (ReportCommCurrency)list[i];
-                if (String.Compare(c_code, tmp1.c_code, true) == 0)
+                ReportCommCurrency currency = (ReportCommCurrency)list[i];
+                if (String.Compare(c_code, currency.c_code, true) == 0)
                 {
-                    tmp1.Append(
+                    currency.Append(
                         t_res, t_person, t_contract, t_trans,
                         the_number, the_name, the_tax, the_net);
-                    test2 = true;
+                    found = true;
                     break;
                 }
             }
-            if (!test2)
+            if (!found)
             {
-                ReportCommCurrency tmp2 = new ReportCommCurrency(c_code);
-                tmp2.Append(
+                ReportCommCurrency new_currency = new ReportCommCurrency(c_code);
+                new_currency.Append(
                     t_res, t_person, t_contract, t_trans,
                     the_number, the_name, the_tax, the_net);
                 int index = 0;
-                for (; index < test1; ++index)
+                for (; index < list_count; ++index)
                 {
-                    if (tmp2.Compare((ReportCommCurrency)list[index]) < 0)
+                    if (new_currency.Compare((ReportCommCurrency)list[index]) < 0)
                     {
                         break;
                     }
                 }
-                list.Insert(index, tmp2);
+                list.Insert(index, new_currency);
             }
         }
     }
@@ -175,8 +175,8 @@ namespace MelmeVex
             get
             {
                 int total = 0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportCommAgent agent = (ReportCommAgent)list[i];
                     total += agent.TotalCount;
@@ -187,8 +187,7 @@ namespace MelmeVex
 
         public int Compare(ReportCommCurrency that)
         {
-            int test = String.Compare(this.c_code, that.c_code, true);
-            return test;
+            return String.Compare(this.c_code, that.c_code, true);
         }
 
         /// <summary>
@@ -205,39 +204,39 @@ namespace MelmeVex
             decimal the_tax,
             decimal the_net)
         {
-            bool test2 = false;
-            int test1 = list.Count;
-            for (int i = 0; i < test1; ++i)
+            bool found = false;
+            int list_count = list.Count;
+            for (int i = 0; i < list_count; ++i)
             {
-                ReportCommAgent tmp1 = (ReportCommAgent)list[i];
-                if (tmp1.IsMatch(the_number, the_name))
+                ReportCommAgent agent = (ReportCommAgent)list[i];
+                if (agent.IsMatch(the_number, the_name))
                 {
-                    tmp1.Append(
+                    agent.Append(
                         t_res, t_person, t_contract, t_trans,
                         the_tax, the_net);
-                    test2 = true;
+                    found = true;
                     break;
                 }
             }
-            if (!test2)
+            if (!found)
             {
                 // The parameterless constructor is used here, then number and name are set before
                 // Append.
-                ReportCommAgent tmp2 = new ReportCommAgent();
-                tmp2.agent_number = the_number;
-                tmp2.agent_name = the_name;
-                tmp2.Append(
+                ReportCommAgent new_agent = new ReportCommAgent();
+                new_agent.agent_number = the_number;
+                new_agent.agent_name = the_name;
+                new_agent.Append(
                     t_res, t_person, t_contract, t_trans,
                     the_tax, the_net);
                 int index = 0;
-                for (; index < test1; ++index)
+                for (; index < list_count; ++index)
                 {
-                    if (tmp2.Compare((ReportCommAgent)list[index]) < 0)
+                    if (new_agent.Compare((ReportCommAgent)list[index]) < 0)
                     {
                         break;
                     }
                 }
-                list.Insert(index, tmp2);
+                list.Insert(index, new_agent);
             }
         }
     }
@@ -274,8 +273,7 @@ namespace MelmeVex
         {
             get
             {
-                int total = list.Count;
-                return total;
+                return list.Count;
             }
         }
 
@@ -284,8 +282,8 @@ namespace MelmeVex
             get
             {
                 decimal comm_gross = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportCommItem item = (ReportCommItem)list[i];
                     comm_gross += item.comm_gross;
@@ -299,8 +297,8 @@ namespace MelmeVex
             get
             {
                 decimal comm_tax = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportCommItem item = (ReportCommItem)list[i];
                     comm_tax += item.comm_tax;
@@ -314,8 +312,8 @@ namespace MelmeVex
             get
             {
                 decimal comm_net = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportCommItem item = (ReportCommItem)list[i];
                     comm_net += item.comm_net;
@@ -373,16 +371,16 @@ namespace MelmeVex
         /// </summary>
         public int Compare(ReportCommAgent that)
         {
-            int test;
+            int cmp;
             if (this.agent_number.Length > 0 && that.agent_number.Length > 0)
             {
-                test = String.Compare(this.agent_number, that.agent_number, true);
+                cmp = String.Compare(this.agent_number, that.agent_number, true);
             }
             else
             {
-                test = String.Compare(this.agent_name, that.agent_name, true);
+                cmp = String.Compare(this.agent_name, that.agent_name, true);
             }
-            return test;
+            return cmp;
         }
 
         /// <summary>
@@ -398,9 +396,9 @@ namespace MelmeVex
         {
             ReportCommItem item = new ReportCommItem(
                 t_res, t_person, t_contract, t_trans, the_tax, the_net);
-            int test1 = list.Count;
+            int list_count = list.Count;
             int i = 0;
-            for (; i < test1; ++i)
+            for (; i < list_count; ++i)
             {
                 if (item.Compare(((ReportCommItem)list[i])) < 0)
                 {
@@ -509,7 +507,7 @@ namespace MelmeVex
                 this.cleared_state = p_buffer.GetInt64("ClearedState");
                 // The clear date is read only in states 2 and 3; other states keep DateTime(0),
                 // which stands for no date.
-                if (this.cleared_state == 2 || this.cleared_state == 3)
+                if (this.cleared_state == (long)ClearedState.Approved || this.cleared_state == (long)ClearedState.Declined)
                 {
                     this.date_cleared = p_buffer.GetDateTime("DateCleared");
                 }
@@ -540,7 +538,7 @@ namespace MelmeVex
                 // Class 0 gives invoiced/paid dates and class 1 gives received/cleared data. Any
                 // other class leaves all of these at DateTime(0).
                 this.the_class = t_trans["Class"].GetInt64();
-                if (the_class == 0)
+                if (the_class == (long)MyClass.Debit)
                 {
                     this.date_invoiced = t_trans["DateCreated"].GetDateTime();
                     bool ispaid = t_trans["IsPaid"].GetBoolean();
@@ -559,7 +557,7 @@ namespace MelmeVex
                     this.date_paid = new DateTime(0);
                 }
 
-                if (the_class == 1)
+                if (the_class == (long)MyClass.Credit)
                 {
                     // Falls back to the creation date when DateReceived is null.
                     this.date_received = t_trans["DateCreated"].GetDateTime();
@@ -569,7 +567,7 @@ namespace MelmeVex
                     }
 
                     this.cleared_state = t_trans["ClearedState"].GetInt64();
-                    if (this.cleared_state == 2 || this.cleared_state == 3)
+                    if (this.cleared_state == (long)ClearedState.Approved || this.cleared_state == (long)ClearedState.Declined)
                     {
                         this.date_cleared = t_trans["DateCleared"].GetDateTime();
                     }
@@ -597,8 +595,7 @@ namespace MelmeVex
         {
             get
             {
-                decimal comm_gross = comm_net + comm_tax;
-                return comm_gross;
+                return comm_net + comm_tax;
             }
         }
 
@@ -608,16 +605,16 @@ namespace MelmeVex
         /// </summary>
         public int Compare(ReportCommItem that)
         {
-            int test = String.Compare(this.product_index, that.product_index, true);
-            if (test == 0)
+            int cmp = String.Compare(this.product_index, that.product_index, true);
+            if (cmp == 0)
             {
-                test = Math.Sign(this.trans_identity - that.trans_identity);
-                if (test == 0)
+                cmp = Math.Sign(this.trans_identity - that.trans_identity);
+                if (cmp == 0)
                 {
-                    test = Math.Sign(this.res_identity - that.res_identity);
+                    cmp = Math.Sign(this.res_identity - that.res_identity);
                 }
             }
-            return test;
+            return cmp;
         }
     }
 }

@@ -33,9 +33,7 @@ namespace MelmeVex {
 
 		public int Count {
 			get {
-				int count = this.list.Count;
-
-				return count;
+				return this.list.Count;
 			}
 		}
 
@@ -312,9 +310,7 @@ namespace MelmeVex {
 		/// together.
 		/// </summary>
 		public int Compare(ReportFlexiCashCurrency that) {
-			int cf = string.Compare(this.c_code, that.c_code, true);
-
-			return cf;
+			return string.Compare(this.c_code, that.c_code, true);
 		}
 
 		/// <summary>

@@ -385,9 +385,7 @@ namespace MelmeVex {
 		/// stay separate, because they are matched by guid.
 		/// </summary>
 		public int Compare(ReportFlexiCashUser that) {
-			int cf = string.Compare(this.agent_name, that.agent_name, true);
-
-			return cf;
+			return string.Compare(this.agent_name, that.agent_name, true);
 		}
 
 		/// <summary>
@@ -507,13 +505,13 @@ namespace MelmeVex {
 					// Only account types 1, 2 and 3 feed universal, saving and loan. Transactions
 					// on accounts of any other type are ignored.
 					switch(cat) {
-						case 1:
+						case (long)AccountType.Universal:
 							account = this.universal;
 							break;
-						case 2:
+						case (long)AccountType.Saving:
 							account = this.saving;
 							break;
-						case 3:
+						case (long)AccountType.Loan:
 							account = this.loan;
 							break;
 					}
@@ -532,7 +530,7 @@ namespace MelmeVex {
 									// Only automatic transactions of class 1 are counted. A
 									// positive amount is a credit; a zero or negative amount goes
 									// to debit.
-									if (trans_class == 1) {
+									if (trans_class == (long)MyClass.Credit) {
 										if (trans_auto) {
 											if (trans_amount > new decimal(0)) {
 												account.credit.Add(new ReportFlexiCashTrans(tr.my_table));
@@ -558,7 +556,7 @@ namespace MelmeVex {
 				node = (BasicNodeData)my_data.my_child[scan];
 				if (string.Compare(node.my_table.MyName, "Account", true) == 0) {
 					long cat = node.my_table["Type"].GetInt64();
-					if (cat == 1) {
+					if (cat == (long)AccountType.Universal) {
 						int find;
 						for (find = 0; find < node.my_child.Count; find++) {
 							BasicNodeData tr = (BasicNodeData)node.my_child[find];
@@ -566,8 +564,8 @@ namespace MelmeVex {
 								long trans_class = tr.my_table["Class"].GetInt64();
 								bool trans_auto = tr.my_table["IsAuto"].GetBoolean();
 								long trans_action = tr.my_table["AutoAction"].GetInt64();
-								if (trans_class == 0) {
-									if (trans_auto && trans_action == 6) {
+								if (trans_class == (long)MyClass.Debit) {
+									if (trans_auto && trans_action == (long)ActionDebit.Statement) {
 										string stmt = tr.my_table["StatementList"].GetString();
 										this.Accumulate(stmt, paid, d_from, d_thru, d_to);
 									}
@@ -591,7 +589,7 @@ namespace MelmeVex {
 				// The plug-in reads its inputs from this packet. Each Pull step adds its table's
 				// data before Invoke, and the statement list is read back from the same packet
 				// afterwards.
-				xd = (XmlDocument)store.GetSysNotes(sx);
+				xd = store.GetSysNotes(sx);
 				parameters[sx] = xd.OuterXml;
 
 				TableUser.Pull(parameters, t_user, format);
@@ -649,28 +647,28 @@ namespace MelmeVex {
 
 				count = 0;
 				for (scan = 0; scan < my_data.my_child.Count; scan++) {
-					BasicNodeData obj = (BasicNodeData)my_data.my_child[scan];
-					if (string.Compare(obj.my_table.MyName, "Account", true) == 0) {
+					BasicNodeData n_account = (BasicNodeData)my_data.my_child[scan];
+					if (string.Compare(n_account.my_table.MyName, "Account", true) == 0) {
 						Packet input_a = new Packet();
-						TableAccount.Pull(input_a, obj.my_table);
+						TableAccount.Pull(input_a, n_account.my_table);
 
 						// The account rate is attached only when the account reports HasRate.
 						if (input_a.GetBoolean("HasRate")) {
-							RateAccount ra = new RateAccount(obj.my_table);
-							ra.Read(store, obj.my_table.MyName, obj.my_table.MyGuid);
+							RateAccount ra = new RateAccount(n_account.my_table);
+							ra.Read(store, n_account.my_table.MyName, n_account.my_table.MyGuid);
 							input_a["Rate"] = ra.DocumentOut();
 						}
 
 						int find = 0;
 						int local;
-						for (local = 0; local < obj.my_child.Count; local++) {
-							BasicNodeData tr = (BasicNodeData)obj.my_child[local];
+						for (local = 0; local < n_account.my_child.Count; local++) {
+							BasicNodeData tr = (BasicNodeData)n_account.my_child[local];
 							if (string.Compare(tr.my_table.MyName, "TransItem", true) == 0) {
 								input_a["TableTrans", find++] = tr.my_table;
 							}
 						}
 
-						input_a["MyGuid"] = obj.my_table.MyGuid;
+						input_a["MyGuid"] = n_account.my_table.MyGuid;
 
 						parameters["DataAccount", count++] = input_a;
 					}

@@ -99,12 +99,8 @@ namespace MelmeVex
         //============================================================
         public int Compare(ReportIssuedCurrency that)
         {
-            int result;
-
             // Case-insensitive code order; ReportIssuedResult uses it to place groups.
-            result = String.Compare(this.c_code, that.c_code, true);
-
-            return result;
+            return String.Compare(this.c_code, that.c_code, true);
         }
 
         //============================================================

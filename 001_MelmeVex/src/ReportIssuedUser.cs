@@ -194,12 +194,8 @@ namespace MelmeVex
         //============================================================
         public int Compare(ReportIssuedUser that)
 		{
-			int result;
-
             // Case-insensitive name order; equal names keep their insertion order.
-            result = String.Compare(this.agent_name, that.agent_name, true);
-
-			return result;
+			return String.Compare(this.agent_name, that.agent_name, true);
 		}
 
 		//============================================================

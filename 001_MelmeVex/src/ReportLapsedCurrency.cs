@@ -47,8 +47,8 @@ namespace MelmeVex
             get
             {
                 int total = 0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportLapsedUser user = (ReportLapsedUser)list[i];
                     total += user.TotalCount;
@@ -62,8 +62,8 @@ namespace MelmeVex
             get
             {
                 decimal total = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportLapsedUser user = (ReportLapsedUser)list[i];
                     total += user.TotalBenefit;
@@ -77,8 +77,7 @@ namespace MelmeVex
         /// </summary>
         public int Compare(ReportLapsedCurrency that)
         {
-            int test = String.Compare(this.c_code, that.c_code, true);
-            return test;
+            return String.Compare(this.c_code, that.c_code, true);
         }
 
         /// <summary>
@@ -92,37 +91,37 @@ namespace MelmeVex
         {
             string user_guid = t_user.MyGuid;
 
-            bool test2 = false;
-            int test1 = list.Count;
-            for (int i = 0; i < test1; ++i)
+            bool found = false;
+            int list_count = list.Count;
+            for (int i = 0; i < list_count; ++i)
             {
-                ReportLapsedUser tmp1 = (ReportLapsedUser)list[i];
-                if (String.Compare(user_guid, tmp1.guid, true) == 0)
+                ReportLapsedUser user = (ReportLapsedUser)list[i];
+                if (String.Compare(user_guid, user.guid, true) == 0)
                 {
-                    tmp1.Append(
+                    user.Append(
                         t_person, t_app, t_contract, r_path);
-                    test2 = true;
+                    found = true;
                     break;
                 }
             }
             // The scan above found no agent with this GUID, so a new one is built with the
             // contract already in it.
-            if (!test2)
+            if (!found)
             {
-                ReportLapsedUser tmp2 = new ReportLapsedUser(t_user);
-                tmp2.Append(
+                ReportLapsedUser new_user = new ReportLapsedUser(t_user);
+                new_user.Append(
                     t_person, t_app, t_contract, r_path);
                 int index = 0;
                 // Stops at the first agent whose name sorts after the new one, so equal names keep
                 // arrival order. With no later name, index ends at Count and the insert appends.
-                for (; index < test1; ++index)
+                for (; index < list_count; ++index)
                 {
-                    if (tmp2.Compare((ReportLapsedUser)list[index]) < 0)
+                    if (new_user.Compare((ReportLapsedUser)list[index]) < 0)
                     {
                         break;
                     }
                 }
-                list.Insert(index, tmp2);
+                list.Insert(index, new_user);
             }
         }
     }
@@ -202,8 +201,7 @@ namespace MelmeVex
         {
             get
             {
-                int total = list.Count;
-                return total;
+                return list.Count;
             }
         }
 
@@ -212,8 +210,8 @@ namespace MelmeVex
             get
             {
                 decimal total = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportLapsedContract contract =
                         (ReportLapsedContract)list[i];
@@ -229,75 +227,75 @@ namespace MelmeVex
         /// </summary>
         public string Text(int format)
         {
-            string agent_name2 = this.agent_name;
+            string agent_text = this.agent_name;
             // The number is added after the name, with " - " only when a name exists, so a
             // number-only agent reads "42" rather than " - 42".
             if (agent_number.Length > 0)
             {
-                if (agent_name2.Length > 0)
+                if (agent_text.Length > 0)
                 {
-                    agent_name2 += " - ";
+                    agent_text += " - ";
                 }
-                agent_name2 += agent_number;
+                agent_text += agent_number;
             }
 
-            string agency_name2 = this.agency_name;
-            string agency_line2 = AddressMultiline.Assemble(this.agency_line_1, this.agency_line_2);
-            string agency_address = AddressLocale.Assemble(this.agency_city, this.agency_state, this.agency_country, this.agency_zip);
+            string agency_text = this.agency_name;
+            string agency_street = AddressMultiline.Assemble(this.agency_line_1, this.agency_line_2);
+            string agency_locale = AddressLocale.Assemble(this.agency_city, this.agency_state, this.agency_country, this.agency_zip);
             // Street lines go before the city/state line, each joined by ", " only after a
             // non-empty part.
-            if (agency_line2.Length > 0)
+            if (agency_street.Length > 0)
             {
-                if (agency_name2.Length > 0)
+                if (agency_text.Length > 0)
                 {
-                    agency_name2 += ", ";
+                    agency_text += ", ";
                 }
-                agency_name2 += agency_line2;
+                agency_text += agency_street;
             }
-            if (agency_address.Length > 0)
+            if (agency_locale.Length > 0)
             {
-                if (agency_name2.Length > 0)
+                if (agency_text.Length > 0)
                 {
-                    agency_name2 += ", ";
+                    agency_text += ", ";
                 }
-                agency_name2 += agency_address;
+                agency_text += agency_locale;
             }
 
-            string agency_phone2 = agency_phone;
-            string agency_email2 = agency_email;
+            string phone = agency_phone;
+            string email = agency_email;
 
             string text = String.Empty;
-            if (agent_name2.Length > 0)
+            if (agent_text.Length > 0)
             {
                 if (text.Length > 0)
                 {
                     text += " - ";
                 }
-                text += "Agent: " + agent_name2;
+                text += "Agent: " + agent_text;
             }
-            if (agency_name2.Length > 0)
+            if (agency_text.Length > 0)
             {
                 if (text.Length > 0)
                 {
                     text += " - ";
                 }
-                text += "Address: " + agency_name2;
+                text += "Address: " + agency_text;
             }
-            if (agency_phone2.Length > 0)
+            if (phone.Length > 0)
             {
                 if (text.Length > 0)
                 {
                     text += " - ";
                 }
-                text += "Phone: " + agency_phone2;
+                text += "Phone: " + phone;
             }
-            if (agency_email2.Length > 0)
+            if (email.Length > 0)
             {
                 if (text.Length > 0)
                 {
                     text += " - ";
                 }
-                text += "E-Mail: " + agency_email2;
+                text += "E-Mail: " + email;
             }
 
             return text;
@@ -309,8 +307,7 @@ namespace MelmeVex
         /// </summary>
         public int Compare(ReportLapsedUser that)
         {
-            int test = String.Compare(this.agent_name, that.agent_name, true);
-            return test;
+            return String.Compare(this.agent_name, that.agent_name, true);
         }
 
         /// <summary>
@@ -323,9 +320,9 @@ namespace MelmeVex
         {
             ReportLapsedContract contract = new ReportLapsedContract(
                     t_person, t_app, t_contract, r_path);
-            int test1 = list.Count;
+            int list_count = list.Count;
             int i = 0;
-            for (; i < test1; ++i)
+            for (; i < list_count; ++i)
             {
                 if (contract.Compare((ReportLapsedContract)list[i]) < 0)
                 {
@@ -444,13 +441,13 @@ namespace MelmeVex
         /// </summary>
         public int Compare(ReportLapsedContract that)
         {
-            int test = String.Compare(
+            int cmp = String.Compare(
                 this.product_index, that.product_index, true);
-            if (test == 0)
+            if (cmp == 0)
             {
-                test = Math.Sign(this.policy_identity - that.policy_identity);
+                cmp = Math.Sign(this.policy_identity - that.policy_identity);
             }
-            return test;
+            return cmp;
         }
     }
 }

@@ -30,8 +30,8 @@ namespace MelmeVex
             get
             {
                 int total = 0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportLedgerCurrency currency =
                         (ReportLedgerCurrency)list[i];
@@ -49,34 +49,34 @@ namespace MelmeVex
             string currency,
             LedgerList ledger_list)
         {
-            int test1 = list.Count;
+            int list_count = list.Count;
 
-            bool test2 = false;
-            for (int i = 0; i < test1; ++i)
+            bool found = false;
+            for (int i = 0; i < list_count; ++i)
             {
-                ReportLedgerCurrency tmp1 = (ReportLedgerCurrency)list[i];
-                if (String.Compare(currency, tmp1.c_code, true) == 0)
+                ReportLedgerCurrency ledger_currency = (ReportLedgerCurrency)list[i];
+                if (String.Compare(currency, ledger_currency.c_code, true) == 0)
                 {
-                    tmp1.Accumulate(ledger_list);
-                    test2 = true;
+                    ledger_currency.Accumulate(ledger_list);
+                    found = true;
                     break;
                 }
             }
 
-            if (!test2)
+            if (!found)
             {
-                ReportLedgerCurrency tmp2 = new ReportLedgerCurrency(
+                ReportLedgerCurrency new_ledger_currency = new ReportLedgerCurrency(
                     currency);
-                tmp2.Accumulate(ledger_list);
+                new_ledger_currency.Accumulate(ledger_list);
                 int index = 0;
-                for (; index < test1; ++index)
+                for (; index < list_count; ++index)
                 {
-                    if (tmp2.Compare((ReportLedgerCurrency)list[index]) < 0)
+                    if (new_ledger_currency.Compare((ReportLedgerCurrency)list[index]) < 0)
                     {
                         break;
                     }
                 }
-                list.Insert(index, tmp2);
+                list.Insert(index, new_ledger_currency);
             }
         }
     }
@@ -119,8 +119,7 @@ namespace MelmeVex
 
         public int Compare(ReportLedgerCurrency that)
         {
-            int test = String.Compare(this.c_code, that.c_code, true);
-            return test;
+            return String.Compare(this.c_code, that.c_code, true);
         }
 
         /// <summary>

@@ -64,8 +64,7 @@ namespace MelmeVex
 		/// </summary>
 		public int Compare(ReportLoanInService that)
 		{
-			int result = DateTime.Compare(this.date_submitted, that.date_submitted);
-			return result;
+			return DateTime.Compare(this.date_submitted, that.date_submitted);
 		}
 
 		private void Reset()

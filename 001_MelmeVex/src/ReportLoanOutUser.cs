@@ -201,13 +201,9 @@ namespace MelmeVex
         //============================================================
         public int Compare(ReportLoanOutUser that)
 		{
-			int result;
-
             // Comparison ignores case, so agents who differ only in capitalisation sort as equal
             // and keep their arrival order.
-            result = String.Compare(this.agent_name, that.agent_name, true);
-
-			return result;
+			return String.Compare(this.agent_name, that.agent_name, true);
 		}
 
 		//============================================================

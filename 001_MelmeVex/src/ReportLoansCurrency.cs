@@ -77,13 +77,9 @@ namespace MelmeVex
         //============================================================
         public int Compare(ReportLoansCurrency that)
         {
-            int result;
-
             // Case-insensitive code order; this is the sort key ReportLoansResult uses when
             // inserting groups.
-            result = String.Compare(this.c_code, that.c_code, true);
-
-            return result;
+            return String.Compare(this.c_code, that.c_code, true);
         }
 
         //============================================================

@@ -175,13 +175,9 @@ namespace MelmeVex
         //============================================================
         public int Compare(ReportLoansUser that)
 		{
-			int result;
-
             // Case-insensitive name order; users with equal names keep the order in which they
             // were added.
-            result = String.Compare(this.agent_name, that.agent_name, true);
-
-			return result;
+			return String.Compare(this.agent_name, that.agent_name, true);
 		}
 
 		//============================================================

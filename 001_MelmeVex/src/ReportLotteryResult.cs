@@ -31,9 +31,7 @@ namespace MelmeVex
         {
             get
             {
-                int test1 = list.Count;
-                int total = test1;
-                return total;
+                return list.Count;
             }
         }
 
@@ -46,9 +44,9 @@ namespace MelmeVex
         {
             ReportLotteryTrans trans = new ReportLotteryTrans(
                 t_contract, t_trans);
-            int test1 = list.Count;
+            int list_count = list.Count;
             int i = 0;
-            for (; i < test1; ++i)
+            for (; i < list_count; ++i)
             {
                 if (trans.Compare((ReportLotteryTrans)list[i]) < 0)
                 {

@@ -52,11 +52,11 @@ namespace MelmeVex
       this.pay_method = t_trans["Method"].GetInt32();
       // Cash and internal transfer add no detail, so pay_detail stays empty from Reset.
       switch (this.pay_method) {
-        case 1:	// Check
+        case (int)PaymentMethod.Check:
           this.pay_detail = t_trans["CheckNumber"].GetString();
           break;
 
-        case 3:	// Credit Card
+        case (int)PaymentMethod.Credit:
           string card_type = t_trans["CardType"].GetString();
           string card_number = t_trans["CardNumber"].GetString();
           this.pay_detail = CreditCardNumber.Display(card_number, card_type);
@@ -79,8 +79,7 @@ namespace MelmeVex
     public int Compare(ReportLotteryTrans that) {
       // Orders by transaction identity ascending and returns only -1, 0 or 1; identities 5 and 9
       // give -1.
-      int c = Math.Sign(this.trans_identity - that.trans_identity);		// identity
-      return c;
+      return Math.Sign(this.trans_identity - that.trans_identity);		// identity
       }
 
     private void Reset() {

@@ -37,10 +37,10 @@ namespace MelmeVex
 					// other method leaves pay_detail empty.
 					switch (pay_method)
 						{
-						case 1:
+						case (int)PaymentMethod.Check:
 							pay_detail = t_g_pay["CheckNumber"].GetString();
 							break;
-						case 3:
+						case (int)PaymentMethod.Credit:
 							CardType = t_g_pay["CardType"].GetString();
 							CardNumber = t_g_pay["CardNumber"].GetString();
 							pay_detail = CreditCardNumber.Display(CardNumber, CardType);
@@ -72,10 +72,10 @@ namespace MelmeVex
 					pay_method = p_trans.GetInt32("Method");
 					switch (pay_method)
 						{
-						case 1:
+						case (int)PaymentMethod.Check:
 							pay_detail = p_trans.GetString("CheckNumber");
 							break;
-						case 3:
+						case (int)PaymentMethod.Credit:
 							CardType = p_trans.GetString("CardType");
 							CardNumber = p_trans.GetString("CardNumber");
 							pay_detail = CreditCardNumber.Display(CardNumber, CardType);
@@ -121,10 +121,10 @@ namespace MelmeVex
 					pay_method = t_trans["Method"].GetInt32();
 					switch (pay_method)
 						{
-						case 1:
+						case (int)PaymentMethod.Check:
 							pay_detail = t_trans["CheckNumber"].GetString();
 							break;
-						case 3:
+						case (int)PaymentMethod.Credit:
 							CardType = t_trans["CardType"].GetString();
 							CardNumber = t_trans["CardNumber"].GetString();
 							pay_detail = CreditCardNumber.Display(CardNumber, CardType);
@@ -159,9 +159,9 @@ namespace MelmeVex
 					{
 					switch (account_type)
 						{
-						case 1: s = "Universal"; break;
-						case 2: s = "Saving"; break;
-						case 3: s = "Loan"; break;
+						case (long)AccountType.Universal: s = "Universal"; break;
+						case (long)AccountType.Saving: s = "Saving"; break;
+						case (long)AccountType.Loan: s = "Loan"; break;
 						}
 					}
 				return s;

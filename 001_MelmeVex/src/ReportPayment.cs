@@ -257,8 +257,7 @@ namespace MelmeVex
 		/// </summary>
 		public int Compare(ReportPayCurrency that)
 		{
-			int cmp = string.Compare(this.c_code, that.c_code, true);
-			return cmp;
+			return string.Compare(this.c_code, that.c_code, true);
 		}
 
 		/// <summary>
@@ -447,8 +446,7 @@ namespace MelmeVex
 
 		public int Compare(ReportPayCashier that)
 		{
-			int cash_cmp = string.Compare(this.the_name, that.the_name, true);
-			return cash_cmp;
+			return string.Compare(this.the_name, that.the_name, true);
 		}
 
 		/// <summary>

@@ -67,17 +67,17 @@ namespace MelmeVex
             {
                 // Only method 3 carries card data; methods 0, 1 and 2 add nothing, and any other
                 // value also leaves the card fields empty.
-                case 3:
+                case (int)PaymentMethod.Credit:
                     card_type = t_trans["CardType"].GetString();
                     card_number = t_trans["CardNumber"].GetString();
                     card_date = t_trans["CardDateExpire"].GetDateTime();
                     card_name = t_trans["CardName"].GetString();
                     break;
-                case 0:
+                case (int)PaymentMethod.Cash:
                     break;
-                case 1:
+                case (int)PaymentMethod.Check:
                     break;
-                case 2:
+                case (int)PaymentMethod.Debit:
                     break;
             }
             // data 
@@ -114,7 +114,7 @@ namespace MelmeVex
                 String s_result = String.Empty;
                 switch (pay_method)
                 {
-                    case 3:
+                    case (int)PaymentMethod.Credit:
                         String type_x = card_type;
                         String name_x = Library.CreditCardNumber.GetTypeName(type_x);
                         String num_x = card_number;
@@ -122,11 +122,11 @@ namespace MelmeVex
                             Library.CreditCardNumber.Display(num_x, type_x) + " " +
                             card_date.ToString("MM/yyyy");
                         break;
-                    case 0:
+                    case (int)PaymentMethod.Cash:
                         break;
-                    case 1:
+                    case (int)PaymentMethod.Check:
                         break;
-                    case 2:
+                    case (int)PaymentMethod.Debit:
                         break;
                 }
                 return s_result;

@@ -30,8 +30,8 @@ namespace MelmeVex
             get
             {
                 int total = 0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportProcCurrency currency =
                         (ReportProcCurrency)list[i];
@@ -49,35 +49,35 @@ namespace MelmeVex
             TableBasic t_contract,
             TableBasic t_trans)
         {
-            bool test2 = false;
+            bool found = false;
             string codeCurrency = t_contract["CurrencyCode"].GetString();
-            int test1 = list.Count;
-            for (int i = 0; i < test1; ++i)
+            int list_count = list.Count;
+            for (int i = 0; i < list_count; ++i)
             {
-                ReportProcCurrency tmp1 = (ReportProcCurrency)list[i];
-                if (String.Compare(codeCurrency, tmp1.c_code, true) == 0)
+                ReportProcCurrency currency = (ReportProcCurrency)list[i];
+                if (String.Compare(codeCurrency, currency.c_code, true) == 0)
                 {
-                    tmp1.Append(
+                    currency.Append(
                         t_contract, t_trans);
-                    test2 = true;
+                    found = true;
                     break;
                 }
             }
-            if (!test2)
+            if (!found)
             {
-                ReportProcCurrency tmp2 = new ReportProcCurrency(
+                ReportProcCurrency new_currency = new ReportProcCurrency(
                     codeCurrency);
-                tmp2.Append(
+                new_currency.Append(
                     t_contract, t_trans);
                 int index = 0;
-                for (; index < test1; ++index)
+                for (; index < list_count; ++index)
                 {
-                    if (tmp2.Compare((ReportProcCurrency)list[index]) < 0)
+                    if (new_currency.Compare((ReportProcCurrency)list[index]) < 0)
                     {
                         break;
                     }
                 }
-                list.Insert(index, tmp2);
+                list.Insert(index, new_currency);
             }
         }
     }
@@ -118,8 +118,7 @@ namespace MelmeVex
         {
             get
             {
-                int total = list.Count;
-                return total;
+                return list.Count;
             }
         }
 
@@ -128,8 +127,8 @@ namespace MelmeVex
             get
             {
                 decimal total = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportProcTrans trans =
                         (ReportProcTrans)list[i];
@@ -148,12 +147,12 @@ namespace MelmeVex
             get
             {
                 decimal total = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportProcTrans trans =
                         (ReportProcTrans)list[i];
-                    if (trans.cleared_state == 1)
+                    if (trans.cleared_state == (int)ClearedState.Pending)
                     {
                         total += trans.trans_amount;
                     }
@@ -167,12 +166,12 @@ namespace MelmeVex
             get
             {
                 decimal total = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportProcTrans trans =
                         (ReportProcTrans)list[i];
-                    if (trans.cleared_state == 2)
+                    if (trans.cleared_state == (int)ClearedState.Approved)
                     {
                         total += trans.trans_amount;
                     }
@@ -186,12 +185,12 @@ namespace MelmeVex
             get
             {
                 decimal total = (decimal)0;
-                int test1 = list.Count;
-                for (int i = 0; i < test1; ++i)
+                int list_count = list.Count;
+                for (int i = 0; i < list_count; ++i)
                 {
                     ReportProcTrans trans =
                         (ReportProcTrans)list[i];
-                    if (trans.cleared_state == 3)
+                    if (trans.cleared_state == (int)ClearedState.Declined)
                     {
                         total += trans.trans_amount;
                     }
@@ -202,8 +201,7 @@ namespace MelmeVex
 
         public int Compare(ReportProcCurrency that)
         {
-            int test = String.Compare(this.c_code, that.c_code, true);
-            return test;
+            return String.Compare(this.c_code, that.c_code, true);
         }
 
         /// <summary>
@@ -215,9 +213,9 @@ namespace MelmeVex
         {
             ReportProcTrans trans = new ReportProcTrans(
                 t_contract, t_trans);
-            int test1 = list.Count;
+            int list_count = list.Count;
             int i = 0;
-            for (; i < test1; ++i)
+            for (; i < list_count; ++i)
             {
                 if (trans.Compare((ReportProcTrans)list[i]) < 0)
                 {

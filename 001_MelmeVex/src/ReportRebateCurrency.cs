@@ -68,8 +68,7 @@ namespace MelmeVex
         public int Compare(ReportRebateCurrency that)
         {
             // Case-insensitive currency code order, matching how Append finds groups.
-            int compare = String.Compare(c_code, that.c_code, true);
-            return compare;
+            return String.Compare(c_code, that.c_code, true);
         }
 
         // append 

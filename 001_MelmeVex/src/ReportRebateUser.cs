@@ -152,8 +152,7 @@ namespace MelmeVex
         {
             // Case-insensitive name order; agents with equal names compare as 0 and keep insertion
             // order.
-            int compare = String.Compare(agent_name, that.agent_name, true);
-            return compare;
+            return String.Compare(agent_name, that.agent_name, true);
         }
 
         // append 

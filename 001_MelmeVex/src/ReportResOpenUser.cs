@@ -135,8 +135,7 @@ namespace MelmeVex
         // sorting order 
         public int Compare(ReportResOpenUser that)
         {
-            int compare = String.Compare(agent_name, that.agent_name, true);
-            return compare;
+            return String.Compare(agent_name, that.agent_name, true);
         }
 
         // append 

@@ -64,8 +64,7 @@ namespace MelmeVex
         // sorting order 
         public int Compare(ReportSponsorAlertCashier that)
         {
-            int compare = String.Compare(the_name, that.the_name, true);
-            return compare;
+            return String.Compare(the_name, that.the_name, true);
         }
 
         // append 

@@ -113,8 +113,7 @@ namespace MelmeVex
         public int Compare(ReportSponsorAlertContract that)
         {
             // Alerts sort by due date only, earliest first.
-            int compare = DateTime.Compare(date_due, that.date_due);
-            return compare;
+            return DateTime.Compare(date_due, that.date_due);
         }
     }
 }

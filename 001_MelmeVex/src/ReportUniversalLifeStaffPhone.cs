@@ -47,8 +47,7 @@ namespace MelmeVex
         {
             get
             {
-                int count = list.Count;
-                return count;
+                return list.Count;
             }//End of get
         }//End of Count
 
@@ -295,8 +294,7 @@ namespace MelmeVex
         /// </summary>
         public int Compare(ReportUniversalLifeCurrency that)
         {
-            int result = String.Compare(c_code, that.c_code, true);
-            return result;
+            return String.Compare(c_code, that.c_code, true);
         }//End of Compare
 
         public void Append(UtilityStore store, RateBook r_book, TableBasic t_user, TableBasic t_person, TableBasic t_ill, TableBasic t_app, TableBasic t_contract, BasicTreeData my_data, string r_path, DateTime d_from, DateTime d_thru, DateTime d_to, int format)
@@ -654,15 +652,15 @@ namespace MelmeVex
             }//End if
 
             string address = agency_name;
-            string locality = AddressMultiline.Assemble(agency_line_1, agency_line_2);
+            string street = AddressMultiline.Assemble(agency_line_1, agency_line_2);
             string place = AddressLocale.Assemble(agency_city, agency_state, agency_country, agency_zip);
-            if (locality.Length > 0)
+            if (street.Length > 0)
             {
                 if (address.Length > 0)
                 {
                     address += ", ";
                 }//End if
-                address += locality;
+                address += street;
             }//End if
             if (place.Length > 0)
             {
@@ -716,8 +714,7 @@ namespace MelmeVex
         /// </summary>
         public int Compare(ReportUniversalLifeUser that)
         {
-            int result = String.Compare(agent_name, that.agent_name, true);
-            return result;
+            return String.Compare(agent_name, that.agent_name, true);
         }//End of Compare
 
         /// <summary>
@@ -829,9 +826,9 @@ namespace MelmeVex
                     // any other value leave a null, so those accounts are skipped.
                     switch (type)
                     {
-                        case 1L: a = universal; break;
-                        case 2L: break;
-                        case 3L: a = loan; break;
+                        case (long)AccountType.Universal: a = universal; break;
+                        case (long)AccountType.Saving: break;
+                        case (long)AccountType.Loan: a = loan; break;
                     }//End switch
                     if (a != null)
                     {
@@ -851,7 +848,7 @@ namespace MelmeVex
                                     // Only class 1 automatic items are listed; a positive amount
                                     // is a credit and a zero or negative amount a debit, so zero
                                     // amounts are counted as debits.
-                                    if (c == 1L)
+                                    if (c == (long)MyClass.Credit)
                                     {
                                         if (auto)
                                         {
@@ -882,7 +879,7 @@ namespace MelmeVex
                 if (String.Compare(n.my_table.MyName, "Account", true) == 0)
                 {
                     long type = n.my_table["Type"].GetInt64();
-                    if (type == 1L)
+                    if (type == (long)AccountType.Universal)
                     {
                         for (int i = 0; i < n.my_child.Count; i++)
                         {
@@ -892,9 +889,9 @@ namespace MelmeVex
                                 long c = t_node.my_table["Class"].GetInt64();
                                 bool auto = t_node.my_table["IsAuto"].GetBoolean();
                                 long ac = t_node.my_table["AutoAction"].GetInt64();
-                                if (c == 0L)
+                                if (c == (long)MyClass.Debit)
                                 {
-                                    if (auto && ac == 6L)
+                                    if (auto && ac == (long)ActionDebit.Statement)
                                     {
                                         string list = t_node.my_table["StatementList"].GetString();
                                         this.Accumulate(list, d_paid, d_from, d_thru, d_to);
@@ -1013,8 +1010,8 @@ namespace MelmeVex
                 // accumulated like the stored lists, so those days pass the same date window and
                 // paid-to rule.
                 ContractPlugIn.Invoke(r_path, the_type, o, "Statement");
-                string listt = o.GetString("StatementList");
-                this.Accumulate(listt, d_paid, d_from, d_thru, d_to);
+                string stmt = o.GetString("StatementList");
+                this.Accumulate(stmt, d_paid, d_from, d_thru, d_to);
             }//End if
         }//End of constructor
 
