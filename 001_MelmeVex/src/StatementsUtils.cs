@@ -456,28 +456,23 @@ namespace MelmeVex
 		}
 		public bool GetBoolean(int i, string n)
 		{
-			bool b = data.GetPacket("Day", i).GetBoolean(n);
-			return (b);
+			return (data.GetPacket("Day", i).GetBoolean(n));
 		}
 		public int GetInt32(int i, string n)
 		{
-			int k = data.GetPacket("Day", i).GetInt32(n);
-			return (k);
+			return (data.GetPacket("Day", i).GetInt32(n));
 		}
 		public decimal GetDecimal(int i, string n)
 		{
-			decimal a = data.GetPacket("Day", i).GetDecimal(n);
-			return (a);
+			return (data.GetPacket("Day", i).GetDecimal(n));
 		}
 		public DateTime GetDateTime(int i, string n)
 		{
-			DateTime b = data.GetPacket("Day", i).GetDateTime(n);
-			return (b);
+			return (data.GetPacket("Day", i).GetDateTime(n));
 		}
 		public Packet GetPacket(int i, string n)
 		{
-			Packet g = data.GetPacket("Day", i).GetPacket(n);
-			return (g);
+			return (data.GetPacket("Day", i).GetPacket(n));
 		}
 		/// <summary>
 		/// A date not found gives index -1 and so an empty list.

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
-using Sstring = System.String;
-using SArrayList = System.Collections.ArrayList;
-using SStringBuilder = System.Text.StringBuilder;
+using System.Collections;
 using LibPacket = Library.Packet;
 using LibTableBasic = Library.TableBasic;
 using LibBasicNodeData = Library.BasicNodeData;
@@ -15,17 +13,17 @@ namespace MelmeVex
 	{
 		/// <summary> Make rebate list. </summary>
 		/// <param name="n_contract"> The contract node to load from. </param>
-		public static SArrayList Make(
+		public static ArrayList Make(
 			LibBasicNodeData  n_contract
 			)
 		{
-			SArrayList result = new SArrayList();
+			ArrayList result = new ArrayList();
 			// Results keep the order of the contract's children.
 			foreach (LibBasicNodeData n in n_contract.my_child)
 			{
 				// Table names are matched ignoring case, so "rebate" and "REBATE" both count;
 				// every other child type is skipped.
-				if (0 == Sstring.Compare(((Library.Table)n.my_table).MyName,"Rebate",true))
+				if (0 == String.Compare(((Library.Table)n.my_table).MyName,"Rebate",true))
 				{
 					result.Add(ModuleData.FromTable(n.my_table));
 				}
@@ -38,13 +36,13 @@ namespace MelmeVex
 		/// <param name="s_rebate"> The rebate list. </param>
 		public static LibPacket DateLast(
 			System.DateTime  d_open,
-			SArrayList s_rebate
+			ArrayList s_rebate
 			)
 		{
 			LibPacket result = new LibPacket();
 			// With no automatic rebates, the opening date, without its time, is returned.
 			System.DateTime d_result = d_open.Date;
-			for (int i=0,j=(int)s_rebate.Count; i<j; i++)
+			for (int i=0,j=s_rebate.Count; i<j; i++)
 			{
 				ModuleData d_rebate = (ModuleData)s_rebate[i];
 				bool b_auto = (bool)d_rebate.GetFieldAs("IsAuto",typeof(bool));

@@ -25,9 +25,9 @@ namespace MelmeVex
 			// different numeric type throws.
 			p["Type"]              = (string)d.GetField("Type");
 			p["Class"]             = (long)d.GetField("Class");
-			string C_code = (string)d.GetField("CurrencyCode");
-			p["CurrencyCode"] = C_code;
-			p["CurrencyName"] = TextForm.GetCurrencyName(C_code);
+			string code = (string)d.GetField("CurrencyCode");
+			p["CurrencyCode"] = code;
+			p["CurrencyName"] = TextForm.GetCurrencyName(code);
 			p["PolicyIdentity"]    = (long)d.GetField("PolicyIdentity");
 			p["PolicyNumber"]      = (string)d.GetField("PolicyNumber");
 			p["DateOpened"]        = (DateTime)d.GetField("DateOpened");
@@ -135,8 +135,7 @@ namespace MelmeVex
 			// An empty canvas leaves TheCanvas unset; text that is not valid Base64 throws.
 			if (canvas.Length > 0)
 			{
-				byte[] a = System.Convert.FromBase64String(canvas);
-				p["TheCanvas"] = a;
+				p["TheCanvas"] = System.Convert.FromBase64String(canvas);
 			}
 		}
 		

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Collections;
 using System.Text;
-using LibConvert = System.Convert;
 using LibPacket = Library.Packet;
 using LibTableBasic = Library.TableBasic;
 using LibBasicNodeData = Library.BasicNodeData;
@@ -87,13 +86,12 @@ namespace MelmeVex
 			ModuleData t
 			)
 		{
-			string infix = (String)t.GetField("TheCanvas");
+			string canvas = (String)t.GetField("TheCanvas");
 			// An empty canvas string leaves TheCanvas unset; a non-empty one must be valid Base64
 			// or FromBase64String throws.
-			if(infix.Length > 0)
+			if(canvas.Length > 0)
 			{
-				byte[] data = LibConvert.FromBase64String(infix);
-				p["TheCanvas"] = data;
+				p["TheCanvas"] = Convert.FromBase64String(canvas);
 			}
 		}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using LibSystem = System;
 using LibPacket = Library.Packet;
 using LibTableBasic = Library.TableBasic;
 using ModuleData = DataNetModule.ModuleData;
@@ -62,14 +61,14 @@ namespace MelmeVex
 			p["FormName"] = (String)t.GetField("FormName");
 			p["FormVersion"] = (String)t.GetField("FormVersion");
 			p["FormTitle"] = (String)t.GetField("FormTitle");
-			String stripe = (String)t.GetField("FormData");
+			String form_data = (String)t.GetField("FormData");
 			// An empty FormData string leaves the FormData key unset rather than storing a
 			// zero-length byte array.
-			if(stripe.Length > 0)
+			if(form_data.Length > 0)
 			{
 				// The form text is stored as UTF-8 bytes, so a non-ASCII character takes more than
 				// one byte.
-				p["FormData"] = (new System.Text.UTF8Encoding()).GetBytes(stripe);
+				p["FormData"] = (new System.Text.UTF8Encoding()).GetBytes(form_data);
 			}
 			p["FormState"] = (bool)t.GetFieldAs("FormState",typeof(System.Boolean));
 		}

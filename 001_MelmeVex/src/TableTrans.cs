@@ -88,8 +88,8 @@ namespace MelmeVex
 			long aclass = (long)d.GetField("Class");
 			switch (aclass)
 			{
-				case 0:
-					p["Class"] = 0L;
+				case (long)MyClass.Debit:
+					p["Class"] = (long)MyClass.Debit;
 					// A charge keeps its period and DebitList only when both period dates are
 					// present. If either date is null, all three are left out.
 					if (!d.IsNull("PeriodDateFrom")
@@ -100,8 +100,8 @@ namespace MelmeVex
 						p["DebitList"] = (string)d.GetField("DebitList");
 					}
 				break; 
-				case 1:
-					p["Class"] = 1L;
+				case (long)MyClass.Credit:
+					p["Class"] = (long)MyClass.Credit;
 					long method = (long)d.GetField("Method");
 					p["Method"] = method;
 
@@ -253,8 +253,7 @@ namespace MelmeVex
 			string canvas = (string)d.GetField("TheCanvas");
 			if (canvas.Length > 0)
 			{
-				byte[] acanvas = Convert.FromBase64String(canvas);
-				p["TheCanvas"] = acanvas;
+				p["TheCanvas"] = Convert.FromBase64String(canvas);
 			}
 		}
 
@@ -345,12 +344,12 @@ namespace MelmeVex
 		{
 			layout.SubToken("$TransNumber",p.GetString("TransNumber"));
 			layout.SubToken("$DateTrans",
-				((DateTime)p.GetDateTime("DateCreated")).ToString("d"));
+				p.GetDateTime("DateCreated").ToString("d"));
 
 			long aclass = p.GetInt64("Class");
 			switch (aclass)
 			{
-				case 0:
+				case (long)MyClass.Debit:
 					string str_period_from = string.Empty;
 					string str_period_to = string.Empty;
 					// Unlike the other class 0 fields, the period tokens are always substituted,
@@ -358,15 +357,15 @@ namespace MelmeVex
 					if (p.TestValue("PeriodDateFrom")
 						&& p.TestValue("PeriodDateTo"))
 					{
-						DateTime d_from = (DateTime)p.GetDateTime("PeriodDateFrom");
+						DateTime d_from = p.GetDateTime("PeriodDateFrom");
 						str_period_from = d_from.ToString("d");
-						DateTime d_to = (DateTime)p.GetDateTime("PeriodDateTo");
+						DateTime d_to = p.GetDateTime("PeriodDateTo");
 						str_period_to = d_to.ToString("d");
 					}
 					layout.SubToken("$PeriodFrom",str_period_from);
 					layout.SubToken("$PeriodTo",str_period_to);
 				break; 
-				case 1:
+				case (long)MyClass.Credit:
 					layout.SubToken("$BankName",p.GetString("BankName"));
 					layout.SubToken("$BankRouting",p.GetString("BankRouting"));
 					layout.SubToken("$AccountNumber",p.GetString("AccountNumber"));
@@ -380,7 +379,7 @@ namespace MelmeVex
 					string str_date_expire = string.Empty;
 					if (p.TestValue("CardDateExpire"))
 					{
-						str_date_expire = CreditCardDate.ToString((DateTime)p.GetDateTime("CardDateExpire"));
+						str_date_expire = CreditCardDate.ToString(p.GetDateTime("CardDateExpire"));
 					}
 					layout.SubToken("$CardDate",str_date_expire);
 					string str_card_name = p.GetString("CardName");
@@ -434,7 +433,7 @@ namespace MelmeVex
 						layout.SubToken("$Lottery",str_lottery);
 					}
 					layout.SubToken("$DateReceived",
-						((DateTime)p.GetDateTime("DateReceived")).ToString("d"));
+						p.GetDateTime("DateReceived").ToString("d"));
 					layout.SubToken("$CashierBranch",p.GetString("ReceivedAt"));
 					layout.SubToken("$CashierName",p.GetString("CashierName"));
 					long cleared_state = p.GetInt64("ClearedState");
@@ -444,7 +443,7 @@ namespace MelmeVex
 						|| cleared_state == (long)ClearedState.Declined)
 					{
 						layout.SubToken("$DateCleared",
-							((DateTime)p.GetDateTime("DateCleared")).ToString("d"));
+							p.GetDateTime("DateCleared").ToString("d"));
 						layout.SubToken("$ClearedNumber",p.GetString("ClearedNumber"));
 						layout.SubToken("$ClearedReason",p.GetString("ClearedReason"));
 					}
@@ -551,18 +550,18 @@ namespace MelmeVex
 		)
 		{
 			h["$TransNumber"] = p.GetString("TransNumber");
-			h["$DateTrans"] = ((DateTime)p.GetDateTime("DateCreated")).ToString("d");
+			h["$DateTrans"] = p.GetDateTime("DateCreated").ToString("d");
 
 			long aclass = p.GetInt64("Class");
 			switch (aclass)
 			{
 				// Unlike ToTemplate, this reads both period dates without checking that they are
 				// present.
-				case 0:
-					h["$PeriodFrom"] = ((DateTime)p.GetDateTime("PeriodDateFrom")).ToString("d");
-					h["$PeriodTo"] = ((DateTime)p.GetDateTime("PeriodDateTo")).ToString("d");
+				case (long)MyClass.Debit:
+					h["$PeriodFrom"] = p.GetDateTime("PeriodDateFrom").ToString("d");
+					h["$PeriodTo"] = p.GetDateTime("PeriodDateTo").ToString("d");
 				break; 
-				case 1:
+				case (long)MyClass.Credit:
 					h["$BankName"] = p.GetString("BankName");
 					h["$BankRouting"] = p.GetString("BankRouting");
 					h["$AccountNumber"] = p.GetString("AccountNumber");
@@ -576,7 +575,7 @@ namespace MelmeVex
 					string str_date_expire = string.Empty;
 					if (p.TestValue("CardDateExpire"))
 					{
-						str_date_expire = CreditCardDate.ToString((DateTime)p.GetDateTime("CardDateExpire"));
+						str_date_expire = CreditCardDate.ToString(p.GetDateTime("CardDateExpire"));
 					}
 					h["$CardDate"] = str_date_expire;
 					string str_card_name = p.GetString("CardName");
@@ -624,14 +623,14 @@ namespace MelmeVex
 					{
 						h["$Lottery"] = str_lottery;
 					}
-					h["$DateReceived"] = ((DateTime)p.GetDateTime("DateReceived")).ToString("d");
+					h["$DateReceived"] = p.GetDateTime("DateReceived").ToString("d");
 					h["$CashierBranch"] = p.GetString("ReceivedAt");
 					h["$CashierName"] = p.GetString("CashierName");
 					long cleared_state = p.GetInt64("ClearedState");
 					if (cleared_state == (long)ClearedState.Approved
 						|| cleared_state == (long)ClearedState.Declined)
 					{
-						h["$DateCleared"] = ((DateTime)p.GetDateTime("DateCleared")).ToString("d");
+						h["$DateCleared"] = p.GetDateTime("DateCleared").ToString("d");
 						h["$ClearedNumber"] = p.GetString("ClearedNumber");
 						h["$ClearedReason"] = p.GetString("ClearedReason");
 					}

@@ -29,7 +29,7 @@ namespace MelmeVex
 			}
 
 			ModuleData d_account = ModuleData.FromTable(n_account.my_table);
-			bool u = false;
+			bool account_up = false;
 
 			string old_stats = (string) d_account.GetField("Stats");
 			Packet stat_packet = StreamTrans.Stats(s_trans);
@@ -44,7 +44,7 @@ namespace MelmeVex
 			if (String.Compare(old_stats, new_stats, true) != 0)
 			{
 				d_account.SetField("Stats", new_stats);
-				u = true;
+				account_up = true;
 			}
 
 			decimal old_total = (decimal) d_account.GetField("Total");
@@ -52,10 +52,10 @@ namespace MelmeVex
 			if (old_total != new_total)
 			{
 				d_account.SetField("Total", new_total);
-				u = true;
+				account_up = true;
 			}
 
-			if (u) store.Update(n_account.my_table, null);
+			if (account_up) store.Update(n_account.my_table, null);
 		}
 	}
 }

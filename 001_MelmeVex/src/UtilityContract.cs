@@ -54,7 +54,7 @@ namespace MelmeVex
 					{	// Contract has been closed
 						// Only closed code 1 is treated as a lapse; any other code gives Closed
 						// with no reinstatement check.
-						if (p.GetInt64("ClosedCode") == 1)
+						if (p.GetInt64("ClosedCode") == (long) MyClosed.Lapse)
 						{	// Lapsed
 							if (p.GetBoolean("PendingReinstate"))
 							{	// Reinstate pending, do not change status
@@ -165,11 +165,11 @@ namespace MelmeVex
 					for (int j = 0; j < n.my_child.Count; j++)
 					{	// Check transactions
 						BasicNodeData m = (BasicNodeData) n.my_child[j];
-						if (m.my_table["Class"].GetInt64() == (long) 1)
+						if (m.my_table["Class"].GetInt64() == (long) MyClass.Credit)
 						{	// Transaction class is credit
 							if (m.my_table["IsAuto"].GetBoolean())
 							{	// Transaction is an autocredit
-								if (m.my_table["AutoAction"].GetInt64() == (long) 0)
+								if (m.my_table["AutoAction"].GetInt64() == (long) ActionCredit.Payment)
 								{	// Transaction affect surrender value
 									long this_sort = m.my_table["TransIdentity"].GetInt64();
 									if (this_sort > latest_sort)
@@ -204,20 +204,20 @@ namespace MelmeVex
 			}
 			switch (n_contract.my_table["Class"].GetInt64())
 			{
-				case 0:
-					bool p = false;
+				case (long) MyClass.Debit:
+					bool debit_up = false;
 					// Using |= keeps every refresh step running even after one reports a change,
 					// and a single store update then covers all of them.
-					p |= RefreshContract.Stats(n_contract);	
-					p |= RefreshContract.Floor(n_contract);	
-					if (p) store.Update(n_contract.my_table,null);
+					debit_up |= RefreshContract.Stats(n_contract);	
+					debit_up |= RefreshContract.Floor(n_contract);	
+					if (debit_up) store.Update(n_contract.my_table,null);
 					break;
-				case 1:
-					bool k = false;
-					k |= RefreshContract.Stats(n_contract);
-					k |= RefreshContract.Total(n_contract);
-					k |= RefreshContract.AutoDate(n_contract);
-					if (k) store.Update(n_contract.my_table,null);
+				case (long) MyClass.Credit:
+					bool credit_up = false;
+					credit_up |= RefreshContract.Stats(n_contract);
+					credit_up |= RefreshContract.Total(n_contract);
+					credit_up |= RefreshContract.AutoDate(n_contract);
+					if (credit_up) store.Update(n_contract.my_table,null);
 					break;
 			}
 		}

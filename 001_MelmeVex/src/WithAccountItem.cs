@@ -47,9 +47,9 @@ namespace MelmeVex
 					Reserve = the_item.GetDecimal(i,"Reserve");
 					break;
 			}
-			Packet prev_day = the_item.data.GetPacket("Day",i);
-			Cashier = new WithAccountLimit(prev_day.GetPacket("LimitCashier"));
-			Admin = new WithAccountLimit(prev_day.GetPacket("LimitAdmin"));
+			Packet the_day = the_item.data.GetPacket("Day",i);
+			Cashier = new WithAccountLimit(the_day.GetPacket("LimitCashier"));
+			Admin = new WithAccountLimit(the_day.GetPacket("LimitAdmin"));
 		}
 	}
 }
