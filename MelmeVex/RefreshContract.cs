@@ -32,7 +32,7 @@ namespace MelmeVex
 			{
 				StatLastSponsor stat_ls = new StatLastSponsor(stat_packet.GetPacket("LastSponsor"));
 				XmlDocument docs = new XmlDocument();
-				XmlElement docs_root = docs.CreateElement("LastSposnor");
+				XmlElement docs_root = docs.CreateElement("LastSponsor");
 				docs.AppendChild(docs_root);
 				stat_ls.MarkupOut(docs_root);
 				new_stats = DataNetStats.Revise(new_stats,"LastSponsor",docs);
