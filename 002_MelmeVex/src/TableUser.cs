@@ -169,9 +169,9 @@ namespace MelmeVex {
 
 			// The cardholder data is stored as Packet XML and is parsed into a nested Packet held
 			// under DataCardholder.
-			Packet pin = new Packet();
-			pin.MarkupIn((string)d.GetField("DataCardholder"), "Packet");
-			p["DataCardholder"]		= pin;
+			Packet holder = new Packet();
+			holder.MarkupIn((string)d.GetField("DataCardholder"), "Packet");
+			p["DataCardholder"]		= holder;
 		}
 	}
 
