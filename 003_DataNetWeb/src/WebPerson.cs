@@ -47,7 +47,7 @@ namespace DataNetWeb
 			// *** schema ***
 
 			// identity
-			TableBasic my_schema_table = (TableBasic)Store.GetTable("UserProfile").Clone(false);
+			TableBasic my_schema_table = Store.GetTable("UserProfile").Clone(false);
 			my_schema_table.MyGuid = guid.id_user;
 			Store.Read(my_schema_table);
 
@@ -64,28 +64,28 @@ namespace DataNetWeb
 
 			// address
 			my_table = Store.GetTable("Address");
-			BasicNodeSchema my_child_1 = new BasicNodeSchema(my_table, "IsDeleted = 0", "Type");
-			my_node.my_child.Add(my_child_1);
+			BasicNodeSchema my_address_node = new BasicNodeSchema(my_table, "IsDeleted = 0", "Type");
+			my_node.my_child.Add(my_address_node);
 
 			// person
 			my_table = Store.GetTable("Person");
-			BasicNodeSchema my_child_2 = new BasicNodeSchema(my_table, "MyGuid = '" + SQLEscape.Out(guid.id_person ?? String.Empty) + "'", "Relationship, Age DESC");
-			my_node.my_child.Add(my_child_2);
+			BasicNodeSchema my_person_node = new BasicNodeSchema(my_table, "MyGuid = '" + SQLEscape.Out(guid.id_person ?? String.Empty) + "'", "Relationship, Age DESC");
+			my_node.my_child.Add(my_person_node);
 
 			// phone
 			my_table = Store.GetTable("Phone");
-			BasicNodeSchema my_child_3 = new BasicNodeSchema(my_table, "IsDeleted = 0", "Type");
-			my_child_2.my_child.Add(my_child_3);
+			BasicNodeSchema my_phone_node = new BasicNodeSchema(my_table, "IsDeleted = 0", "Type");
+			my_person_node.my_child.Add(my_phone_node);
 
 			// email
 			my_table = Store.GetTable("EMail");
-			BasicNodeSchema my_child_3_1 = new BasicNodeSchema(my_table, "IsDeleted = 0", "Address");
-			my_child_2.my_child.Add(my_child_3_1);
+			BasicNodeSchema my_email_node = new BasicNodeSchema(my_table, "IsDeleted = 0", "Address");
+			my_person_node.my_child.Add(my_email_node);
 
 			// identification
 			my_table = Store.GetTable("Identification");
-			BasicNodeSchema my_child_4 = new BasicNodeSchema(my_table, "IsDeleted = 0", "Type");
-			my_child_2.my_child.Add(my_child_4);
+			BasicNodeSchema my_id_node = new BasicNodeSchema(my_table, "IsDeleted = 0", "Type");
+			my_person_node.my_child.Add(my_id_node);
 
 
 
@@ -369,37 +369,37 @@ namespace DataNetWeb
 			int MyAge;
 
 			TableBasic my_household = null;
-			TableBasic my_person_1 = null;
+			TableBasic my_candidate = null;
 			TableBasic my_person = null;
 			int my_person_score = 0;
-			int my_person_1_score;
+			int my_candidate_score;
 			int i;
 			int j;
 			// Each candidate gets its GuidPerson in Tag here; the update branch reads the
 			// household id from that Tag, so this must stay before the person step.
 			for (i = 0, j = my_query.result.Count; i < j; i++)
 			{
-				my_person_1 = (TableBasic)my_query.result[i];
-				MyFirst = my_person_1["NameFirst"].GetString();
-				MyMiddle = my_person_1["NameMiddle"].GetString();
-				MyLast = my_person_1["NameLast"].GetString();
-				MySex = my_person_1["Sex"].GetInt32();
+				my_candidate = (TableBasic)my_query.result[i];
+				MyFirst = my_candidate["NameFirst"].GetString();
+				MyMiddle = my_candidate["NameMiddle"].GetString();
+				MyLast = my_candidate["NameLast"].GetString();
+				MySex = my_candidate["Sex"].GetInt32();
 				MyDOB = new DateTime(0);
 				MyAge = 0;
-				if (my_person_1["HasDOB"].GetInt32() == 0)
+				if (my_candidate["HasDOB"].GetInt32() == 0)
 				{
-					MyAge = my_person_1["Age"].GetInt32();
+					MyAge = my_candidate["Age"].GetInt32();
 				}
 				else
 				{
-					MyDOB = my_person_1["DateBirth"].GetDateTime();
+					MyDOB = my_candidate["DateBirth"].GetDateTime();
 					MyAge = PersonAge.CalcAgeLast(MyDOB);
 				}
 				GuidPerson my_guid = new GuidPerson();
-				my_guid.ParseChain(my_person_1);
-				my_person_1.Tag = my_guid;
+				my_guid.ParseChain(my_candidate);
+				my_candidate.Tag = my_guid;
 
-				my_person_1_score = 0;
+				my_candidate_score = 0;
 				// A candidate counts only when its chain user id equals AgentGuid and the last
 				// name matches ignoring case. First and middle name matches add 1 each and an
 				// exact DOB match adds 10, so a DOB match outranks any name difference. Example:
@@ -410,11 +410,11 @@ namespace DataNetWeb
 					// same identity
 					if (String.Compare(MyFirst, ClientNameFirst, true) == 0)
 					{
-						my_person_1_score += 1;
+						my_candidate_score += 1;
 					}
 					if (String.Compare(MyMiddle, ClientNameMiddle, true) == 0)
 					{
-						my_person_1_score += 1;
+						my_candidate_score += 1;
 					}
 					// required
 					if (MySex == ClientSex)
@@ -428,7 +428,7 @@ namespace DataNetWeb
 							if (MyDOB == ClientDOB)
 							{
 								mydob_ok = true;
-								my_person_1_score += 10;
+								my_candidate_score += 10;
 							}
 						}
 						else
@@ -441,11 +441,11 @@ namespace DataNetWeb
 						if (mydob_ok)
 						{
 							// required
-							if ((my_person == null) || (my_person_1_score > my_person_score))
+							if ((my_person == null) || (my_candidate_score > my_person_score))
 							{
 								// best match so far
-								my_person = my_person_1;
-								my_person_score = my_person_1_score;
+								my_person = my_candidate;
+								my_person_score = my_candidate_score;
 							}
 
 
@@ -471,7 +471,7 @@ namespace DataNetWeb
 				my_extension = AgentTag;
 
 				// create a family
-				my_household = (TableBasic)u_household.Clone(false);
+				my_household = u_household.Clone(false);
 				my_household["Extension"].MyData = "TelnoVio";
 				my_household.New();
 				my_household.ParentTable = my_table;
@@ -518,7 +518,7 @@ namespace DataNetWeb
 				my_extension = "Household \"" + my_household["Family"].GetString() + "\"";
 
 				// write locally
-				my_person = (TableBasic)u_person.Clone(false);
+				my_person = u_person.Clone(false);
 				my_person["Extension"].MyData = "TelnoVio";
 				my_person.New();
 				my_person.ParentTable = my_table;
@@ -554,7 +554,7 @@ namespace DataNetWeb
 
 				if (has_spouse)
 				{
-					TableBasic my_spouse = (TableBasic)u_person.Clone(false);
+					TableBasic my_spouse = u_person.Clone(false);
 					my_spouse["Extension"].MyData = "TelnoVio";
 					my_spouse.New();
 					my_spouse.ParentTable = my_table;
@@ -599,9 +599,9 @@ namespace DataNetWeb
 				my_person.Tag = my_guid_person;
 
 				// update agent query
-				TableBasic my_local_user = (TableBasic)u_profile.Clone(false);
+				TableBasic my_local_user = u_profile.Clone(false);
 				my_local_user.MyGuid = AgentGuid;
-				Store.Read((TableBasic)my_local_user);
+				Store.Read(my_local_user);
 
 				// stats_xml
 				string agent_stats = my_local_user["Stats"].GetString();
@@ -670,7 +670,7 @@ namespace DataNetWeb
 			{
 				// guid packet
 				GuidPerson my_guid_person = (GuidPerson)my_person.Tag;
-				my_household = (TableBasic)u_household.Clone(false);
+				my_household = u_household.Clone(false);
 				my_household.MyGuid = my_guid_person.id_household;
 				Store.Read(my_household);
 
@@ -757,7 +757,7 @@ namespace DataNetWeb
 						string my_guid = my_household.MyGuid;
 						string my_extension = "Household \"" + my_household["Family"].GetString() + "\"";
 
-						TableBasic my_spouse = (TableBasic)u_person.Clone(false);
+						TableBasic my_spouse = u_person.Clone(false);
 						my_spouse["Extension"].MyData = "TelnoVio";
 						my_spouse.New();
 						my_spouse.ParentTable = my_table;
@@ -876,7 +876,7 @@ namespace DataNetWeb
 					string my_guid = my_household.MyGuid;
 					string my_extension = "Household \"" + my_household["Family"].GetString() + "\"";
 
-					TableBasic my_local = (TableBasic)u_address.Clone(false);
+					TableBasic my_local = u_address.Clone(false);
 					my_local["Extension"].MyData = "TelnoVio";
 					my_local.New();
 					my_local.ParentTable = my_table;
@@ -967,7 +967,7 @@ namespace DataNetWeb
 						string my_guid = my_person.MyGuid;
 						string my_extension = my_person["Node"].GetString();
 
-						TableBasic my_local = (TableBasic)u_phone.Clone(false);
+						TableBasic my_local = u_phone.Clone(false);
 						my_local["Extension"].MyData = "TelnoVio";
 						my_local.New();
 						my_local.ParentTable = my_table;
@@ -1017,7 +1017,7 @@ namespace DataNetWeb
 					string my_guid = my_person.MyGuid;
 					string my_extension = my_person["Node"].GetString();
 
-					TableBasic my_local = (TableBasic)u_email.Clone(false);
+					TableBasic my_local = u_email.Clone(false);
 					my_local["Extension"].MyData = "TelnoVio";
 					my_local.New();
 					my_local.ParentTable = my_table;

@@ -18,8 +18,8 @@ namespace DataNetWeb
 		/// <summary>コンストラクタ</summary>
 		public WebProduct()
 		{
-			AssemblyInfo	m = new AssemblyInfo();
-			RPath = m.RPath;
+			AssemblyInfo	info = new AssemblyInfo();
+			RPath = info.RPath;
 			// Resources are addressed as RName followed by "|" and the entry name.
 			RName = RPath + DataNetWeb.RFile;
 
@@ -36,10 +36,10 @@ namespace DataNetWeb
 				// Re-read from the resource on every access. Any failure yields an empty string.
 				try
 				{
-					ResLoad		m01 = new ResLoad();
-					InitFile	m02 = new InitFile();
-					m02.FileText(m01.LoadString(RName + "|DefaultState.Init"));
-					rets = m02.GetString("DefaultState");
+					ResLoad		res = new ResLoad();
+					InitFile	init = new InitFile();
+					init.FileText(res.LoadString(RName + "|DefaultState.Init"));
+					rets = init.GetString("DefaultState");
 				}
 				catch
 				{
@@ -59,10 +59,10 @@ namespace DataNetWeb
 				// Same pattern as DefaultState: read on every access, and empty on any failure.
 				try
 				{
-					ResLoad		m01 = new ResLoad();
-					InitFile	m02 = new InitFile();
-					m02.FileText(m01.LoadString(RName + "|HomeOffice.Init"));
-					rets = m02.GetString("UnlockPass");
+					ResLoad		res = new ResLoad();
+					InitFile	init = new InitFile();
+					init.FileText(res.LoadString(RName + "|HomeOffice.Init"));
+					rets = init.GetString("UnlockPass");
 				}
 				catch
 				{
@@ -89,13 +89,13 @@ namespace DataNetWeb
 			LoadStateList();
 			for (int i = TheStateList.States.Count, j = 0; j < i; j++)
 			{
-				StateItem	m01 = (StateItem)TheStateList.States[j];
+				StateItem	item = (StateItem)TheStateList.States[j];
 
 				// Case-insensitive match on the code. Returns an empty string when no state
 				// matches.
-				if (string.Compare(state_code, m01.StateCode, true) == 0)
+				if (string.Compare(state_code, item.StateCode, true) == 0)
 				{
-					rets = m01.StateName;
+					rets = item.StateName;
 					break;
 				}
 			}
@@ -408,18 +408,18 @@ namespace DataNetWeb
 			string[]	prod_ids = p.ListRecord(string.Empty);
 			foreach (string prod_id in prod_ids)
 			{
-				string		m1 = state_specific;
+				string		state_part = state_specific;
 				// The whole state-specific Age() block replaces the default one. The min, max and
 				// mode are never mixed across the two blocks.
-				if (!p.Exists(prod_id + m1 + ".Age().Root"))
+				if (!p.Exists(prod_id + state_part + ".Age().Root"))
 				{
 					// 州特有の年令情報がなければデフォルトの年令情報を使用
-					m1 = string.Empty;
+					state_part = string.Empty;
 				}
 
-				int	age_min = p.GetInt32(prod_id + m1 + ".Age().IssueMin");
-				int	age_max = p.GetInt32(prod_id + m1 + ".Age().IssueMax");
-				int	calc_mode = p.GetInt32(prod_id + m1 + ".Age().Mode");
+				int	age_min = p.GetInt32(prod_id + state_part + ".Age().IssueMin");
+				int	age_max = p.GetInt32(prod_id + state_part + ".Age().IssueMax");
+				int	calc_mode = p.GetInt32(prod_id + state_part + ".Age().Mode");
 
 				int	age = 0;
 				switch (calc_mode)
@@ -502,15 +502,15 @@ namespace DataNetWeb
 			string[]	prod_ids = p.ListRecord(string.Empty);
 			for (int i = prod_ids.Length, j = 0; j < i; j++)
 			{
-				string		m1 = state_specific;
-				if (!p.Exists(prod_ids[j] + m1 + ".Age().Root"))
+				string		state_part = state_specific;
+				if (!p.Exists(prod_ids[j] + state_part + ".Age().Root"))
 				{
 					// 州特有の年令情報がなければデフォルトの年令情報を使用
-					m1 = string.Empty;
+					state_part = string.Empty;
 				}
 
-				int	min = p.GetInt32(prod_ids[j] + m1 + ".Age().IssueMin");
-				int	max = p.GetInt32(prod_ids[j] + m1 + ".Age().IssueMax");
+				int	min = p.GetInt32(prod_ids[j] + state_part + ".Age().IssueMin");
+				int	max = p.GetInt32(prod_ids[j] + state_part + ".Age().IssueMax");
 
 				if (j == 0)
 				{
@@ -572,13 +572,13 @@ namespace DataNetWeb
 			ProdClientList			clients = new ProdClientList();
 
 			/* Household 情報読込み */
-			TableBasic			t1 = Store["Household"];
-			TableBasic			t2 = Store["Person"];
-			TableBasic			t3 = Store[table];
+			TableBasic			household_table = Store["Household"];
+			TableBasic			person_table = Store["Person"];
+			TableBasic			ill_table = Store[table];
 
-			ArrayList			q1 = new ArrayList();
-			q1.Add(new QueryItem(
-				t1, 
+			ArrayList			household_query = new ArrayList();
+			household_query.Add(new QueryItem(
+				household_table, 
 				"ParentGuid = '" + SqlText(id_agent) + "' AND IsDeleted = 0", 
 				"Node", 
 				new string[] { "Stats" }));
@@ -586,23 +586,23 @@ namespace DataNetWeb
 			// Three batched stages: households of the agent, then each household's head
 			// (Relationship 0), then illustrations under each head. The list holds all heads
 			// first, followed by all illustrations.
-			ArrayList			tables = Store.Query(q1);
+			ArrayList			households = Store.Query(household_query);
 
 			/* Household に依存するクエリ構築 */
-			ArrayList		q2 = new ArrayList();
-			foreach (TableBasic t in tables)
+			ArrayList		head_query = new ArrayList();
+			foreach (TableBasic t in households)
 			{
 				string		parent_guid = t.MyGuid;
-				q2.Add(new QueryItem(
-					t2, 
+				head_query.Add(new QueryItem(
+					person_table, 
 					"ParentGuid = '" + parent_guid + "' AND IsDeleted = 0 AND Relationship = 0", 
 					"Relationship, Age DESC", 
 					new string[] { "Photo" }));
 			}
 
-			ArrayList		heads = Store.Query(q2);
+			ArrayList		heads = Store.Query(head_query);
 
-			ArrayList		q3 = new ArrayList();
+			ArrayList		ill_query = new ArrayList();
 			foreach (TableBasic h in heads)
 			{
 				/* ツリー用クライアントリストに設定 */
@@ -617,7 +617,7 @@ namespace DataNetWeb
 						"'";
 
 				// The Comment condition is added only when the target table has that column.
-				if (t3.FieldTest("Comment"))
+				if (ill_table.FieldTest("Comment"))
 				{
 					where = where + " AND Comment = '" + SqlText(comment) + "'";
 				}
@@ -625,17 +625,17 @@ namespace DataNetWeb
 				// 全銘柄表示のため、順番をCreateからActivityに変更
 				string	order = "DateActivity DESC";
 
-				q3.Add(new QueryItem(
-					t3, 
+				ill_query.Add(new QueryItem(
+					ill_table, 
 					where, 
 					order, 
 					new string[] { "SourceFunds", "DataIn", "DataOut", "DataOptPrint", "TheCanvas", "TheGraphs" }));
 			}
 
 			// When no heads were found, the last query is skipped rather than run with no items.
-			if (q3.Count > 0)
+			if (ill_query.Count > 0)
 			{
-				ArrayList		rows = Store.Query(q3);
+				ArrayList		rows = Store.Query(ill_query);
 
 				foreach (TableBasic r in rows)
 				{
@@ -690,34 +690,34 @@ namespace DataNetWeb
 			ProdClientList			clients = new ProdClientList();
 
 			/* Household 情報読込み */
-			TableBasic			t1 = Store["Household"];
-			TableBasic			t2 = Store["Person"];
-			TableBasic			t3 = Store[table];
+			TableBasic			household_table = Store["Household"];
+			TableBasic			person_table = Store["Person"];
+			TableBasic			ill_table = Store[table];
 
-			ArrayList			q1 = new ArrayList();
-			q1.Add(new QueryItem(
-				t1, 
+			ArrayList			household_query = new ArrayList();
+			household_query.Add(new QueryItem(
+				household_table, 
 				"ParentGuid = '" + SqlText(id_agent) + "' AND IsDeleted = 0", 
 				"Node", 
 				new string[] { "Stats" }));
 
-			ArrayList			tables = Store.Query(q1);
+			ArrayList			households = Store.Query(household_query);
 
 			/* Household に依存するクエリ構築 */
-			ArrayList		q2 = new ArrayList();
-			foreach (TableBasic t in tables)
+			ArrayList		head_query = new ArrayList();
+			foreach (TableBasic t in households)
 			{
 				string		parent_guid = t.MyGuid;
-				q2.Add(new QueryItem(
-					t2, 
+				head_query.Add(new QueryItem(
+					person_table, 
 					"ParentGuid = '" + parent_guid + "' AND IsDeleted = 0 AND Relationship = 0", 
 					"Relationship, Age DESC", 
 					new string[] { "Photo" }));
 			}
 
-			ArrayList		heads = Store.Query(q2);
+			ArrayList		heads = Store.Query(head_query);
 
-			ArrayList		q3 = new ArrayList();
+			ArrayList		ill_query = new ArrayList();
 			foreach (TableBasic h in heads)
 			{
 				/* 日付該当クライアントの存在確認 */
@@ -753,7 +753,7 @@ namespace DataNetWeb
 							date.ToString("yyyy-MM-dd") + 
 							"#";
 
-					if (t3.FieldTest("Comment"))
+					if (ill_table.FieldTest("Comment"))
 					{
 						where = where + " AND Comment = '" + SqlText(comment) + "'";
 					}
@@ -761,17 +761,17 @@ namespace DataNetWeb
 					// 全銘柄表示のため、順番をCreateからActivityに変更
 					string	order = "DateActivity DESC";
 
-					q3.Add(new QueryItem(
-						t3, 
+					ill_query.Add(new QueryItem(
+						ill_table, 
 						where, 
 						order, 
 						new string[] { "SourceFunds", "DataIn", "DataOut", "DataOptPrint", "TheCanvas", "TheGraphs" }));
 				}
 			}
 
-			if (q3.Count > 0)
+			if (ill_query.Count > 0)
 			{
-				ArrayList		rows = Store.Query(q3);
+				ArrayList		rows = Store.Query(ill_query);
 				foreach (TableBasic r in rows)
 				{
 					clients.Add(new ProdIllItem(r));
@@ -792,7 +792,7 @@ namespace DataNetWeb
 		public Packet ClientRead(string id_household, string id_person, WebStore Store)
 		{
 			Packet		data_in = new Packet();
-			int			index = 0;
+			int			locale_format = 0;
 
 			BasicTreeSchema		root = new BasicTreeSchema();
 
@@ -829,18 +829,18 @@ namespace DataNetWeb
 
 				TablePerson.PullNotes(data_in, person_data.my_table, string.Empty);
 
-				BasicNodeData	d02 = person_data.ChildPrimary("Phone");
-				if (d02 != null)
+				BasicNodeData	phone_data = person_data.ChildPrimary("Phone");
+				if (phone_data != null)
 				{
-					data_in["IDPhone"] = d02.my_table.MyGuid;
-					TablePhone.Pull(data_in, d02.my_table, "Client");
+					data_in["IDPhone"] = phone_data.my_table.MyGuid;
+					TablePhone.Pull(data_in, phone_data.my_table, "Client");
 				}
 
-				BasicNodeData	d03 = person_data.ChildPrimary("EMail");
-				if (d03 != null)
+				BasicNodeData	email_data = person_data.ChildPrimary("EMail");
+				if (email_data != null)
 				{
-					data_in["IDEMail"] = d03.my_table.MyGuid;
-					TableEMail.Pull(data_in, d03.my_table, "Client");
+					data_in["IDEMail"] = email_data.my_table.MyGuid;
+					TableEMail.Pull(data_in, email_data.my_table, "Client");
 				}
 			}
 
@@ -848,7 +848,7 @@ namespace DataNetWeb
 			if (home_data_address != null)
 			{
 				data_in["IDAddress"] = home_data_address.my_table.MyGuid;
-				TableAddress.Pull(data_in, home_data_address.my_table, "Client", index);
+				TableAddress.Pull(data_in, home_data_address.my_table, "Client", locale_format);
 			}
 
 			return data_in;
@@ -891,26 +891,26 @@ namespace DataNetWeb
 			UTF8Encoding		enc = new UTF8Encoding();
 			string					person_notes = enc.GetString(data_person.GetFile("Notes"));
 
-			string							head_phy = person_last;
-			string							head_calc = PersonName.NameFirst(person_first, person_mi);
-			string							head_sort = string.Empty;
-			// head_sort is always empty here, so the node is "Last" when there is no first or
+			string							family = person_last;
+			string							client = PersonName.NameFirst(person_first, person_mi);
+			string							spouse = string.Empty;
+			// spouse is always empty here, so the node is "Last" when there is no first or
 			// middle name, and otherwise "Last, " followed by the NameFirst result with no " and
 			// ".
-			string							node = head_phy;
+			string							node = family;
 
-			if (head_calc.Length > 0 || head_sort.Length > 0)
+			if (client.Length > 0 || spouse.Length > 0)
 			{
-				string			s03 = string.Empty;
-				if (head_calc.Length > 0 && head_sort.Length > 0)
-					s03 = " and ";
+				string			part = string.Empty;
+				if (client.Length > 0 && spouse.Length > 0)
+					part = " and ";
 
-				node = node + ", " + head_calc + s03 + head_sort;
+				node = node + ", " + client + part + spouse;
 			}
 
 			/* Household の保存 *****************************************************************/
 			// テーブル初期化
-			TableBasic				household_columns = (TableBasic)Store["Household"].Clone(false);
+			TableBasic				household_columns = Store["Household"].Clone(false);
 
 			// 親 GUID があるか?
 			if (id_household.Length > 0)
@@ -921,9 +921,9 @@ namespace DataNetWeb
 
 				bool		update = false;
 
-				if (string.Compare(household_columns["Family"].GetString(), head_phy, false) != 0)
+				if (string.Compare(household_columns["Family"].GetString(), family, false) != 0)
 				{
-					household_columns["Family"].MyData = head_phy;
+					household_columns["Family"].MyData = family;
 					update = true;
 				}
 
@@ -941,20 +941,19 @@ namespace DataNetWeb
 			else
 			{
 				// なし．insert する．
-				string		m01 = parent_table;
-				string		m02 = parent_guid;
-				string		m03 = parent_tag;
+				string		my_table = parent_table;
+				string		my_guid = parent_guid;
+				string		my_extension = parent_tag;
 
 				household_columns["Extension"].MyData = "TelnoVio";
 
 				household_columns.New();
-				household_columns.ParentTable		= m01;
-				household_columns.ParentGuid		= m02;
-				household_columns["Family"].MyData	= head_phy;
+				household_columns.ParentTable		= my_table;
+				household_columns.ParentGuid		= my_guid;
+				household_columns["Family"].MyData	= family;
 				household_columns["Node"].MyData	= node;
 
-				string	s4 = "Add to \"" + m03 + "\" {" + m01 + "=" + m02 + "}";
-				Store.Insert(household_columns, my_signature, s4);
+				Store.Insert(household_columns, my_signature, "Add to \"" + my_extension + "\" {" + my_table + "=" + my_guid + "}");
 
 				// レコード追加後，instance を更新しておく
 				data_person["IDHousehold"] = household_columns.MyGuid;
@@ -977,21 +976,21 @@ namespace DataNetWeb
 				Store.Update(household_columns);
 
 				// 親プロファイルの Stats を更新
-				TableBasic		profile_columns = (TableBasic)Store["UserProfile"].Clone(false);
+				TableBasic		profile_columns = Store["UserProfile"].Clone(false);
 				profile_columns.MyGuid = parent_guid;
 				Store.Read(profile_columns);
 
-				string	info1 = profile_columns["Stats"].GetString();
+				string	profile_stats = profile_columns["Stats"].GetString();
 				// The parent profile's Stats are maintained only when it already holds some text.
 				// If that text fails to parse, the document starts empty and a fresh Stats root is
 				// built.
-				if (info1.Length > 0)
+				if (profile_stats.Length > 0)
 				{
 					XmlDocument		doc = new XmlDocument();
 					doc.XmlResolver = null;
 					try 
 					{
-						doc.LoadXml(info1);
+						doc.LoadXml(profile_stats);
 					}
 					catch
 					{
@@ -1014,14 +1013,14 @@ namespace DataNetWeb
 					last.SetAttribute("Date", entry.TheDate);
 					last.SetAttribute("Signature", entry.TheSignature);
 
-					XmlElement		cont = stats["Count"];
-					if (cont == null)
+					XmlElement		count = stats["Count"];
+					if (count == null)
 					{
-						cont = doc.CreateElement("Count");
-						stats.AppendChild(cont);
+						count = doc.CreateElement("Count");
+						stats.AppendChild(count);
 					}
-					ArrayList		cl = new ArrayList();
-					cl.Add(new CountItem(
+					ArrayList		count_list = new ArrayList();
+					count_list.Add(new CountItem(
 								household_columns.MyName, 
 								"MyGuid", 
 								household_columns.WhereAll + " AND ParentGuid = '" + SqlText(household_columns.ParentGuid) + "'"
@@ -1029,16 +1028,16 @@ namespace DataNetWeb
 
 					// Total is recounted from the store on every insert rather than incremented,
 					// so it also picks up households added elsewhere.
-					int		total = Store.Count(cl);
+					int		total = Store.Count(count_list);
 
-					cont.SetAttribute("Total", total.ToString());
+					count.SetAttribute("Total", total.ToString());
 
-					string	info2 = doc.OuterXml;
+					string	profile_stats_new = doc.OuterXml;
 					// Writes only when the serialized XML actually changed, which avoids an Update
 					// and its log entry for a no-op.
-					if (info2 != info1)
+					if (profile_stats_new != profile_stats)
 					{
-						profile_columns["Stats"].MyData = info2;
+						profile_columns["Stats"].MyData = profile_stats_new;
 						Store.Update(profile_columns);
 					}
 				}
@@ -1046,7 +1045,7 @@ namespace DataNetWeb
 
 			/* Person の保存 ********************************************************************/
 			// テーブル初期化
-			TableBasic				person_columns = (TableBasic)Store["Person"].Clone(false);
+			TableBasic				person_columns = Store["Person"].Clone(false);
 
 			// 親 GUID があるか?
 			if (id_person.Length > 0)
@@ -1137,22 +1136,21 @@ namespace DataNetWeb
 
 				if (update)
 				{
-					string	s5 = "Update";
-					Store.Write(person_columns, my_signature, s5);
+					Store.Write(person_columns, my_signature, "Update");
 				}
 			}
 			else
 			{
 				// なし．insert する．
-				string		m01 = (string)household_columns.MyName;
-				string		m02 = (string)household_columns.MyGuid;
-				string		m03 = "Household \"" + household_columns["Family"].GetString() + "\"";
+				string		my_table = household_columns.MyName;
+				string		my_guid = household_columns.MyGuid;
+				string		my_extension = "Household \"" + household_columns["Family"].GetString() + "\"";
 
 				person_columns["Extension"].MyData = "TelnoVio";
 
 				person_columns.New();
-				person_columns.ParentTable			= m01;
-				person_columns.ParentGuid			= m02;
+				person_columns.ParentTable			= my_table;
+				person_columns.ParentGuid			= my_guid;
 				person_columns["NameFirst"].MyData	= person_first;
 				person_columns["NameMiddle"].MyData	= person_mi;
 				person_columns["NameLast"].MyData	= person_last;
@@ -1174,8 +1172,7 @@ namespace DataNetWeb
 				// ReadTreeIllDate look only for that value.
 				person_columns["Relationship"].MyData		= 0;
 
-				string	s6 = "Add to \"" + m03 + "\" {" + m01 + "=" + m02 + "}";
-				Store.Insert(person_columns, my_signature, s6);
+				Store.Insert(person_columns, my_signature, "Add to \"" + my_extension + "\" {" + my_table + "=" + my_guid + "}");
 
 				// レコード追加後，instance を更新しておく
 				data_person["IDPerson"] = person_columns.MyGuid;
@@ -1206,7 +1203,7 @@ namespace DataNetWeb
 			string	m_zip = data_person.GetString("ClientZip");
 
 			// アドレスのテーブル初期化
-			TableBasic				address_columns = (TableBasic)Store["Address"].Clone(false);
+			TableBasic				address_columns = Store["Address"].Clone(false);
 
 			// 親 GUID があるか?
 			if (id_address.Length > 0)
@@ -1261,22 +1258,21 @@ namespace DataNetWeb
 
 				if (update)
 				{
-					string	s6 = "Update";
-					Store.Write(address_columns, my_signature, s6);
+					Store.Write(address_columns, my_signature, "Update");
 				}
 			}
 			else
 			{
 				// なし．insert する．
-				string		m01 = (string)household_columns.MyName;
-				string		m02 = (string)household_columns.MyGuid;
-				string		m03 = "Household \"" + household_columns["Family"].GetString() + "\"";
+				string		my_table = household_columns.MyName;
+				string		my_guid = household_columns.MyGuid;
+				string		my_extension = "Household \"" + household_columns["Family"].GetString() + "\"";
 
 				address_columns["Extension"].MyData = "TelnoVio";
 
 				address_columns.New();
-				address_columns.ParentTable				= m01;
-				address_columns.ParentGuid				= m02;
+				address_columns.ParentTable				= my_table;
+				address_columns.ParentGuid				= my_guid;
 				address_columns["IsPrimary"].MyData		= false;
 				address_columns["Type"].MyData			= "Home";
 				address_columns["Address"].MyData		= m_address;
@@ -1287,8 +1283,7 @@ namespace DataNetWeb
 				address_columns["Country"].MyData		= m_country;
 				address_columns["Zip"].MyData			= m_zip;
 
-				string	s7 = "Add to \"" + m03 + "\" {" + m01 + "=" + m02 + "}";
-				Store.Insert(address_columns, my_signature, s7);
+				Store.Insert(address_columns, my_signature, "Add to \"" + my_extension + "\" {" + my_table + "=" + my_guid + "}");
 
 				// レコード追加後，instance を更新しておく
 				data_person["IDAddress"] = address_columns.MyGuid;
@@ -1302,7 +1297,7 @@ namespace DataNetWeb
 			string	m_phone_normal = GenNormalize.Filter(m_phone, GenNormalizeChar.Phone);
 
 			// 電話のテーブル初期化
-			TableBasic				phone_columns = (TableBasic)Store["Phone"].Clone(false);
+			TableBasic				phone_columns = Store["Phone"].Clone(false);
 
 			// An empty phone means "remove". An existing record is deleted and IDPhone is cleared,
 			// and with no record nothing happens.
@@ -1333,31 +1328,29 @@ namespace DataNetWeb
 
 					if (update)
 					{
-						string	s8 = "Update";
-						Store.Write(phone_columns, my_signature, s8);
+						Store.Write(phone_columns, my_signature, "Update");
 					}
 				}
 				else
 				{
 					// なし．insert する．
-					string		m01 = (string)person_columns.MyName;
+					string		my_table = person_columns.MyName;
 					// In the update branch person_columns was read by id_person, so MyGuid is
 					// valid here in both cases.
-					string		m02 = (string)person_columns.MyGuid;
-					string		m03 = person_columns["Node"].GetString();
+					string		my_guid = person_columns.MyGuid;
+					string		my_extension = person_columns["Node"].GetString();
 
 					phone_columns["Extension"].MyData = "TelnoVio";
 
 					phone_columns.New();
-					phone_columns.ParentTable					= m01;
-					phone_columns.ParentGuid					= m02;
+					phone_columns.ParentTable					= my_table;
+					phone_columns.ParentGuid					= my_guid;
 					phone_columns["IsPrimary"].MyData			= false;
 					phone_columns["Type"].MyData				= "Home";
 					phone_columns["MyNumber"].MyData			= m_phone;
 					phone_columns["MyNumberNormal"].MyData		= m_phone_normal;
 
-					string	s9 = "Add to \"" + m03 + "\" {" + m01 + "=" + m02 + "}";
-					Store.Insert(phone_columns, my_signature, s9);
+					Store.Insert(phone_columns, my_signature, "Add to \"" + my_extension + "\" {" + my_table + "=" + my_guid + "}");
 
 					// レコード追加後，instance を更新しておく
 					data_person["IDPhone"] = phone_columns.MyGuid;
@@ -1372,8 +1365,7 @@ namespace DataNetWeb
 					phone_columns.MyGuid = id_phone;
 					Store.Read(phone_columns);
 
-					string	s10 = "Delete";
-					Store.Delete(phone_columns, my_signature, s10);
+					Store.Delete(phone_columns, my_signature, "Delete");
 
 					// レコード削除後，instance を更新しておく
 					data_person["IDPhone"] = string.Empty;
@@ -1386,7 +1378,7 @@ namespace DataNetWeb
 			string				m_email = data_person.GetString("ClientEMail");
 
 			// メールのテーブル初期化
-			TableBasic				email_columns = (TableBasic)Store["EMail"].Clone(false);
+			TableBasic				email_columns = Store["EMail"].Clone(false);
 
 			if (m_email.Length > 0)
 			{
@@ -1407,27 +1399,25 @@ namespace DataNetWeb
 
 					if (update)
 					{
-						string	s8 = "Update";
-						Store.Write(email_columns, my_signature, s8);
+						Store.Write(email_columns, my_signature, "Update");
 					}
 				}
 				else
 				{
 					// なし．insert する．
-					string		m01 = (string)person_columns.MyName;
-					string		m02 = (string)person_columns.MyGuid;
-					string		m03 = person_columns["Node"].GetString();
+					string		my_table = person_columns.MyName;
+					string		my_guid = person_columns.MyGuid;
+					string		my_extension = person_columns["Node"].GetString();
 
 					email_columns["Extension"].MyData = "TelnoVio";
 
 					email_columns.New();
-					email_columns.ParentTable				= m01;
-					email_columns.ParentGuid				= m02;
+					email_columns.ParentTable				= my_table;
+					email_columns.ParentGuid				= my_guid;
 					email_columns["IsPrimary"].MyData		= false;
 					email_columns["Address"].MyData			= m_email;
 
-					string	s9 = "Add to \"" + m03 + "\" {" + m01 + "=" + m02 + "}";
-					Store.Insert(email_columns, my_signature, s9);
+					Store.Insert(email_columns, my_signature, "Add to \"" + my_extension + "\" {" + my_table + "=" + my_guid + "}");
 
 					// レコード追加後，instance を更新しておく
 					data_person["IDEMail"] = email_columns.MyGuid;
@@ -1442,8 +1432,7 @@ namespace DataNetWeb
 					email_columns.MyGuid = id_email;
 					Store.Read(email_columns);
 
-					string	ss09 = "Delete";
-					Store.Delete(email_columns, my_signature, ss09);
+					Store.Delete(email_columns, my_signature, "Delete");
 
 					// レコード削除後，instance を更新しておく
 					data_person["IDEMail"] = string.Empty;
@@ -1462,12 +1451,12 @@ namespace DataNetWeb
 				// 州リスト読込み
 				try
 				{
-					ResLoad		m01 = new ResLoad();
+					ResLoad		res = new ResLoad();
 					string		f = "StateList.Init";
-					InitFile	m02 = new InitFile();
-					m02.FileText(m01.LoadString(RName + "|" + f));
+					InitFile	init = new InitFile();
+					init.FileText(res.LoadString(RName + "|" + f));
 
-					TheStateList.Override(m02);
+					TheStateList.Override(init);
 				}
 				catch
 				{
