@@ -59,10 +59,10 @@ namespace DataNetWeb
 				// Same pattern as DefaultState: read on every access, and empty on any failure.
 				try
 				{
-					ResLoad		res = new ResLoad();
-					InitFile	init = new InitFile();
-					init.FileText(res.LoadString(RName + "|HomeOffice.Init"));
-					rets = init.GetString("UnlockPass");
+					ResLoad		m01 = new ResLoad();
+					InitFile	m02 = new InitFile();
+					m02.FileText(m01.LoadString(RName + "|HomeOffice.Init"));
+					rets = m02.GetString("UnlockPass");
 				}
 				catch
 				{
