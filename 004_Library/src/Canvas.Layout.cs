@@ -33,8 +33,8 @@ namespace Library
 						int width=String_Int(pt[3]);
 						int height=String_Int(pt[4]);
 						string filename=CanvasEscape.In(pt[5]);
-						bool scale=String_Bool(pt[6]);
-						PutImage(px,py,width,height,filename,scale);
+						bool cache=String_Bool(pt[6]);
+						PutImage(px,py,width,height,filename,cache);
 					}
 				}
 				else if(String.Compare(pt[0],"POLYGON",true)==0)
@@ -64,12 +64,12 @@ namespace Library
 						int width=String_Int(pt[2]);
 						bool draw=String_Bool(pt[3]);
 						bool fill=String_Bool(pt[4]);
-						bool select=false;
+						bool insert=false;
 						if(count>4)
 						{
-							select=String_Bool(pt[5]);
+							insert=String_Bool(pt[5]);
 						}
-						PutPolygon(points,width,draw,fill,select);
+						PutPolygon(points,width,draw,fill,insert);
 					}
 				}
 				else if(String.Compare(pt[0],"LINE",true)==0)
@@ -116,10 +116,10 @@ namespace Library
 						int py=Relative(pt[2],CursorY);
 						int width=String_Int(pt[3]);
 						int height=String_Int(pt[4]);
-						string topcaption=pt[5];
-						bool flipflop=String_Bool(pt[6]);
-						bool hidebox=String_Bool(pt[7]);
-						PutSigCap(px,py,width,height,topcaption,flipflop,hidebox);
+						string name=pt[5];
+						bool system=String_Bool(pt[6]);
+						bool certify=String_Bool(pt[7]);
+						PutSigCap(px,py,width,height,name,system,certify);
 					}
 				}
 				else if(String.Compare(pt[0],"SIGDATE",true)==0)
@@ -130,10 +130,10 @@ namespace Library
 					}
 					else
 					{
-						string sigtext=pt[1];
-						string title=pt[2];
-						string guid=pt[3];
-						PutSigDate(sigtext,title,guid);
+						string link=pt[1];
+						string name=pt[2];
+						string format=pt[3];
+						PutSigDate(link,name,format);
 					}
 				}
 				else if(String.Compare(pt[0],"BULLET",true)==0)
@@ -565,7 +565,7 @@ namespace Library
 			return bFont;
 		}
 
-		void WordAppend(string text,bool join,int fnum,Graphics gtest,string r)
+		void WordAppend(string text,bool join,int fnum,Graphics gtest,string key)
 		{
 			// An underscore stands for a space, so a word from a command can contain a space.
 			string word=text.Replace('_',' ');
@@ -663,13 +663,13 @@ namespace Library
 						}
 						else
 						{
-							if (r.Length > 0)
+							if (key.Length > 0)
 							{
 								// The reference points at the character offset of the new word
 								// inside the merged text, past the inserted spaces.
 								MyRef mr = new MyRef
 								{
-									key = r,
+									key = key,
 									word = mw,
 									index = mw.text.Length + spaces,
 									length = word.Length
@@ -739,11 +739,11 @@ namespace Library
 			if (append)
 			{
 				MyWord mw2 = new MyWord();
-				if (r.Length > 0)
+				if (key.Length > 0)
 				{
 					MyRef mr = new MyRef
 					{
-						key = r,
+						key = key,
 						word = mw2,
 						index = 0,
 						length = word.Length
@@ -1244,7 +1244,7 @@ namespace Library
 
 		int LoadFont(string name,int size,bool bold,bool under,bool italic,bool super,bool sub)
 		{
-			bool flag=false;
+			bool found=false;
 			int count=fonts.Count;
 			int index;
 			for(index=0;index<count;index++)
@@ -1252,11 +1252,11 @@ namespace Library
 				MyFont mf=(MyFont)fonts[index];
 				if(String.Compare(mf.name,name,true)==0 && mf.size==size && mf.bold==bold && mf.under==under && mf.italic==italic && mf.super==super && mf.sub==sub)
 				{
-					flag=true;
+					found=true;
 					break;
 				}
 			}
-			if(!flag)
+			if(!found)
 			{
 				MyFont mf=new MyFont();
 				mf.name=name;
