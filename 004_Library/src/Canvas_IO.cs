@@ -30,7 +30,7 @@ namespace Library
             len = this.state.page.total;
             for(i = 0; i < len; i ++) 
             {
-                Size ss = (Size)this.state.page.GetSize(i + 1);
+                Size ss = this.state.page.GetSize(i + 1);
                 ByteStream.PutInt32(fs, ss.Width);
                 ByteStream.PutInt32(fs, ss.Height);
             }
@@ -355,8 +355,8 @@ namespace Library
                 int pre = this.state.page.total;
                 ArrayList afonts = new ArrayList(); //临时
 
-                ArrayList mylist0 = new ArrayList();
-                int pl0 = this.contents.Count;
+                ArrayList imageindex = new ArrayList();
+                int firstcontent = this.contents.Count;
 
                 bool ends = true;
                 while(true) 
@@ -396,7 +396,7 @@ namespace Library
                             if((temp.VerMajor == 0x01) && (temp.VerMinor == 0x00)) 
                             {
                                 for(int i = 0; i < pp; i ++) 
-                                    this.state.page.SetRender(pre + i + 1, (CanvasRenderMode)(int)CanvasRenderMode.RenderByGroup);
+                                    this.state.page.SetRender(pre + i + 1, CanvasRenderMode.RenderByGroup);
                             }
                         break;
 
@@ -437,92 +437,92 @@ namespace Library
                         //=============================================
 
                         case 0x02:
-                            MyWord o1 = new MyWord();
+                            MyWord word = new MyWord();
 
-                            o1.page = pre + ByteStream.GetInt16(fs);
+                            word.page = pre + ByteStream.GetInt16(fs);
 
-                            o1.pdraw.X = (int)ByteStream.GetInt16(fs);
-                            o1.pdraw.Y = (int)ByteStream.GetInt16(fs);
+                            word.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            word.pdraw.Y = (int)ByteStream.GetInt16(fs);
 
-                            o1.fnum = (int)afonts[ByteStream.GetByte(fs)];
-                            o1.c_text = Color.FromArgb(ByteStream.GetInt32(fs));
+                            word.fnum = (int)afonts[ByteStream.GetByte(fs)];
+                            word.c_text = Color.FromArgb(ByteStream.GetInt32(fs));
 
                             int wlen = ByteStream.GetInt16(fs);
 
                             byte[] larr = new byte[wlen];
                             fs.Read(larr, 0, wlen);
 
-                            o1.text = encode.GetString(larr, 0, wlen);
-                            o1.sdraw = this.TextSize(o1.text, (MyFont)this.fonts[o1.fnum], this.device.paper.ppi.Height, g);
+                            word.text = encode.GetString(larr, 0, wlen);
+                            word.sdraw = this.TextSize(word.text, (MyFont)this.fonts[word.fnum], this.device.paper.ppi.Height, g);
 
-                            this.Dirty(o1.page, this.ColorTest(o1.c_text));
-                            this.contents.Add(o1);
+                            this.Dirty(word.page, this.ColorTest(word.c_text));
+                            this.contents.Add(word);
                         break;
 
                         case 0x03:
-                            MyLine o3 = new MyLine();
+                            MyLine line = new MyLine();
 
-                            o3.page = pre + ByteStream.GetInt16(fs);
+                            line.page = pre + ByteStream.GetInt16(fs);
 
-                            o3.a.X = (int)ByteStream.GetInt16(fs);
-                            o3.a.Y = (int)ByteStream.GetInt16(fs);
+                            line.a.X = (int)ByteStream.GetInt16(fs);
+                            line.a.Y = (int)ByteStream.GetInt16(fs);
 
-                            o3.b.X = (int)ByteStream.GetInt16(fs);
-                            o3.b.Y = (int)ByteStream.GetInt16(fs);
+                            line.b.X = (int)ByteStream.GetInt16(fs);
+                            line.b.Y = (int)ByteStream.GetInt16(fs);
 
-                            o3.wide = ByteStream.GetInt16(fs);
-                            o3.c_line = Color.FromArgb(ByteStream.GetInt32(fs));
+                            line.wide = ByteStream.GetInt16(fs);
+                            line.c_line = Color.FromArgb(ByteStream.GetInt32(fs));
 
-                            this.Dirty(o3.page, this.ColorTest(o3.c_line));
-                            this.contents.Add(o3);
+                            this.Dirty(line.page, this.ColorTest(line.c_line));
+                            this.contents.Add(line);
                         break;
 
                         case 0x04:
-                            MyPoly o7 = new MyPoly();
+                            MyPoly poly = new MyPoly();
 
-                            o7.page = pre + ByteStream.GetInt16(fs);
+                            poly.page = pre + ByteStream.GetInt16(fs);
 
                             int npt = ByteStream.GetInt16(fs);
-                            o7.points = new Point[npt];
+                            poly.points = new Point[npt];
 
                             for(int i = 0; i < npt; i ++) 
                             {
-                                o7.points[i].X = (int)ByteStream.GetInt16(fs );
-                                o7.points[i].Y = (int)ByteStream.GetInt16(fs );
+                                poly.points[i].X = (int)ByteStream.GetInt16(fs );
+                                poly.points[i].Y = (int)ByteStream.GetInt16(fs );
                             }
 
-                            o7.wide = ByteStream.GetInt16(fs);
+                            poly.wide = ByteStream.GetInt16(fs);
 
                             byte op2 = ByteStream.GetByte(fs);
-                            if((op2 & 1) == 1) o7.d_line = true;
-                            if((op2 & 2) == 2) o7.d_fill = true;
+                            if((op2 & 1) == 1) poly.d_line = true;
+                            if((op2 & 2) == 2) poly.d_fill = true;
 
-                            o7.c_line = Color.FromArgb(ByteStream.GetInt32(fs));
-                            o7.c_fill = Color.FromArgb(ByteStream.GetInt32(fs));
+                            poly.c_line = Color.FromArgb(ByteStream.GetInt32(fs));
+                            poly.c_fill = Color.FromArgb(ByteStream.GetInt32(fs));
 
-                            if(o7.d_line == true) 
+                            if(poly.d_line == true) 
                             {
-                                this.Dirty(o7.page, this.ColorTest(o7.c_line));
+                                this.Dirty(poly.page, this.ColorTest(poly.c_line));
                             }
 
-                            if(o7.d_fill == true) 
+                            if(poly.d_fill == true) 
                             {
-                                this.Dirty(o7.page, this.ColorTest(o7.c_fill));
+                                this.Dirty(poly.page, this.ColorTest(poly.c_fill));
                             }
 
-                            this.contents.Add(o7);
+                            this.contents.Add(poly);
                         break;
 
                         case 0x05:
-                            MyImage o6 = new MyImage();
+                            MyImage image = new MyImage();
 
-                            o6.page = pre + ByteStream.GetInt16(fs);
+                            image.page = pre + ByteStream.GetInt16(fs);
 
-                            o6.pdraw.X = (int)ByteStream.GetInt16(fs);
-                            o6.pdraw.Y = (int)ByteStream.GetInt16(fs);
+                            image.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            image.pdraw.Y = (int)ByteStream.GetInt16(fs);
 
-                            o6.sdraw.Width = (int)ByteStream.GetInt16(fs);
-                            o6.sdraw.Height = (int)ByteStream.GetInt16(fs);
+                            image.sdraw.Width = (int)ByteStream.GetInt16(fs);
+                            image.sdraw.Height = (int)ByteStream.GetInt16(fs);
 
                             byte mode = ByteStream.GetByte(fs);
                             switch(mode) 
@@ -533,11 +533,11 @@ namespace Library
                                     //Version < Canvas 1.1
                                     if((temp.VerMajor == 0x01) && (temp.VerMinor == 0x00)) 
                                     {
-                                        o6.refer = (int)mylist0[refer];
+                                        image.refer = (int)imageindex[refer];
                                     }
                                     else 
                                     {
-                                        o6.refer = pl0 + refer;
+                                        image.refer = firstcontent + refer;
                                     }
                                 break;
 
@@ -554,44 +554,44 @@ namespace Library
                                     fs3.Write(data, 0, size2);
                                     fs3.Close();
 
-                                    o6.bshow = Picture.SafeLoad(file3);
+                                    image.bshow = Picture.SafeLoad(file3);
                                     File.Delete(file3);
                                 break;
                             }
 
-                            this.Dirty(o6.page, 2);
+                            this.Dirty(image.page, 2);
 
                             //Version < Canvas 1.1
                             //为了支持旧的文件格式
-                            mylist0.Add(this.contents.Count);
-                            this.contents.Add(o6);
+                            imageindex.Add(this.contents.Count);
+                            this.contents.Add(image);
                         break;
 
                         // Version 1.22 - 2008-05-12
 
                         case 0x06:
-                            MySigCap o8 = new MySigCap();
+                            MySigCap sigcap = new MySigCap();
 
-                            o8.page = pre + ByteStream.GetInt16(fs);
+                            sigcap.page = pre + ByteStream.GetInt16(fs);
 
-                            o8.pdraw.X = (int)ByteStream.GetInt16(fs);
-                            o8.pdraw.Y = (int)ByteStream.GetInt16(fs);
+                            sigcap.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            sigcap.pdraw.Y = (int)ByteStream.GetInt16(fs);
 
-                            o8.sdraw.Width = (int)ByteStream.GetInt16(fs);
-                            o8.sdraw.Height = (int)ByteStream.GetInt16(fs);
+                            sigcap.sdraw.Width = (int)ByteStream.GetInt16(fs);
+                            sigcap.sdraw.Height = (int)ByteStream.GetInt16(fs);
 
                             int nlen = ByteStream.GetInt16(fs);
 
                             byte[] narr = new byte[nlen];
                             fs.Read(narr, 0,  nlen);
 
-                            o8.name = encode.GetString(narr, 0,  nlen);
+                            sigcap.name = encode.GetString(narr, 0,  nlen);
 
-                            o8.system = ByteStream.GetBoolean(fs);
-                            o8.certify = ByteStream.GetBoolean(fs);
+                            sigcap.system = ByteStream.GetBoolean(fs);
+                            sigcap.certify = ByteStream.GetBoolean(fs);
 
-                            o8.c_ink = Color.FromArgb(ByteStream.GetInt32(fs));
-                            o8.signed = ByteStream.GetBoolean(fs);
+                            sigcap.c_ink = Color.FromArgb(ByteStream.GetInt32(fs));
+                            sigcap.signed = ByteStream.GetBoolean(fs);
 
                             int size3 = ByteStream.GetInt32(fs);
                             CheckRecordLength(fs, size3, fname);
@@ -607,62 +607,62 @@ namespace Library
                                 fs3.Write(bb, 0, size3);
                                 fs3.Close();
 
-                                o8.bshow = Picture.SafeLoad(file3);
+                                sigcap.bshow = Picture.SafeLoad(file3);
                                 File.Delete(file3);
                             }
 
-                            while(this.FindSigCap(o8.name) != null) 
+                            while(this.FindSigCap(sigcap.name) != null) 
                             {
-                                o8.name += "_";
+                                sigcap.name += "_";
                             }
 
-                            this.Dirty(o8.page, this.ColorTest(o8.c_ink));
-                            this.sigcaps.Add(o8);
+                            this.Dirty(sigcap.page, this.ColorTest(sigcap.c_ink));
+                            this.sigcaps.Add(sigcap);
                         break;
 
                         case 0x07:
-                            MySigDate o9 = new MySigDate();
+                            MySigDate sigdate = new MySigDate();
 
-                            o9.page = pre + ByteStream.GetInt16(fs);
+                            sigdate.page = pre + ByteStream.GetInt16(fs);
 
-                            o9.pdraw.X = (int)ByteStream.GetInt16(fs);
-                            o9.pdraw.Y = (int)ByteStream.GetInt16(fs);
+                            sigdate.pdraw.X = (int)ByteStream.GetInt16(fs);
+                            sigdate.pdraw.Y = (int)ByteStream.GetInt16(fs);
 
                             int klen = ByteStream.GetInt16(fs);
 
                             byte[] karr = new byte[klen];
                             fs.Read(karr, 0, klen);
 
-                            o9.link = encode.GetString(karr, 0, klen);
+                            sigdate.link = encode.GetString(karr, 0, klen);
 
                             int nlen2 = ByteStream.GetInt16(fs);
 
                             byte[] narr2 = new byte[nlen2];
                             fs.Read(narr2, 0, nlen2);
 
-                            o9.name = encode.GetString(narr2, 0, nlen2);
+                            sigdate.name = encode.GetString(narr2, 0, nlen2);
 
                             int flen2 = ByteStream.GetInt16(fs);
 
                             byte[] farr2 = new byte[flen2];
                             fs.Read(farr2, 0, flen2);
 
-                            o9.format = encode.GetString(farr2, 0, flen2);
+                            sigdate.format = encode.GetString(farr2, 0, flen2);
 
-                            o9.dshow = ByteStream.GetDateTime(fs);
+                            sigdate.dshow = ByteStream.GetDateTime(fs);
 
-                            o9.fnum = (int)afonts[ByteStream.GetByte(fs)];
-                            o9.c_text = Color.FromArgb(ByteStream.GetInt32(fs));
+                            sigdate.fnum = (int)afonts[ByteStream.GetByte(fs)];
+                            sigdate.c_text = Color.FromArgb(ByteStream.GetInt32(fs));
 
-                            o9.sdraw = this.TextSize(o9.text, (MyFont)this.fonts[o9.fnum], this.device.paper.ppi.Height, g);
+                            sigdate.sdraw = this.TextSize(sigdate.text, (MyFont)this.fonts[sigdate.fnum], this.device.paper.ppi.Height, g);
 
-                            while(this.FindSigDate(o9.name) != null) 
+                            while(this.FindSigDate(sigdate.name) != null) 
                             {
-                                o9.name += "_";
+                                sigdate.name += "_";
                             }
 
-                            this.Dirty(o9.page, this.ColorTest(o9.c_text));
-                            this.sigdates.Add(o9);
+                            this.Dirty(sigdate.page, this.ColorTest(sigdate.c_text));
+                            this.sigdates.Add(sigdate);
                         break;
 
                         default:
@@ -710,7 +710,7 @@ namespace Library
             int pre = this.state.page.total;
             ArrayList fonts2 = new ArrayList(); //临时
 
-            int pl0 = this.contents.Count;
+            int firstcontent = this.contents.Count;
 
             len = canvas.state.page.total;
             for(i = 0; i < len; i ++) 
@@ -787,7 +787,7 @@ namespace Library
 
                     if(w2.refer != -1) 
                     {
-                        int n = w2.refer + pl0;
+                        int n = w2.refer + firstcontent;
                         MyImage w3 = (MyImage)this.contents[n];
 
                         if(w3.refer != -1) 
@@ -799,7 +799,7 @@ namespace Library
                     }
                     else if(w2.crc != 0L) 
                     {
-                        for(int j = 0; j < pl0; j ++) 
+                        for(int j = 0; j < firstcontent; j ++) 
                         {
                             MyContent p = (MyContent)this.contents[j];
                             if(p is MyImage) 
