@@ -482,7 +482,7 @@ namespace Library
 					( decimal ) height / 1440 * dpi / b.Height );
 
 				// 縮小が必要な場合のみ
-				if ( scale < new decimal( 10, 0, 0, false, 1 ) )
+				if ( scale < 1.0M )
 				{
 					int swidth = ( int ) ( scale * b.Width );
 					int sheight = ( int ) ( scale * b.Height );

@@ -32,19 +32,19 @@ namespace Library
             // When aspect equals Ratio, the else branch runs and the full width is used.
             if (aspect > macro.Ratio)
             {
-                int x5 = (int)(sy * macro.Ratio);
-                nx = px + (sx - x5) / 2;
+                int span = (int)(sy * macro.Ratio);
+                nx = px + (sx - span) / 2;
                 ny = py;
-                nsx = x5;
+                nsx = span;
                 nsy = sy;
             }
             else
             {
-                int x5 = (int)(sx / macro.Ratio);
+                int span = (int)(sx / macro.Ratio);
                 nx = px;
-                ny = py + (sy - x5) / 2;
+                ny = py + (sy - span) / 2;
                 nsx = sx;
-                nsy = x5;
+                nsy = span;
             }
 
             for (k = 0, j = macro.Count; k < j; k++)
@@ -341,14 +341,14 @@ namespace Library
             //Reset the dates
             DateTime curdate = DateTime.Now;
             // An unsigned capture resets its linked dates to DateTime with 0 ticks.
-            DateTime curlath = new DateTime(0);
+            DateTime nodate = new DateTime(0);
             foreach (MySigDate t3 in sigdates)
                 if (string.Compare(name, t3.link, true) == 0)
                 {
                     if (t.signed)
                         t3.dshow = curdate;
                     else
-                        t3.dshow = curlath;
+                        t3.dshow = nodate;
                     // The 1x1 bitmap only supplies a Graphics to measure with. The date text is
                     // remeasured because its width can change with the new date.
                     Bitmap tempmap = new Bitmap(1, 1);
@@ -431,9 +431,8 @@ namespace Library
 
         public void Insert(int pnum, Size psize)
         {
-            int x0 = pnum;
             // Pages are 1-based. Inserting is allowed at any existing page, but not past the last.
-            if ((x0 < 1) || (x0 > state.page.total))
+            if ((pnum < 1) || (pnum > state.page.total))
                 throw new Exception("Library.Canvas.Insert - Invalid page");
             DoInsert(pnum, psize);
         }
@@ -682,10 +681,10 @@ namespace Library
 
             // The number in words is stored in lower, original and upper case under the key with
             // suffixes.
-            string INT = new NumberToText_en().Integer(pageres);
-            DictSet(key + "_WordLower", INT.ToLower());
-            DictSet(key + "_WordCap", INT);
-            DictSet(key + "_WordUpper", INT.ToUpper());
+            string words = new NumberToText_en().Integer(pageres);
+            DictSet(key + "_WordLower", words.ToLower());
+            DictSet(key + "_WordCap", words);
+            DictSet(key + "_WordUpper", words.ToUpper());
             // Custom content is started under this key only when can_custom is set.
             if (this.can_custom)
                 CustomStart(key);
@@ -710,7 +709,7 @@ namespace Library
         {
             Form owner = Form.ActiveForm;
             // The owner is the form that is active at the time of the call, and may be null.
-            Print(name, (Form)owner, (XmlElement)null);
+            Print(name, owner, null);
         }
 
         public void Print(string name, Window owner)
@@ -720,8 +719,8 @@ namespace Library
 
         public void Print(string name, Window owner, XmlElement e)
         {
-            Form tear = UIThunk.WindowToForm(owner);
-            Print(name, tear, e);
+            Form form = UIThunk.WindowToForm(owner);
+            Print(name, form, e);
         }
 
         public void Print(string name, Form owner)

@@ -191,7 +191,7 @@ namespace Library
 										{
 											// Shifts b left by one bit, leftmost pixel ending in
 											// the top bit.
-											b = (byte)(b<<(8-(8-1)));
+											b = (byte)(b<<1);
 											int o = 0;
 											// Pixels past the row end count as alpha 0 and so set
 											// their bit.
@@ -216,7 +216,7 @@ namespace Library
 										if ( found==-1 )
 										{
 											// Not found
-											found = (byte)b;
+											found = b;
 											last = newc;
 											// => data
 											cur = old;
@@ -359,7 +359,7 @@ namespace Library
 									if ( found==-1 )
 									{
 										// Not found
-										found = (byte)b;
+										found = b;
 										last = newc;
 										// => data
 										cur = old;

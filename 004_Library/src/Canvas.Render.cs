@@ -11,7 +11,7 @@ namespace Library
     public partial class Canvas
     {
         //==========================================================
-        // (1) Write Cstr
+        // Write Cstr
         //==========================================================
         private int WriteString(FileStream f, string t)
         {
@@ -230,7 +230,7 @@ namespace Library
             g.TranslateTransform((float)x, (float)y);
             if (PagePre != null) PagePre(pnum, g, page_hppi, page_vppi, this);
             int rende = 0;
-            if ((int)page.render == 0) rende = 4;
+            if (page.render == CanvasRenderMode.RenderByPage) rende = 4;
             for (int cycle = Math.Sign(rende); cycle <= rende; cycle++)
             {
                 int icount = contents.Count;
@@ -362,7 +362,7 @@ namespace Library
 #endif
             if (PagePre != null) PagePre(pnum, g, device.ppi, device.ppi, this);
             int rende = 0;
-            if ((int)page.render == 0) rende = 4;
+            if (page.render == CanvasRenderMode.RenderByPage) rende = 4;
             for (int cycle = Math.Sign(rende); cycle <= rende; cycle++)
             {
                 int icount = contents.Count;

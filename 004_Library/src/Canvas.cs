@@ -176,7 +176,7 @@ namespace Library
 				// Pages are numbered from 1. Before any page exists, the current page size is
 				// returned.
 				int total = state.page.total;
-				if (total == 0) value = value = state.page.psize.Width;
+				if (total == 0) value = state.page.psize.Width;
 				else
 				{
 					for (int p = 0; p < total; p++)
@@ -986,8 +986,8 @@ namespace Library
 				Font font;
 				Size size;
 				// Converts 1/1440-inch units to 96-per-inch pixels, so 1440 becomes 96.
-				dx = (int)(sx * 96 / 1440);
-				dy = (int)(sy * 96 / 1440);
+				dx = sx * 96 / 1440;
+				dy = sy * 96 / 1440;
 				// A zero size, the natural size, has no picture to take it from: an inch is used.
 				if (dx == 0) dx = 96;
 				if (dy == 0) dy = 96;
@@ -1206,21 +1206,21 @@ namespace Library
 							if (data[0] == '<' && data[last] == '>')
 							{
 								last--;
-								string[] junk = data.Substring(1, last).Split(',');
+								string[] parts = data.Substring(1, last).Split(',');
 								data = string.Empty;
-								if (junk.Length == 2)
+								if (parts.Length == 2)
 								{
-									object oink = dictionary[junk[0].ToUpper()];
-									if (oink is MyDef)
+									object found = dictionary[parts[0].ToUpper()];
+									if (found is MyDef)
 									{
-										data = ((MyDef)oink).Resolve(junk[1]);
+										data = ((MyDef)found).Resolve(parts[1]);
 									}
 									else
 									{
-										data = junk[1]; //error path
+										data = parts[1]; //error path
 										// keys is non-empty only when the macro key is not in the
 										// dictionary.
-										keys = junk[0];
+										keys = parts[0];
 									}
 								}
 							}
