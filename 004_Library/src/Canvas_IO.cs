@@ -22,8 +22,8 @@ namespace Library
             ByteStream.PutInt32(fs, this.state.page.psize.Width);
             ByteStream.PutInt32(fs, this.state.page.psize.Height);
 
-            //###231###Only Save ViewSizeArray
-            //###129###ViewSizeArray
+            // Only Save ViewSizeArray
+            // ViewSizeArray
 
             ByteStream.PutByte(fs, 0xFE);
             ByteStream.PutInt16(fs, (short)this.state.page.total);
@@ -35,7 +35,7 @@ namespace Library
                 ByteStream.PutInt32(fs, ss.Height);
             }
 
-            //###186###PageRender
+            // PageRender
 
             ByteStream.PutByte(fs, 0xFD);
             ByteStream.PutInt16(fs, (short)this.state.page.total);
