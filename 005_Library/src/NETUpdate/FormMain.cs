@@ -96,10 +96,10 @@ namespace NETUpdate
                 {
                     string req_data = GetData(BuildPath, new CallbackStatus(DoStatus));
                     DoStatus("Request script \"" + BuildName + "\"");
-                    string params_1 = "<Group Data=\"" + GroupName + "\" /><Package Data=\"" + BuildName + "\" />" + req_data;
-                    XmlDocument doc_1 = DoService(TheGate, TheKey, "Update", "GetScript", params_1);
+                    string parameters = "<Group Data=\"" + GroupName + "\" /><Package Data=\"" + BuildName + "\" />" + req_data;
+                    XmlDocument doc = DoService(TheGate, TheKey, "Update", "GetScript", parameters);
                     string script = System.String.Empty;
-                    XmlNodeList eles = doc_1["Data"]["Script"].ChildNodes;
+                    XmlNodeList eles = doc["Data"]["Script"].ChildNodes;
                     for (int i = 0, eleslen = eles.Count; i < eleslen; i++)
                     {
                         if (eles[i].NodeType == XmlNodeType.Text)
@@ -486,13 +486,12 @@ namespace NETUpdate
                     byte[] bytes = new byte[size];
                     f.Read(bytes, 0, size);
                     f.Close();
-                    int length = size;
                     CRC32 crc32 = new CRC32();
                     crc32.Start();
                     crc32.DoData(bytes, size);
                     crc32.Stop();
                     long crc = crc32.CRC;
-                    result += "<File Name=\"" + MyXMLEscape.Out(name) + "\" Date=\"" + MyXMLEscape.Out(MyConvert.ToString(date)) + "\" Size=\"" + MyXMLEscape.Out(MyConvert.ToString(length)) + "\" CRC=\"" + MyXMLEscape.Out(MyConvert.ToString(crc)) + "\" />\r\n";
+                    result += "<File Name=\"" + MyXMLEscape.Out(name) + "\" Date=\"" + MyXMLEscape.Out(MyConvert.ToString(date)) + "\" Size=\"" + MyXMLEscape.Out(MyConvert.ToString(size)) + "\" CRC=\"" + MyXMLEscape.Out(MyConvert.ToString(crc)) + "\" />\r\n";
                 }
             }
             {
@@ -1765,11 +1764,11 @@ namespace NETUpdate
                     }
                     try
                     {
-                        string params_1 = "<Group Data=\"" + p_group + "\" /><Package Data=\"" + p_package + "\" />" + BuildData;
+                        string parameters = "<Group Data=\"" + p_group + "\" /><Package Data=\"" + p_package + "\" />" + BuildData;
                         DoStatus("Request script \"" + p_package + "\"");
-                        XmlDocument doc_1 = DoService(p_gate, p_key, "Update", "GetScript", params_1);
+                        XmlDocument doc = DoService(p_gate, p_key, "Update", "GetScript", parameters);
                         string script = System.String.Empty;
-                        XmlNodeList eles = doc_1["Data"]["Script"].ChildNodes;
+                        XmlNodeList eles = doc["Data"]["Script"].ChildNodes;
                         for (int i = 0, eleslen = eles.Count; i < eleslen; i++)
                         {
                             if (eles[i].NodeType == XmlNodeType.Text)
@@ -1898,14 +1897,14 @@ namespace NETUpdate
                     }
                     try
                     {
-                        string temp_1 = BuildPath + my_folder + "\\";
-                        Directory.CreateDirectory(temp_1.Substring(0, temp_1.LastIndexOf("\\")));
-                        string req_data = GetData(temp_1, new CallbackStatus(SubDoStatus));
-                        string params_1 = "<Group Data=\"" + p_group + "\" /><Package Data=\"" + p_package + "\" />" + req_data;
+                        string child_path = BuildPath + my_folder + "\\";
+                        Directory.CreateDirectory(child_path.Substring(0, child_path.LastIndexOf("\\")));
+                        string req_data = GetData(child_path, new CallbackStatus(SubDoStatus));
+                        string parameters = "<Group Data=\"" + p_group + "\" /><Package Data=\"" + p_package + "\" />" + req_data;
                         DoStatus("Request script \"" + p_package + "\"");
-                        XmlDocument doc_1 = DoService(p_gate, p_key, "Update", "GetScript", params_1);
+                        XmlDocument doc = DoService(p_gate, p_key, "Update", "GetScript", parameters);
                         string script = System.String.Empty;
-                        XmlNodeList eles = doc_1["Data"]["Script"].ChildNodes;
+                        XmlNodeList eles = doc["Data"]["Script"].ChildNodes;
                         for (int i = 0, eleslen = eles.Count; i < eleslen; i++)
                         {
                             if (eles[i].NodeType == XmlNodeType.Text)
@@ -1922,7 +1921,7 @@ namespace NETUpdate
                             p_key,
                             p_group,
                             p_package,
-                            temp_1,
+                            child_path,
                             req_data,
                             new CallbackStatus(SubDoStatus),
                             new CallbackService(SubDoService),
