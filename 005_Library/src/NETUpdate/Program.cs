@@ -19,7 +19,7 @@ namespace NETUpdate
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             bool mostrarerror = false;
-            FormMain frmfwd = new FormMain();
+            FormMain frmmain = new FormMain();
             // Check if we have to show an error message
             switch (parameters.Length)
             {
@@ -37,10 +37,10 @@ namespace NETUpdate
                         // Parsing with the invariant culture makes the timeout independent of the
                         // user's regional settings. A non-numeric value throws and lands in the
                         // catch below.
-                        frmfwd.Timeout = Convert.ToInt32(parameters[0], CultureInfo.InvariantCulture);
-                        frmfwd.URL = parameters[1].ToString();
-                        frmfwd.TheGate = parameters[2].ToString();
-                        frmfwd.TheKey = parameters[3].ToString();
+                        frmmain.Timeout = Convert.ToInt32(parameters[0], CultureInfo.InvariantCulture);
+                        frmmain.URL = parameters[1].ToString();
+                        frmmain.TheGate = parameters[2].ToString();
+                        frmmain.TheKey = parameters[3].ToString();
                         string Group = String.Empty;
                         string Name = String.Empty;
                         // The fifth argument is split at the first backslash only. For example
@@ -59,16 +59,16 @@ namespace NETUpdate
                             Group = parameters[4].Substring(0, ix);
                             Name = parameters[4].Substring(ix + 1);
                         }
-                        frmfwd.GroupName = Group;
-                        frmfwd.BuildName = Name;
+                        frmmain.GroupName = Group;
+                        frmmain.BuildName = Name;
                         // RPath is read only after GroupName and BuildName have been assigned.
-                        frmfwd.BuildPath = frmfwd.RPath;
+                        frmmain.BuildPath = frmmain.RPath;
                         // The sixth argument is optional. With exactly 5 arguments App keeps
                         // whatever value FormMain gives it.
-                        if (parameters.Length > 5) frmfwd.App = parameters[5].ToString();
+                        if (parameters.Length > 5) frmmain.App = parameters[5].ToString();
                         // All raw arguments, including the optional sixth, are kept tab-joined in
                         // their original order.
-                        frmfwd.MyParam = String.Join("\t", parameters);
+                        frmmain.MyParam = String.Join("\t", parameters);
                     }
                     catch
                     {
@@ -85,7 +85,7 @@ namespace NETUpdate
                     break;
             }
             // Check if not show the error message
-            if (!mostrarerror) Application.Run(frmfwd);
+            if (!mostrarerror) Application.Run(frmmain);
         }
     }
 }
