@@ -4,6 +4,5 @@ using System.Drawing.Imaging;
 
 namespace Library
 {
-	// в этом файле: WorkPathType
 	public enum WorkPathType { Local = 0, Common = 1, }
 }
