@@ -362,8 +362,8 @@ namespace Library
 			FontBold = false;
 			FontItalic = false;
 			FontUnder = false;
-			CellAlignX = 0;
-			CellAlignY = 0;
+			CellAlignX = LedgerAlignX.Left;
+			CellAlignY = LedgerAlignY.Center;
 			ColorOfText = Color.Empty;
 			ColorOfBack = Color.Empty;
 			Changed();
