@@ -33,10 +33,10 @@ public partial class Canvas
                 // Rotation happens only when the orientations differ and the page's long side is
                 // longer than the paper's short side. Example: a page of 12240 x 15840 on paper of
                 // 15840 x 12240 gives 15840 > 12240, so it rotates.
-                int temp1 = Math.Max(page.size.Width, page.size.Height);
-                int temp2 = Math.Min(    size.Width,     size.Height);
+                int page_long = Math.Max(page.size.Width, page.size.Height);
+                int paper_short = Math.Min(    size.Width,     size.Height);
 
-                if (temp1 > temp2)
+                if (page_long > paper_short)
                 {
                     rotate = true;
                 }
@@ -47,19 +47,19 @@ public partial class Canvas
 
         public decimal PageScale(InfoPage page, bool rotate)
         {
-            int temp1 =     size.Width;
-            int temp2 =     size.Height;
+            int paper_width =     size.Width;
+            int paper_height =     size.Height;
 
             if (rotate)
             {
                 // A rotated page lies across the paper, so the page width is compared with the
                 // paper height.
-                UtilSwap.Swap(ref temp1, ref temp2);
+                UtilSwap.Swap(ref paper_width, ref paper_height);
             }
 
             // Both page dimensions must be nonzero, since decimal division by zero throws.
-            decimal xs = (decimal) temp1 / page.size.Width;
-            decimal ys = (decimal) temp2 / page.size.Height;
+            decimal xs = (decimal) paper_width / page.size.Width;
+            decimal ys = (decimal) paper_height / page.size.Height;
             decimal ns = 1.0M;
 
             // The cap at 1 shrinks a large page to fit but never enlarges a small one. Example:
