@@ -77,7 +77,7 @@ namespace MelmeVex
 			// Only class 0 keeps a floor bill-to date; class 1 leaves the contract unchanged.
 			switch (s_class)
 			{
-				case 0:
+				case (long) MyClass.Debit:
 					DateTime old_datebill_to = (DateTime) d_contract.GetField("DateBillTo");
 					DateTime new_datebill_to = stat_packet.GetDateTime("DateBillTo");
 					if (old_datebill_to != new_datebill_to)
@@ -86,7 +86,7 @@ namespace MelmeVex
 						u = true;
 					}
 					break;
-				case 1:
+				case (long) MyClass.Credit:
 					break;
 			}
 			return u;
@@ -130,9 +130,9 @@ namespace MelmeVex
 			Packet stat_packet = StreamTrans.AutoDate(s_opened,s_class,s_trans);
 			switch (s_class)
 			{
-				case 0:
+				case (long) MyClass.Debit:
 					break;
-				case 1:
+				case (long) MyClass.Credit:
 					// The bill fields change only when the result has BillDate; the paid-to and
 					// bill-to dates are always taken from the result.
 					if (stat_packet.TestValue("BillDate"))
